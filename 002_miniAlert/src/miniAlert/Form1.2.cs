@@ -38,16 +38,16 @@ namespace miniAlert
 
             //get session if necesssary
             if (CommonTools.DomAuthSessId == ""
-                || (System.DateTime.Now - this.lastGetSessionTime).TotalMinutes > 30)
+                || (System.DateTime.Now - lastGetSessionTime).TotalMinutes > 30)
 			{
-                CommonTools.DomAuthSessId = http.GetLoginCookie(this.g_serverName + "/names.nsf?Login&UserName=" + g_userName + "&Password=" + HttpUtility.UrlEncode(getUserPassword()));
-				this.lastGetSessionTime = DateTime.Now;
+                CommonTools.DomAuthSessId = http.GetLoginCookie(g_serverName + "/names.nsf?Login&UserName=" + g_userName + "&Password=" + HttpUtility.UrlEncode(getUserPassword()));
+				lastGetSessionTime = DateTime.Now;
                 //call win32 API for SetCookie, so IE automatically logon.
-                bool b1 = CommonTools.InternetSetCookie(this.g_serverName, "", CommonTools.DomAuthSessId);
+                bool b1 = CommonTools.InternetSetCookie(g_serverName, "", CommonTools.DomAuthSessId);
 			}
 
 			//GetTodo
-			if (this.g_functions.IndexOf("todo") != -1)
+			if (g_functions.IndexOf("todo") != -1)
 			{
 				//得到远程文件，存到本地
 				sLocalFile = CommonTools.MainPathPersonal + @"\temp-todo.txt";
@@ -88,9 +88,9 @@ namespace miniAlert
 			}
 
 
-			if (this.g_functions.IndexOf("mail") != -1)
+			if (g_functions.IndexOf("mail") != -1)
 			{
-				string sUrl = this.g_mailServerName + @"/weboa/common/winfreeinfo.nsf/getmail?OpenAgent&UserName=" + g_userName;
+				string sUrl = g_mailServerName + @"/weboa/common/winfreeinfo.nsf/getmail?OpenAgent&UserName=" + g_userName;
 				sLocalFile = CommonTools.MainPathPersonal + @"\temp-mail.txt";
 
 				if (!http.DownloadFile(sUrl, sLocalFile, "邮件", g_userName, getUserPassword(), null, fSilent))
@@ -123,11 +123,11 @@ namespace miniAlert
 				}
 			}
 
-			if (this.g_functions.IndexOf("tongzhi") != -1)
+			if (g_functions.IndexOf("tongzhi") != -1)
 			{
 				if (!fSilent || (DateTime.Now - g_lastCheckTime).TotalMinutes > 20)
 				{
-					string sUrl = this.g_serverName + @"/weboa/common/winfreeinfo.nsf/gettongzhi?OpenAgent";
+					string sUrl = g_serverName + @"/weboa/common/winfreeinfo.nsf/gettongzhi?OpenAgent";
 					sLocalFile = CommonTools.MainPathPersonal + @"\temp-tongzhi.txt";
 					if (!http.DownloadFile(sUrl, sLocalFile, "通知公告", g_userName, getUserPassword(), null, fSilent))
 						return;
@@ -855,7 +855,7 @@ namespace miniAlert
 			//</topic>
 			//</menu>
 			
-			string sUrl = this.g_serverName + "/" + this.g_companyPath + @"/websitecfg.nsf/getQuickMenuXML?openagent";
+			string sUrl = g_serverName + "/" + g_companyPath + @"/websitecfg.nsf/getQuickMenuXML?openagent";
 
             string sxml = http.DownloadStringSilent(sUrl, g_userName, getUserPassword());
             if (sxml == "")
@@ -992,12 +992,12 @@ namespace miniAlert
 					if( sRecentContacts != "")
 						sRecentContacts = sRecentContacts.Substring(0, sRecentContacts.Length -1);
 				}
-				XmlElement recentContactElem = (XmlElement)doc.SelectSingleNode(@"/WinQ/RecentContact[@server='" + this.g_serverName.ToLower() + "']");
+				XmlElement recentContactElem = (XmlElement)doc.SelectSingleNode(@"/WinQ/RecentContact[@server='" + g_serverName.ToLower() + "']");
 				if(recentContactElem == null)
 				{
 					//创建节点 
 					recentContactElem = doc.CreateElement("RecentContact","");
-					recentContactElem.SetAttribute("server", this.g_serverName.ToLower());
+					recentContactElem.SetAttribute("server", g_serverName.ToLower());
 				}
 				recentContactElem.InnerText = sRecentContacts;
 				XmlNode root = doc.SelectSingleNode("/WinQ");

@@ -1,4 +1,3 @@
-using miniAlert.Controls;
 using System;
 using System.Text;
 using System.Windows.Forms;
@@ -13,7 +12,6 @@ using System.Collections.Generic;
 using miniAlert.Properties;
 using System.Resources;
 using System.ComponentModel;
-using miniAlert.modal;
 
 namespace miniAlert
 {

@@ -668,11 +668,22 @@ namespace miniAlert
 		public static string	g_cookie = "";
 		public static int		g_autoCloseAlertWindowTime = 60;
 		public static bool		g_adAuthendicated = false;
-		public static int		g_interval = 150;
+		public static int		g_refreshInterval = 150;
 		public static bool		g_fAutoLogin = false;
 		public static bool		g_fChecking = false;
 		public static int		g_iMailCount = 0;
 		public static int		g_iTodoCount = 0;
+		public static int		g_winqPort = 0;
+		public static int		g_todoCountAlertInterval = 0;
+		public static string	g_todoCountAlertText = "";
+		public static bool		g_openHomepage = false;
+		public static int		g_downloadAddressBookDays = 7;
+		public static bool		g_viewOtherCompany = false;
+		public static DateTime	lastGetSessionTime = DateTime.Now;
+		public static WinQ		m_winQ = null;
+		public static object	onlineUserLock = new object();
+		public object			lock1 = new object();
+		public bool				g_hasNewFileRecv = false;
 		public UpdateProgressBarDelegate pUpdateProgressBar;
 		public void UpdateProgressBar(int p)
 		{
@@ -728,7 +739,7 @@ namespace miniAlert
 			}
 			
 			string tt = System.Text.Encoding.Default.GetString(result,0,result.Length);
-			if (tt.Length != max)
+			if (System.Text.Encoding.Default.GetByteCount(tt) != max)
 				return "";
 			return tt;
 		}

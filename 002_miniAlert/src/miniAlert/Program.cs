@@ -96,7 +96,7 @@ namespace miniAlert
                         Form1.g_mailServerName = Form1.g_serverName;
                     Form1.g_userName = setting.UserName;
                     // The polling interval is fixed at 5 here, whatever the saved settings hold.
-                    Form1.g_interval = 5;
+                    Form1.g_refreshInterval = 5;
                     Form1.g_password = setting.Password;
                     useAutoLogin = true;
                 }

@@ -10,35 +10,6 @@ using System.Threading;
 
 namespace miniAlert
 {
-    public class RecentContactChangeEventArgs : EventArgs
-    {
-        private string m_sName;
-
-        public RecentContactChangeEventArgs(string talkWith)
-        {
-            m_sName = talkWith;
-        }
-
-        public string Name
-        {
-            get { return m_sName; }
-        }
-    }
-    public class WinQEventArgs : EventArgs
-    {
-        private string m_sUserState;
-
-        public WinQEventArgs(string s)
-        {
-            m_sUserState = s;
-        }
-
-        public string UserState
-        {
-            get { return m_sUserState; }
-        }
-    }
-
     public class WinQ
     {
         public const char EndChar = '§';
