@@ -147,6 +147,7 @@ namespace miniAlert
             this.comboBox1.FormattingEnabled = true;
             this.comboBox1.Location = new System.Drawing.Point(85, 455);
             this.comboBox1.Name = "comboBox1";
+            this.comboBox1.SelectedIndexChanged += new System.EventHandler(this.comboBox1_SelectedIndexChanged);
             this.comboBox1.Size = new System.Drawing.Size(192, 20);
             this.comboBox1.TabIndex = 25;
             // 
@@ -215,6 +216,7 @@ namespace miniAlert
             this.richTextBox1.ContextMenuStrip = contextMenuStrip2;
             this.richTextBox1.Location = new System.Drawing.Point(3, 4);
             this.richTextBox1.Name = "richTextBox1";
+            this.richTextBox1.LinkClicked += new System.Windows.Forms.LinkClickedEventHandler(this.richTextBox1_LinkClicked);
             this.richTextBox1.ReadOnly = true;
             this.richTextBox1.Size = new System.Drawing.Size(538, 342);
             this.richTextBox1.TabIndex = 29;

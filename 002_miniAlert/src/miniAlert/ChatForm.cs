@@ -241,7 +241,7 @@ namespace miniAlert
             if (uri.Scheme != Uri.UriSchemeHttp && uri.Scheme != Uri.UriSchemeHttps
                 && uri.Scheme != Uri.UriSchemeFtp && uri.Scheme != Uri.UriSchemeMailto)
                 return;
-            Process.Start(uri.AbsoluteUri);
+            CommonTools.StartBrowser(uri.AbsoluteUri);
         }
 
         private void ChatForm_FormClosing(object sender, FormClosingEventArgs e)

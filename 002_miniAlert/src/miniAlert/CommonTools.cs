@@ -29,6 +29,15 @@ namespace miniAlert
         [DllImport("wininet.dll", CharSet = CharSet.Auto, SetLastError = true)]
         public static extern bool InternetSetCookie(string lpszUrlName, string lbszCookieName, string lpszCookieData);
 
+        // 用默认浏览器打开网址。Linux 上的 Mono 不能用 Process.Start(url) 打开网址，所以直接交给 xdg-open。
+        public static void StartBrowser(string sUrl)
+        {
+            if (Environment.OSVersion.Platform == PlatformID.Unix)
+                System.Diagnostics.Process.Start(new System.Diagnostics.ProcessStartInfo("xdg-open", "'" + sUrl.Replace("'", "'\\''") + "'") { UseShellExecute = false });
+            else
+                System.Diagnostics.Process.Start(sUrl);
+        }
+
         public static void msgbox(string sText, string sTitle, string sType)
         {
             Form1._messagebox(sText, sTitle, sType);

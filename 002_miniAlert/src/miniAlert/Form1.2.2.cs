@@ -517,7 +517,7 @@ namespace miniAlert
         public static void _openUrl3(string sUrl)
         {
             string openUrl = g_serverName + "/domcfg.nsf/LoginHelper?OpenAgent&Key=" + CommonTools.DomAuthSessId + "&RedirectTo=" + sUrl;
-            System.Diagnostics.Process.Start(openUrl);            
+            CommonTools.StartBrowser(openUrl);
         }
         public static void openUrl(string sUrl)
         {
@@ -574,7 +574,7 @@ namespace miniAlert
                 bResult = true;
                 try
                 {
-                    Process.Start(sUrl);
+                    CommonTools.StartBrowser(sUrl);
                 }
                 catch (Exception err)
                 {

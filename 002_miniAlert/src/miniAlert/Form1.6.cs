@@ -321,6 +321,8 @@ namespace miniAlert
             this.listView_ad.UseCompatibleStateImageBehavior = false;
             this.listView_ad.View = System.Windows.Forms.View.Details;
             this.listView_ad.ItemActivate += new System.EventHandler(this.listView_ad_ItemActivate);
+            this.listView_ad.SelectedIndexChanged += new System.EventHandler(this.listView_ad_SelectedIndexChanged);
+            this.listView_ad.KeyDown += new System.Windows.Forms.KeyEventHandler(this.listView_ad_KeyDown);
             // 
             // columnHeader11
             // 
@@ -738,6 +740,8 @@ namespace miniAlert
             // 
             resources.ApplyResources(this.statusStrip1, "statusStrip1");
             this.statusStrip1.Name = "statusStrip1";
+            this.statusStrip1.Items.AddRange(new System.Windows.Forms.ToolStripItem[] {
+            this.toolStripStatusLabel1});
             this.statusStrip1.SizingGrip = false;
             // 
             // toolStripStatusLabel1
@@ -977,6 +981,8 @@ namespace miniAlert
             this.listView_richeng.UseCompatibleStateImageBehavior = false;
             this.listView_richeng.View = System.Windows.Forms.View.Details;
             this.listView_richeng.ItemActivate += new System.EventHandler(this.listView_richeng_ItemActivate);
+            this.listView_richeng.SelectedIndexChanged += new System.EventHandler(this.listView_richeng_SelectedIndexChanged);
+            this.listView_richeng.KeyDown += new System.Windows.Forms.KeyEventHandler(this.listView_richeng_KeyDown);
             // 
             // ch_text
             // 
@@ -1518,6 +1524,7 @@ namespace miniAlert
             // 
             this.toolStripTextBox1.BorderStyle = System.Windows.Forms.BorderStyle.FixedSingle;
             this.toolStripTextBox1.Name = "toolStripTextBox1";
+            this.toolStripTextBox1.TextBox.MinimumSize = new System.Drawing.Size(130, 0);
             resources.ApplyResources(this.toolStripTextBox1, "toolStripTextBox1");
             this.toolStripTextBox1.KeyDown += new System.Windows.Forms.KeyEventHandler(this.toolStripTextBox1_KeyDown);
             // 

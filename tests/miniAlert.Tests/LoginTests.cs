@@ -1,0 +1,68 @@
+using System;
+using System.Linq;
+using System.Windows.Forms;
+using miniAlert;
+using miniAlert.Properties;
+using Xunit;
+
+namespace miniAlert.Tests
+{
+    public class LoginTests
+    {
+        private static SettingForm FillSettings(Env env, string password)
+        {
+            SettingForm form = Ui.Run(() => new SettingForm());
+            Ui.Run(() =>
+            {
+                form.Show();
+                form.textBox_oaUrl.Text = env.Server.BaseUrl;
+                form.textBox_mailUrl.Text = "";
+                form.textBox_userName.Text = "zhangsan";
+                form.textBox_password.Text = password;
+                form.checkBox_autoLogin.Checked = true;
+                form.button_ok.PerformClick();
+            });
+            return form;
+        }
+
+        [Fact]
+        public void SettingsDialogLogsInFillsProfileAndSavesSettings()
+        {
+            using (Env env = new Env())
+            {
+                Settings.Default.OAUrl = "";
+                SettingForm form = FillSettings(env, "zs123");
+                Assert.Equal(DialogResult.OK, Ui.Run(() => form.DialogResult));
+                Assert.Equal("张三", Form1.g_userName2);
+                Assert.Equal(env.Server.BaseUrl, Form1.g_mailServerName);
+                Assert.Contains("WinQ", Form1.g_functions);
+                Assert.Equal(env.Server.WinQPort, Form1.g_winqPort);
+                Assert.StartsWith("DomAuthSessId=", CommonTools.DomAuthSessId);
+                Assert.Equal(env.Server.BaseUrl, Settings.Default.OAUrl);
+                Assert.True(Settings.Default.AutoLogin);
+                Assert.Equal("zs123", Form1.jiemi(Settings.Default.Password));
+            }
+        }
+
+        [Fact]
+        public void WrongPasswordKeepsDialogOpenAndSavesNothing()
+        {
+            using (Env env = new Env())
+            {
+                Settings.Default.OAUrl = "";
+                SettingForm form = FillSettings(env, "wrong");
+                Assert.Equal(DialogResult.None, Ui.Run(() => form.DialogResult));
+                Assert.True(Ui.WaitFor(() => Ui.Messages.Count > 0));
+                Assert.Contains("登录失败", Ui.TakeMessages()[0]);
+                Assert.Equal("", Settings.Default.OAUrl);
+            }
+        }
+
+        [Fact]
+        public void UnreachableServerFailsTheAccountCheck()
+        {
+            Form1.g_serverName = "http://127.0.0.1:1";
+            Assert.False(CommonTools.GetUserInfo("zhangsan", "zs123"));
+        }
+    }
+}
