@@ -43,7 +43,7 @@ namespace miniAlert
 							
 							string curentPath="";
 							string s = System.Reflection.Assembly.GetExecutingAssembly().Location;
-							int i = s.LastIndexOf("\\");
+							int i = s.LastIndexOf(Path.DirectorySeparatorChar);
 
 							if(i!=-1)
 							{
@@ -133,7 +133,7 @@ namespace miniAlert
 			
 				CommonTools.msgbox("小秘书已经下载了最新的升级文件，请点击“确认”进行更新", "伟峰小秘书升级提示", "info");
 				//更新
-				Process.Start(".\\update.exe");
+				Process.Start(Application.StartupPath + "\\update.exe");
 				//退出
 				Application.Exit();
 			}
