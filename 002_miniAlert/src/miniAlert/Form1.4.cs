@@ -640,10 +640,9 @@ namespace miniAlert
                     }
                 }
 
-                // The bolded dates are set only when the month has at least one item. Unused slots
-                // keep the default DateTime value.
-                if (c > 0)
-                    monthCalendar1.BoldedDates = lFrom;
+                // Set for every month, so a date whose last item went is no longer bold. Unused
+                // slots keep the default DateTime value.
+                monthCalendar1.BoldedDates = lFrom;
 
                 //读提醒日期
                 String sAlertDoubleCheck = ",";
