@@ -481,9 +481,7 @@ namespace miniAlert
 
                 string sRet = "";
 
-                GarvoTec.WinFormData formData = new GarvoTec.WinFormData();
-
-                sRet = http.PostAsync(strFormUrl, formData, null);
+                sRet = http.HTTPPost2(strFormUrl, aFormItem, aFormValue, sFileNames, binaryDoc, progress_uploadFile, label_uploadStatus, g_userName, getUserPassword());
                 // The post counts as successful only when both UNID tags appear in the reply.
                 // "USER_CANCELED" is the value reported after the cancel button calls http.Cancel.
                 if (sRet.IndexOf("<UNID>") != -1 && sRet.IndexOf("</UNID>") != -1)
@@ -522,8 +520,8 @@ namespace miniAlert
             {
                 // The temporary post file is removed on every path that reaches this point. A
                 // delete error is only reported, because the upload result does not depend on it.
-                if (File.Exists(mainPath + "\\temppost.dat"))
-                    File.Delete(mainPath + "\\temppost.dat");
+                if (File.Exists(http.sMainPath + "\\temppost.dat"))
+                    File.Delete(http.sMainPath + "\\temppost.dat");
             }
             catch (Exception error)
             {

@@ -686,6 +686,12 @@ namespace miniAlert
 			checkUpdate();
 		}
 
+		private void ToolStripMenuItem_weibo_Click(object sender, System.EventArgs e)
+		{
+			WeiboForm frm = new WeiboForm();
+			frm.Show();
+		}
+
 		private void ToolStripMenuItem_exit_Click(object sender, System.EventArgs e)
 		{
 			Application.Exit();

@@ -186,6 +186,7 @@ namespace miniAlert
             this.ic = new System.Windows.Forms.ToolStripDropDownButton();
             this.ToolStripMenuItem_openHome = new System.Windows.Forms.ToolStripMenuItem();
             this.MenuItem_UpdateAddressBook = new System.Windows.Forms.ToolStripMenuItem();
+            this.ToolStripMenuItem_weibo = new System.Windows.Forms.ToolStripMenuItem();
             this.toolStripSeparator12 = new System.Windows.Forms.ToolStripSeparator();
             this.ToolStripMenuItem_loginWinQ = new System.Windows.Forms.ToolStripMenuItem();
             this.MenuItem_OpenFileTransferLog = new System.Windows.Forms.ToolStripMenuItem();
@@ -1397,6 +1398,7 @@ namespace miniAlert
             this.ic.DropDownItems.AddRange(new System.Windows.Forms.ToolStripItem[] {
             this.ToolStripMenuItem_openHome,
             this.MenuItem_UpdateAddressBook,
+            this.ToolStripMenuItem_weibo,
             this.toolStripSeparator12,
             this.ToolStripMenuItem_loginWinQ,
             this.MenuItem_OpenFileTransferLog,
@@ -1422,6 +1424,12 @@ namespace miniAlert
             this.MenuItem_UpdateAddressBook.Name = "MenuItem_UpdateAddressBook";
             resources.ApplyResources(this.MenuItem_UpdateAddressBook, "MenuItem_UpdateAddressBook");
             this.MenuItem_UpdateAddressBook.Click += new System.EventHandler(this.MenuItem_UpdateAddressBook_Click);
+            // 
+            // ToolStripMenuItem_weibo
+            // 
+            this.ToolStripMenuItem_weibo.Name = "ToolStripMenuItem_weibo";
+            resources.ApplyResources(this.ToolStripMenuItem_weibo, "ToolStripMenuItem_weibo");
+            this.ToolStripMenuItem_weibo.Click += new System.EventHandler(this.ToolStripMenuItem_weibo_Click);
             // 
             // toolStripSeparator12
             // 

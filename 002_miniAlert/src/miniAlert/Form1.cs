@@ -189,6 +189,7 @@ namespace miniAlert
 		private ToolStripLabel toolStripLabel3;
 		private SplitContainer splitContainer1;
 		private ToolStripMenuItem MenuItem_UpdateAddressBook;
+		private ToolStripMenuItem ToolStripMenuItem_weibo;
 		private ToolStripSeparator toolStripSeparator15;
 		private ToolStripMenuItem menuItem_SendFile;
 		private ToolStripMenuItem MenuItem_OpenFileTransferLog;

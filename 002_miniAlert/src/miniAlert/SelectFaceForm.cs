@@ -80,7 +80,7 @@ namespace miniAlert
             if (m_faceImage != null)
                 img = m_faceImage;
             else
-                img = Image.FromFile(@"D:\temp\facebk.png");
+                img = Properties.Resources.facebk;
 
             BufferedGraphicsContext context = BufferedGraphicsManager.Current;
             BufferedGraphics bufferedGraphics = context.Allocate(e.Graphics, this.ClientRectangle);

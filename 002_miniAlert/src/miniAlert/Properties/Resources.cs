@@ -26,6 +26,7 @@ namespace miniAlert.Properties
         internal static Bitmap _327_Options_24x24_72 { get { return (Bitmap)ResourceManager.GetObject("_327_Options_24x24_72"); } }
         internal static Bitmap _126_Edit_24x24_72 { get { return (Bitmap)ResourceManager.GetObject("_126_Edit_24x24_72"); } }
         internal static Bitmap _112_RefreshArrow_Blue_24x24_72 { get { return (Bitmap)ResourceManager.GetObject("_112_RefreshArrow_Blue_24x24_72"); } }
+        internal static Bitmap facebk { get { return (Bitmap)ResourceManager.GetObject("facebk"); } }
         internal static string RELOGIN_SUCCESS { get { return ResourceManager.GetString("RELOGIN_SUCCESS"); } }
         internal static string CONNECTING_PLEASE_WAIT { get { return ResourceManager.GetString("CONNECTING_PLEASE_WAIT"); } }
         internal static string MINIALERT { get { return ResourceManager.GetString("MINIALERT"); } }
