@@ -23,6 +23,7 @@ namespace miniAlert.Tests
         private static readonly object startLock = new object();
         private static readonly List<KeyValuePair<Type, Func<Form, bool>>> handlers = new List<KeyValuePair<Type, Func<Form, bool>>>();
         public static readonly List<string> Messages = new List<string>();
+        private static readonly Queue<DialogResult> answers = new Queue<DialogResult>();
 
         // Started on first use, not in a static constructor: the UI thread reads Ui's fields itself.
         private static void Start()
@@ -52,7 +53,9 @@ namespace miniAlert.Tests
                 {
                     FieldInfo fi = f.GetType().GetField("msgbox_text", BindingFlags.NonPublic | BindingFlags.Instance);
                     lock (Messages) Messages.Add((string)fi.GetValue(f));
-                    f.Close();
+                    DialogResult a = DialogResult.None;
+                    lock (answers) if (answers.Count > 0) a = answers.Dequeue();
+                    if (a != DialogResult.None) f.DialogResult = a; else f.Close();
                     continue;
                 }
                 KeyValuePair<Type, Func<Form, bool>>[] list;
@@ -77,6 +80,12 @@ namespace miniAlert.Tests
         public static void OnForm<T>(Action<T> handler) where T : Form
         {
             OnForm<T>(f => { handler(f); return true; });
+        }
+
+        /// <summary>The next message box is answered with r (Yes, say) instead of being closed.</summary>
+        public static void Answer(DialogResult r)
+        {
+            lock (answers) answers.Enqueue(r);
         }
 
         public static T Run<T>(Func<T> f)
