@@ -1,0 +1,73 @@
+using System.IO;
+using System.Windows.Forms;
+using GarvoTec;
+using miniAlert;
+using Xunit;
+
+namespace miniAlert.Tests
+{
+    public class NetdiskTests
+    {
+        // The page's DIV_Category would fill the combo; the WebBrowser loads no page under Mono, so the test does.
+        private static Form1 OpenNetdisk(Env env)
+        {
+            Form1 frm = env.OpenMainWindow();
+            Ui.Run(() =>
+            {
+                ComboBox combo = Ui.Get<ComboBox>(frm, "comboBox_uploadFileType");
+                combo.Items.Add("合同");
+                combo.SelectedIndex = 0;
+            });
+            return frm;
+        }
+
+        [Fact]
+        public void UploadAsksTitleAndStoresDocumentInCategory()
+        {
+            using (Env env = new Env())
+            {
+                Form1 frm = OpenNetdisk(env);
+                string file = Path.Combine(env.Home, "报价单.txt");
+                File.WriteAllText(file, "价格表");
+                string offered = null;
+                Ui.OnForm<TextInputForm>(f =>
+                {
+                    offered = f.textBox1.Text;
+                    f.textBox1.Text = "年度报价";
+                    ((Button)f.AcceptButton).PerformClick();
+                });
+                Ui.Run(() =>
+                {
+                    Ui.Get<RadioButton>(frm, "radio_promptForTitle").Checked = true;
+                    Ui.Call(frm, "HandleUploadFile", (object)new[] { file });
+                });
+                Assert.Equal("报价单.txt", offered);
+                Assert.Contains("文件上传成功！", Ui.TakeMessages());
+                lock (env.Server.Sync)
+                {
+                    var doc = Assert.Single(env.Server.NetdiskDocs);
+                    Assert.Equal(new[] { "zhangsan", "年度报价", "合同" }, new[] { doc.Owner, doc.Title, doc.Category });
+                    Assert.Equal("价格表", System.Text.Encoding.UTF8.GetString(Assert.Single(doc.Files).Data));
+                }
+                Assert.False(File.Exists(Path.Combine(Ui.Get<HttpTool>(frm, "http").sMainPath, "temppost.dat")));
+            }
+        }
+
+        [Fact]
+        public void BatchOverSizeLimitIsRefused()
+        {
+            using (Env env = new Env())
+            {
+                Form1 frm = OpenNetdisk(env);
+                string[] files = { Path.Combine(env.Home, "a.bin"), Path.Combine(env.Home, "b.bin") };
+                foreach (string file in files)
+                    using (FileStream fs = File.Create(file))
+                        fs.SetLength(11 * 1024 * 1024);   // sparse: two files of 11 MB, together over the 20 MB limit
+                Ui.Run(() => Ui.Call(frm, "HandleUploadFile", (object)files));
+                Assert.Equal(new[] { "上传文件的总大小不能超过 20MB，请分批上传。" }, Ui.TakeMessages());
+                lock (env.Server.Sync)
+                    Assert.Empty(env.Server.NetdiskDocs);
+            }
+        }
+    }
+}

@@ -1,0 +1,43 @@
+using System;
+using System.IO;
+using System.Linq;
+using System.Windows.Forms;
+using miniAlert;
+using Xunit;
+
+namespace miniAlert.Tests
+{
+    public class WeiboTests
+    {
+        [Fact]
+        public void PostWithAttachmentIsStoredWithItsText()
+        {
+            using (Env env = new Env())
+            {
+                Form1 frm = env.OpenMainWindow();
+                string file = Path.Combine(env.Home, "周报.txt");
+                File.WriteAllText(file, "本周完成");
+                WeiboForm weibo = Ui.Run(() =>
+                {
+                    Ui.Call(frm, "ToolStripMenuItem_weibo_Click", null, EventArgs.Empty);
+                    return Application.OpenForms.OfType<WeiboForm>().Single();
+                });
+                Assert.True(Ui.WaitFor(() => Ui.Get<string>(weibo, "bodyFieldName") != ""));
+                Ui.Run(() =>
+                {
+                    Ui.Call(weibo, "addFile", file);
+                    weibo.textBox1.Text = "今天 发布 新版本 & 100%";
+                    Ui.Call(weibo, "button1_Click", null, EventArgs.Empty);
+                });
+                Assert.True(Ui.WaitFor(() => { lock (env.Server.Sync) return env.Server.WeiboPosts.Count == 1; }));
+                lock (env.Server.Sync)
+                {
+                    var post = env.Server.WeiboPosts[0];
+                    Assert.Equal(new[] { "zhangsan", "今天 发布 新版本 & 100%", "working" }, new[] { post.Owner, post.Text, post.Type });
+                    Assert.Equal(env.Server.WeiboUploads.Single().Unid, post.AttachUnid);
+                    Assert.Equal("周报.txt", Assert.Single(post.Files).Name);
+                }
+            }
+        }
+    }
+}
