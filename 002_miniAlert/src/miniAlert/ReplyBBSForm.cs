@@ -1,5 +1,4 @@
 using System;
-using System.Web;
 using System.Windows.Forms;
 
 namespace miniAlert
@@ -7,110 +6,13 @@ namespace miniAlert
     /// <summary>
     /// 回复论坛主题：把输入的回复和抄送人提交到论坛的 Reply?CreateDocument（sUrl）。
     /// </summary>
-    public class ReplyBBSForm : System.Windows.Forms.Form
+    public class ReplyBBSForm : ReplyForm
     {
-        public string sUrl = "";
-        public TextBox textBox_copyTo;
-        private TextBox textBox_body;
-        private Label label1;
-        private Label label2;
-        private Button button_ok;
-        private Button button_cancel;
-        private GarvoTec.HttpTool xHttp = new GarvoTec.HttpTool();
-
         public ReplyBBSForm()
         {
-            InitializeComponent();
-        }
-
-        private void button_ok_Click(object sender, EventArgs e)
-        {
-            string sRet = xHttp.HTTPPost(sUrl, "Body=" + HttpUtility.UrlEncode(textBox_body.Text) + "&CopyTo=" + HttpUtility.UrlEncode(textBox_copyTo.Text),
-                Form1.g_userName, Form1.getUserPassword());
-            // HTTPPost has already shown the reason when it returns "FAIL".
-            if (sRet == "FAIL")
-                return;
-            if (sRet.IndexOf("保存成功") != -1)
-            {
-                CommonTools.msgbox("回复成功！", "", "info");
-                DialogResult = DialogResult.OK;
-            }
-            else
-                CommonTools.msgbox(sRet, "", "");
-        }
-
-        private void InitializeComponent()
-        {
-            this.label1 = new System.Windows.Forms.Label();
-            this.textBox_body = new System.Windows.Forms.TextBox();
-            this.label2 = new System.Windows.Forms.Label();
-            this.textBox_copyTo = new System.Windows.Forms.TextBox();
-            this.button_ok = new System.Windows.Forms.Button();
-            this.button_cancel = new System.Windows.Forms.Button();
-            this.SuspendLayout();
-            // 
-            // label1
-            // 
-            this.label1.AutoSize = true;
-            this.label1.Location = new System.Drawing.Point(12, 12);
-            this.label1.Name = "label1";
             this.label1.Text = "回复内容：";
-            // 
-            // textBox_body
-            // 
-            this.textBox_body.Location = new System.Drawing.Point(14, 32);
-            this.textBox_body.Multiline = true;
-            this.textBox_body.Name = "textBox_body";
-            this.textBox_body.ScrollBars = System.Windows.Forms.ScrollBars.Vertical;
-            this.textBox_body.Size = new System.Drawing.Size(400, 150);
-            // 
-            // label2
-            // 
-            this.label2.AutoSize = true;
-            this.label2.Location = new System.Drawing.Point(12, 195);
-            this.label2.Name = "label2";
-            this.label2.Text = "抄送：";
-            // 
-            // textBox_copyTo
-            // 
-            this.textBox_copyTo.Location = new System.Drawing.Point(60, 192);
-            this.textBox_copyTo.Name = "textBox_copyTo";
-            this.textBox_copyTo.Size = new System.Drawing.Size(354, 21);
-            // 
-            // button_ok
-            // 
-            this.button_ok.Location = new System.Drawing.Point(258, 225);
-            this.button_ok.Name = "button_ok";
-            this.button_ok.Size = new System.Drawing.Size(75, 25);
-            this.button_ok.Text = "确定";
-            this.button_ok.Click += new System.EventHandler(this.button_ok_Click);
-            // 
-            // button_cancel
-            // 
-            this.button_cancel.DialogResult = System.Windows.Forms.DialogResult.Cancel;
-            this.button_cancel.Location = new System.Drawing.Point(339, 225);
-            this.button_cancel.Name = "button_cancel";
-            this.button_cancel.Size = new System.Drawing.Size(75, 25);
-            this.button_cancel.Text = "取消";
-            // 
-            // ReplyBBSForm
-            // 
-            this.CancelButton = this.button_cancel;
-            this.ClientSize = new System.Drawing.Size(428, 262);
-            this.Controls.Add(this.label1);
-            this.Controls.Add(this.textBox_body);
-            this.Controls.Add(this.label2);
-            this.Controls.Add(this.textBox_copyTo);
-            this.Controls.Add(this.button_ok);
-            this.Controls.Add(this.button_cancel);
-            this.FormBorderStyle = System.Windows.Forms.FormBorderStyle.FixedDialog;
-            this.MaximizeBox = false;
-            this.MinimizeBox = false;
             this.Name = "ReplyBBSForm";
-            this.StartPosition = System.Windows.Forms.FormStartPosition.CenterScreen;
             this.Text = "论坛回复";
-            this.ResumeLayout(false);
-            this.PerformLayout();
         }
     }
 }

@@ -16,7 +16,7 @@ namespace miniAlert
         public string sType = "";
         public TextBox textBox_copyTo;
         private TextBox textBox_body;
-        private Label label1;
+        protected Label label1;
         private Label label2;
         private Button button_ok;
         private Button button_cancel;
