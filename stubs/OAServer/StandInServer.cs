@@ -195,11 +195,14 @@ namespace OAServer
         }
 
         // ---- lists (E4-E7) ----
+        public TimeSpan KeyClockOffset = TimeSpan.Zero;   // the clock the check key is made from (tests: a server whose date is off)
+        public bool MailXml;                               // getmail answers in its XML form
+
         void GetTodo(Req r)
         {
             if (!NeedUser(r)) return;
             var l = Todos.Where(t => Eq(t.Owner, r.User.Login)).OrderByDescending(t => t.Time).ToList();
-            var sb = new StringBuilder(CheckKey(DateTime.Now) + "\r\n%DOCUMENT%COUNT%" + l.Count + "\r\n");
+            var sb = new StringBuilder(CheckKey(DateTime.Now + KeyClockOffset) + "\r\n%DOCUMENT%COUNT%" + l.Count + "\r\n");
             foreach (var t in l)
                 sb.Append(string.Join("§", T(t.Time, "yyyy-MM-dd HH:mm"), Clean(t.Category), Clean(t.Status), Clean(t.Sender), Clean(t.Title), Clean(t.Level), t.Url)).Append("\r\n");
             r.Text(sb.ToString());
@@ -215,7 +218,13 @@ namespace OAServer
         {
             if (!NeedUser(r)) return;
             var l = MailOf(r.User.Login).OrderByDescending(m => m.Date).ToList();
-            string key = CheckKey(DateTime.Now);
+            if (MailXml)
+            {
+                r.Text("<?xml version=\"1.0\" encoding=\"UTF-8\"?>\r\n<viewentries>" + string.Concat(l.Select(m => "<viewentry" + (m.Unread ? " unread=\"true\">" : ">") +
+                    El("subject", m.Subject) + El("op", m.Op) + El("sender", m.Sender) + El("date", T(m.Date, "yyyy-MM-dd HH:mm:ss")) + El("id", OpenPathOf(m, r.User)) + "</viewentry>")) + "</viewentries>", "text/xml");
+                return;
+            }
+            string key = CheckKey(DateTime.Now + KeyClockOffset);
             var sb = new StringBuilder(key + key + "\r\n%DOCUMENT%COUNT%" + l.Count + "\r\n%DOCUMENT%COUNT%" + l.Count(m => m.Unread) + "\r\n");
             foreach (var m in l)
                 sb.Append(string.Join("§", T(m.Date, "yyyy-MM-dd HH:mm:ss"), m.Unread ? "Y" : "N", Clean(m.Subject),

@@ -627,8 +627,9 @@ namespace miniAlert
                             if (arrayGetIndex(sOldIDs, unid) == -1)
                             {
                                 //有新邮件就显示
-                                alertForm.addItem("mail", sender, unid, pubdate, subject, "", "");
+                                alertForm.addItem("mail", subject, unid, sender, pubdate, "", "");
                                 iNewMailCount++;
+                                iHeight += 40 + 22;
                             }
                         }
 
