@@ -541,6 +541,7 @@ namespace miniAlert
         //退出程序
         public void Quit()
         {
+            KeepAlive = false;
             try
             {
                 c.Shutdown(SocketShutdown.Both);
@@ -551,7 +552,6 @@ namespace miniAlert
                 string s = ex.Message;
             }
 
-            KeepAlive = false;
             fWinQLogon = false;
             waitEvent.Set();
         }
