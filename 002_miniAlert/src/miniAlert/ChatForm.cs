@@ -174,7 +174,7 @@ namespace miniAlert
 
             ReloadUserSetting();
            
-            fileName = Form1.mainPath + "\\Avatar\\" + sTalkWith + ".png";
+            fileName = Form1.mainPath + "\\Avatar\\" + sTalkWith + ".jpg";
             if (!File.Exists(fileName))
             {
                 // The avatar is fetched on a worker thread so the form can open without waiting on
@@ -197,6 +197,7 @@ namespace miniAlert
             string url = Form1.g_serverName + "/weboa/common/altavikinfo.nsf/GetAvatar?OpenAgent&UserName="+name;
             string sAvatarLocal = Form1.mainPath + "\\Avatar\\" + sTalkWith + ".jpg";
 
+            Directory.CreateDirectory(Form1.mainPath + "\\Avatar");
             http = new HttpTool();
 
             http.DownloadFileSilent(url, sAvatarLocal, Form1.g_userName, Form1.getUserPassword());

@@ -537,6 +537,7 @@ namespace miniAlert
 				m_winQ.WinQOnlineUserChange+=new EventHandler<WinQEventArgs>(WinQ_OnlineUserChange);
 				m_winQ.RecentContactChange+=new EventHandler<RecentContactChangeEventArgs>(WinQ_OnRecentContactChange);
 				m_winQ.Login();
+				GetMsgTimer.Enabled = true;
 			}
 			else
 				m_winQ = null;

@@ -455,6 +455,7 @@ namespace miniAlert
                                         {
                                             isInForm = true;
                                             user.State = sState;
+                                            m_winQUsers[j] = user;
                                         }
                                     }
                                     if (!isInForm)
