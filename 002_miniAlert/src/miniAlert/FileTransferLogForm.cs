@@ -1,7 +1,8 @@
 using System;
 using System.IO;
 using System.Net;
-using System.Net.Mime;
+using System.Text;
+using System.Text.RegularExpressions;
 using System.Windows.Forms;
 
 namespace miniAlert
@@ -51,7 +52,9 @@ namespace miniAlert
                 CommonTools.msgbox("下载文件出错：" + e.Error.Message, "", "error");
                 return;
             }
-            string sFileName = new ContentDisposition(((WebClient)sender).ResponseHeaders["Content-Disposition"]).FileName;
+            // 文件名在 Content-Disposition 中，头部按字节读入，还原成 UTF-8
+            string sFileName = Regex.Match(((WebClient)sender).ResponseHeaders["Content-Disposition"], "filename\\*?=\"?(?:UTF-8'')?([^\";]+)", RegexOptions.IgnoreCase).Groups[1].Value;
+            sFileName = Uri.UnescapeDataString(Encoding.UTF8.GetString(Encoding.GetEncoding("ISO-8859-1").GetBytes(sFileName)));
             info.LocalFilePath = CommonTools.MainPathPersonal + "\\FileRecv\\" + Path.GetFileName(sFileName);
             File.WriteAllBytes(info.LocalFilePath, e.Result);
             CommonTools.msgbox("文件已保存到：\n" + info.LocalFilePath, "", "info");
