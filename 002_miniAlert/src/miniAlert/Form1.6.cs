@@ -186,6 +186,7 @@ namespace miniAlert
             this.ic = new System.Windows.Forms.ToolStripDropDownButton();
             this.ToolStripMenuItem_openHome = new System.Windows.Forms.ToolStripMenuItem();
             this.MenuItem_UpdateAddressBook = new System.Windows.Forms.ToolStripMenuItem();
+            this.ToolStripMenuItem_weibo = new System.Windows.Forms.ToolStripMenuItem();
             this.toolStripSeparator12 = new System.Windows.Forms.ToolStripSeparator();
             this.ToolStripMenuItem_loginWinQ = new System.Windows.Forms.ToolStripMenuItem();
             this.MenuItem_OpenFileTransferLog = new System.Windows.Forms.ToolStripMenuItem();
@@ -321,6 +322,8 @@ namespace miniAlert
             this.listView_ad.UseCompatibleStateImageBehavior = false;
             this.listView_ad.View = System.Windows.Forms.View.Details;
             this.listView_ad.ItemActivate += new System.EventHandler(this.listView_ad_ItemActivate);
+            this.listView_ad.SelectedIndexChanged += new System.EventHandler(this.listView_ad_SelectedIndexChanged);
+            this.listView_ad.KeyDown += new System.Windows.Forms.KeyEventHandler(this.listView_ad_KeyDown);
             // 
             // columnHeader11
             // 
@@ -738,6 +741,8 @@ namespace miniAlert
             // 
             resources.ApplyResources(this.statusStrip1, "statusStrip1");
             this.statusStrip1.Name = "statusStrip1";
+            this.statusStrip1.Items.AddRange(new System.Windows.Forms.ToolStripItem[] {
+            this.toolStripStatusLabel1});
             this.statusStrip1.SizingGrip = false;
             // 
             // toolStripStatusLabel1
@@ -977,6 +982,8 @@ namespace miniAlert
             this.listView_richeng.UseCompatibleStateImageBehavior = false;
             this.listView_richeng.View = System.Windows.Forms.View.Details;
             this.listView_richeng.ItemActivate += new System.EventHandler(this.listView_richeng_ItemActivate);
+            this.listView_richeng.SelectedIndexChanged += new System.EventHandler(this.listView_richeng_SelectedIndexChanged);
+            this.listView_richeng.KeyDown += new System.Windows.Forms.KeyEventHandler(this.listView_richeng_KeyDown);
             // 
             // ch_text
             // 
@@ -1397,6 +1404,7 @@ namespace miniAlert
             this.ic.DropDownItems.AddRange(new System.Windows.Forms.ToolStripItem[] {
             this.ToolStripMenuItem_openHome,
             this.MenuItem_UpdateAddressBook,
+            this.ToolStripMenuItem_weibo,
             this.toolStripSeparator12,
             this.ToolStripMenuItem_loginWinQ,
             this.MenuItem_OpenFileTransferLog,
@@ -1422,6 +1430,12 @@ namespace miniAlert
             this.MenuItem_UpdateAddressBook.Name = "MenuItem_UpdateAddressBook";
             resources.ApplyResources(this.MenuItem_UpdateAddressBook, "MenuItem_UpdateAddressBook");
             this.MenuItem_UpdateAddressBook.Click += new System.EventHandler(this.MenuItem_UpdateAddressBook_Click);
+            // 
+            // ToolStripMenuItem_weibo
+            // 
+            this.ToolStripMenuItem_weibo.Name = "ToolStripMenuItem_weibo";
+            resources.ApplyResources(this.ToolStripMenuItem_weibo, "ToolStripMenuItem_weibo");
+            this.ToolStripMenuItem_weibo.Click += new System.EventHandler(this.ToolStripMenuItem_weibo_Click);
             // 
             // toolStripSeparator12
             // 
@@ -1518,6 +1532,7 @@ namespace miniAlert
             // 
             this.toolStripTextBox1.BorderStyle = System.Windows.Forms.BorderStyle.FixedSingle;
             this.toolStripTextBox1.Name = "toolStripTextBox1";
+            this.toolStripTextBox1.TextBox.MinimumSize = new System.Drawing.Size(130, 0);
             resources.ApplyResources(this.toolStripTextBox1, "toolStripTextBox1");
             this.toolStripTextBox1.KeyDown += new System.Windows.Forms.KeyEventHandler(this.toolStripTextBox1_KeyDown);
             // 
