@@ -150,7 +150,6 @@ namespace miniAlert
             this.comboBox1.SelectedIndexChanged += new System.EventHandler(this.comboBox1_SelectedIndexChanged);
             this.comboBox1.Size = new System.Drawing.Size(192, 20);
             this.comboBox1.TabIndex = 25;
-            this.comboBox1.SelectedIndexChanged += new System.EventHandler(this.comboBox1_SelectedIndexChanged);
             // 
             // label_selectLog
             // 
@@ -222,7 +221,6 @@ namespace miniAlert
             this.richTextBox1.Size = new System.Drawing.Size(538, 342);
             this.richTextBox1.TabIndex = 29;
             this.richTextBox1.Text = "";
-            this.richTextBox1.LinkClicked += new System.Windows.Forms.LinkClickedEventHandler(this.richTextBox1_LinkClicked);
             // 
             // BTNClose
             // 
