@@ -160,7 +160,7 @@ namespace miniAlert
             {
                 // Only the bare file name is stored in the list. Loading joins it back with the
                 // msglog folder.
-                p = s[i].LastIndexOf("\\");
+                p = s[i].LastIndexOfAny(new char[] { '\\', '/' });
                 if (p != -1)
                     fileName = s[i].Substring(p + 1);
                 else

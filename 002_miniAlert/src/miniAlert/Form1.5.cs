@@ -611,7 +611,7 @@ namespace miniAlert
 			MessageLogForm frm = new MessageLogForm();
 			for(i=0;i<s.Length;i++)
 			{
-				int j = s[i].LastIndexOf("\\");
+				int j = s[i].LastIndexOfAny(new char[] { '\\', '/' });
 				if (j!=-1) f = s[i].Substring(j+1); else f=s[i];
 				li = new ListViewItem(f);
 				frm.listView1.Items.Add(li);

@@ -1,0 +1,165 @@
+using System;
+using System.Drawing;
+using System.Linq;
+using System.Windows.Forms;
+using System.Xml;
+using miniAlert;
+using Xunit;
+
+namespace miniAlert.Tests
+{
+    public class WinQTests
+    {
+        /// <summary>Opens the main window, whose Init logs in to the IM server, and waits for the login.</summary>
+        internal static Form1 Open(Env env, string user, string password)
+        {
+            Form1 frm = env.OpenMainWindow(user, password);
+            Assert.True(Ui.WaitFor(() => Form1.m_winQ != null && Form1.m_winQ.fWinQLogon));
+            return frm;
+        }
+
+        /// <summary>A second IM client in the same process; its windows belong to the same main window.</summary>
+        internal static WinQ Client(Env env, Form1 frm, string name)
+        {
+            WinQ q = Ui.Run(() => new WinQ(frm, name, env.Server.BaseUrl, env.Server.WinQPort));
+            q.Login();
+            Assert.True(Ui.WaitFor(() => q.fWinQLogon));
+            return q;
+        }
+
+        private static ListViewItem Person(Form1 frm, string name)
+        {
+            return Ui.Get<ListView>(frm, "listView_ad").Items.Cast<ListViewItem>().First(i => i.Text == name);
+        }
+
+        private static ChatForm ChatWith(WinQ q, string name)
+        {
+            return q.chatFormList.Cast<ChatForm>().FirstOrDefault(f => f.sTalkWith == name);
+        }
+
+        [Fact]
+        public void BothLogInAndEachSeesTheOtherOnline()
+        {
+            using (Env env = new Env())
+            {
+                Form1 frm = Open(env, "lisi", "ls123");
+                WinQ zs = Client(env, frm, "张三");
+                Assert.True(Ui.WaitFor(() => zs.GetUserState("李四") != "离线" && Person(frm, "张三").ForeColor == Color.Blue));
+                Ui.Run(() => Ui.Call(frm, "link_updateOnlineUser_LinkClicked", null, null));
+                Assert.Contains("张三", Ui.Run(() => Ui.Get<ListView>(frm, "listView_adOnline").Items.Cast<ListViewItem>().Select(i => i.Text).ToArray()));
+                zs.Quit();
+            }
+        }
+
+        [Fact]
+        public void MessageOpensChatWindowAtPeerAndTheReplyComesBack()
+        {
+            using (Env env = new Env())
+            {
+                Form1 frm = Open(env, "lisi", "ls123");
+                WinQ zs = Client(env, frm, "张三");
+                ChatForm a = Ui.Run(() =>
+                {
+                    zs.OpenChatForm("", "李四", "");
+                    ChatForm f = ChatWith(zs, "李四");
+                    f.textBox2.Text = "你好";
+                    f.BTNSendMsg.PerformClick();
+                    return f;
+                });
+                Assert.True(Ui.WaitFor(() => ChatWith(Form1.m_winQ, "张三") != null && ChatWith(Form1.m_winQ, "张三").Visible
+                    && ChatWith(Form1.m_winQ, "张三").richTextBox1.Text.Contains("你好")));
+                Ui.Run(() =>
+                {
+                    ChatWith(Form1.m_winQ, "张三").textBox2.Text = "收到";
+                    ChatWith(Form1.m_winQ, "张三").BTNSendMsg.PerformClick();
+                });
+                Assert.True(Ui.WaitFor(() => a.richTextBox1.Text.Contains("收到")));
+                zs.Quit();
+            }
+        }
+
+        [Fact]
+        public void StateChangeShowsAtTheOtherSide()
+        {
+            using (Env env = new Env())
+            {
+                Form1 frm = Open(env, "lisi", "ls123");
+                WinQ zs = Client(env, frm, "张三");
+                // no input for 20 s (the X server's idle time) turns 张三 to 离开; the keep-alive sends it
+                Assert.True(Ui.WaitFor(() => { Ui.Call(zs, "Timer_CheckInputState_Tick", (object)null); return zs.UserState == "离开"; }, 30000));
+                zs.Timer_SendMyState_Tick(null);
+                Assert.True(Ui.WaitFor(() => Form1.m_winQ.GetUserState("张三") == "离开" && Person(frm, "张三").ImageIndex == 2));
+                // a state in the online-user list replaces the one already known
+                env.Server.SendImFrame("李四", "[server:onlineuser]张三:忙碌§");
+                Assert.True(Ui.WaitFor(() => Form1.m_winQ.GetUserState("张三") == "忙碌"));
+                zs.Quit();
+            }
+        }
+
+        [Fact]
+        public void SecondLoginOfTheSameUserStopsTheFirstFromRetrying()
+        {
+            using (Env env = new Env())
+            {
+                Form1 frm = Open(env, "lisi", "ls123");
+                WinQ first = Form1.m_winQ;
+                WinQ second = Client(env, frm, "李四");
+                Assert.True(Ui.WaitFor(() => first.RepeatLogin && Ui.Get<ToolStripLabel>(frm, "label_WinQStatus").Text == "离线"));
+                Assert.False(Ui.Run(() => Ui.Get<System.Windows.Forms.Timer>(frm, "Timer_AutoLoginWinQ").Enabled));
+                Assert.True(second.fWinQLogon);
+                second.Quit();
+            }
+        }
+
+        [Fact]
+        public void HistoryFormListsAndShowsTheSavedHistory()
+        {
+            using (Env env = new Env())
+            {
+                Form1 frm = Open(env, "lisi", "ls123");
+                // a received message, kept in msglog\张三.rtf when the chat window closes
+                Ui.Run(() => { Form1.m_winQ.OpenChatForm("", "张三", "see you at 3"); ChatWith(Form1.m_winQ, "张三").Close(); });
+                ListView ad = Ui.Get<ListView>(frm, "listView_ad");
+                ContextMenuStrip menu = Ui.Get<ContextMenuStrip>(frm, "contextMenu_person");
+                Ui.Run(() =>
+                {
+                    Ui.Get<TabControl>(frm, "tabControl1").SelectedTab = Ui.Get<TabPage>(frm, "tabPage_addbook");
+                    Person(frm, "张三").Selected = true;
+                    Ui.Call(menu, "SetSourceControl", ad); // what a right click on the list does (Mono)
+                    Ui.Call(frm, "ViewMessageLogMenu_Click", null, EventArgs.Empty);
+                });
+                MessageLogForm log = Ui.Run(() => Application.OpenForms.OfType<MessageLogForm>().Single());
+                Assert.Equal(new[] { "张三.rtf" }, Ui.Run(() => log.listView1.Items.Cast<ListViewItem>().Select(i => i.Text).ToArray()));
+                Ui.Run(() => log.listView1.Items[0].Selected = true);
+                Assert.True(Ui.WaitFor(() => log.richTextBox1.Text.Contains("see you at 3")));
+            }
+        }
+
+        [Fact]
+        public void SettingsDialogSavesWinQXmlAndOpenChatWindowsReloadIt()
+        {
+            using (Env env = new Env())
+            {
+                Form1 frm = Open(env, "lisi", "ls123");
+                ChatForm chat = Ui.Run(() => { Form1.m_winQ.OpenChatForm("", "张三", ""); return ChatWith(Form1.m_winQ, "张三"); });
+                Ui.OnForm<WinQSettingForm>(f =>
+                {
+                    f.checkBox_sound1.Checked = true;
+                    f.textBox_sound1.Text = "new.wav";
+                    f.radioButton_enter.Checked = true;
+                    f.textBox_quickReply.Text = "马上到\r\n稍等";
+                    f.button_ok.PerformClick();
+                });
+                Ui.Run(() => Ui.Call(frm, "ToolStripMenuItem_setting_Click", null, EventArgs.Empty));
+                Assert.Equal("EnterKey", chat.SendMsgKey);
+                Assert.Equal(new[] { "马上到", "稍等" }, Ui.Run(() => chat.contextMenuStrip1.Items.Cast<ToolStripItem>()
+                    .Where(i => (string)i.Tag == "QuickReplyItem").Select(i => i.Text).ToArray()));
+                XmlDocument doc = new XmlDocument();
+                doc.Load(Form1.mainPath + "\\WinQ.xml");
+                XmlNode sound = doc.SelectSingleNode("/WinQ/Sound1");
+                Assert.Equal("1", sound.Attributes[0].InnerText);
+                Assert.Equal("new.wav", sound.InnerText);
+            }
+        }
+    }
+}
