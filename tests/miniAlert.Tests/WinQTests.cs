@@ -1,5 +1,7 @@
 using System;
 using System.Drawing;
+using System.Drawing.Imaging;
+using System.IO;
 using System.Linq;
 using System.Windows.Forms;
 using System.Xml;
@@ -75,6 +77,25 @@ namespace miniAlert.Tests
                 });
                 Assert.True(Ui.WaitFor(() => a.richTextBox1.Text.Contains("收到")));
                 zs.Quit();
+            }
+        }
+
+        [Fact]
+        public void ChatWindowKeepsThePeersAvatarInTheAvatarFolder()
+        {
+            using (Env env = new Env())
+            {
+                Open(env, "lisi", "ls123");
+                env.Server.DataDir = env.Home;
+                Directory.CreateDirectory(Path.Combine(env.Home, "avatar"));
+                new Bitmap(8, 8).Save(Path.Combine(env.Home, "avatar", "张三.jpg"), ImageFormat.Jpeg);
+                string saved = Form1.mainPath + "\\Avatar\\张三.jpg";
+                ChatForm chat = Ui.Run(() => { Form1.m_winQ.OpenChatForm("", "张三", ""); return ChatWith(Form1.m_winQ, "张三"); });
+                Assert.True(Ui.WaitFor(() => File.Exists(saved) && Ui.Get<PictureBox>(chat, "pictureBox1").ImageLocation == saved));
+                // the next window shows the saved file without asking the server
+                File.Delete(Path.Combine(env.Home, "avatar", "张三.jpg"));
+                ChatForm again = Ui.Run(() => { chat.Close(); Form1.m_winQ.OpenChatForm("", "张三", ""); return ChatWith(Form1.m_winQ, "张三"); });
+                Assert.Equal(saved, Ui.Run(() => Ui.Get<PictureBox>(again, "pictureBox1").ImageLocation));
             }
         }
 
