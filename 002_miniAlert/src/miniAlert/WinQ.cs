@@ -351,8 +351,7 @@ namespace miniAlert
             {
                 LogDebugInfo("RecvCallBack:\r\n" +
                     ex.Message + "\r\n" + ex.StackTrace);
-                c.Shutdown(SocketShutdown.Both);
-                c.Close();
+                try { c.Shutdown(SocketShutdown.Both); c.Close(); } catch (Exception ee) { gb_text1 = ee.Message; }
 
                 KeepAlive = false;
                 fWinQLogon = false;
