@@ -23,6 +23,8 @@ namespace miniAlert.Tests
         private static readonly object startLock = new object();
         private static readonly List<KeyValuePair<Type, Func<Form, bool>>> handlers = new List<KeyValuePair<Type, Func<Form, bool>>>();
         public static readonly List<string> Messages = new List<string>();
+        /// <summary>True: message boxes are answered Yes (a confirm goes ahead) instead of being closed (No).</summary>
+        public static bool AnswerYes;
 
         // Started on first use, not in a static constructor: the UI thread reads Ui's fields itself.
         private static void Start()
@@ -52,7 +54,7 @@ namespace miniAlert.Tests
                 {
                     FieldInfo fi = f.GetType().GetField("msgbox_text", BindingFlags.NonPublic | BindingFlags.Instance);
                     lock (Messages) Messages.Add((string)fi.GetValue(f));
-                    f.Close();
+                    if (AnswerYes) f.DialogResult = DialogResult.Yes; else f.Close();
                     continue;
                 }
                 KeyValuePair<Type, Func<Form, bool>>[] list;
@@ -171,6 +173,7 @@ namespace miniAlert.Tests
             Server = new StandInServer(Path.Combine(Root, "stubs", "data"));
             Server.Start(0, 0);
             Ui.TakeMessages();
+            Ui.AnswerYes = false;
         }
 
         private static string FindRoot()

@@ -541,6 +541,8 @@ namespace miniAlert
         //退出程序
         public void Quit()
         {
+            KeepAlive = false;
+            fWinQLogon = false;
             try
             {
                 c.Shutdown(SocketShutdown.Both);
@@ -551,8 +553,6 @@ namespace miniAlert
                 string s = ex.Message;
             }
 
-            KeepAlive = false;
-            fWinQLogon = false;
             waitEvent.Set();
         }
         public delegate void UpdateOnlineUserDisplayDelegate();
