@@ -351,8 +351,7 @@ namespace miniAlert
             {
                 LogDebugInfo("RecvCallBack:\r\n" +
                     ex.Message + "\r\n" + ex.StackTrace);
-                c.Shutdown(SocketShutdown.Both);
-                c.Close();
+                try { c.Shutdown(SocketShutdown.Both); c.Close(); } catch (Exception ee) { gb_text1 = ee.Message; }
 
                 KeepAlive = false;
                 fWinQLogon = false;
@@ -455,6 +454,7 @@ namespace miniAlert
                                         {
                                             isInForm = true;
                                             user.State = sState;
+                                            m_winQUsers[j] = user;
                                         }
                                     }
                                     if (!isInForm)
@@ -542,6 +542,7 @@ namespace miniAlert
         public void Quit()
         {
             KeepAlive = false;
+            fWinQLogon = false;
             try
             {
                 c.Shutdown(SocketShutdown.Both);
@@ -552,7 +553,6 @@ namespace miniAlert
                 string s = ex.Message;
             }
 
-            fWinQLogon = false;
             waitEvent.Set();
         }
         public delegate void UpdateOnlineUserDisplayDelegate();
