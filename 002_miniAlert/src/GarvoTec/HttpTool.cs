@@ -63,6 +63,7 @@ namespace GarvoTec
 			// WriteCallBack and PostResponseCallback post their events through this context. If it
 			// is created on a worker thread, Current may be null and uiContext.Post would throw.
 			uiContext = SynchronizationContext.Current;
+			id = WindowsIdentity.GetCurrent();
 			// This replaces the process-wide ServicePointManager callback. Every HttpTool
 			// constructed re-installs it, and it applies to all HttpWebRequests in the process,
 			// not just this instance's.
@@ -112,8 +113,7 @@ namespace GarvoTec
             string strUrl = sUrl;
             string s;
 
-            // Skips the request entirely when no password is stored and id is an NTLM identity. id
-            // must be assigned before any Download* method is called.
+            // Skips the request entirely when no password is stored and id is an NTLM identity.
             if (sPassword == "" && id.AuthenticationType == "NTLM")
                 s = "";
             else
