@@ -45,11 +45,9 @@ namespace miniAlert
                 return;
             XmlDocument doc = new XmlDocument();
             doc.Load(sFileName);
-            textBox_sendTo.Text = doc.DocumentElement["SendTo"].InnerText;
-            textBox_copyTo.Text = doc.DocumentElement["CopyTo"].InnerText;
-            textBox_blindCopyTo.Text = doc.DocumentElement["BlindCopyTo"].InnerText;
-            textBox_title.Text = doc.DocumentElement["Subject"].InnerText;
-            textBox_body.Text = doc.DocumentElement["Body"].InnerText;
+            TextBox[] boxes = FieldBoxes();
+            for (int i = 0; i < aFieldName.Length; i++)
+                boxes[i].Text = doc.DocumentElement[aFieldName[i]].InnerText;
             foreach (XmlNode n in doc.DocumentElement.SelectNodes("File"))
                 listBox_files.Items.Add(n.InnerText);
         }
@@ -63,7 +61,7 @@ namespace miniAlert
             dlg.selectedBlindCopyTo = textBox_blindCopyTo.Text;
             if (dlg.ShowDialog() == DialogResult.OK)
             {
-                TextBox[] boxes = { textBox_sendTo, textBox_copyTo, textBox_blindCopyTo };
+                TextBox[] boxes = FieldBoxes();
                 for (int i = 0; i < 3; i++)
                 {
                     string s = "";
@@ -87,6 +85,14 @@ namespace miniAlert
                 listBox_files.Items.RemoveAt(listBox_files.SelectedIndex);
         }
 
+        // 邮件的字段：发送时是表单的字段名，暂存时是 XML 的元素名
+        private static readonly string[] aFieldName = { "SendTo", "CopyTo", "BlindCopyTo", "Subject", "Body" };
+
+        private TextBox[] FieldBoxes()
+        {
+            return new TextBox[] { textBox_sendTo, textBox_copyTo, textBox_blindCopyTo, textBox_title, textBox_body };
+        }
+
         private void button_send_Click(object sender, EventArgs e)
         {
             if (textBox_sendTo.Text.Trim() == "")
@@ -94,15 +100,13 @@ namespace miniAlert
                 CommonTools.msgbox("请填写收件人", "", "");
                 return;
             }
-            string[] aFieldName = { "SendTo", "CopyTo", "BlindCopyTo", "Subject", "Body" };
-            string[] aFieldValue = { textBox_sendTo.Text, textBox_copyTo.Text, textBox_blindCopyTo.Text, textBox_title.Text, textBox_body.Text };
             string[] aFileList = new string[listBox_files.Items.Count];
             listBox_files.Items.CopyTo(aFileList, 0);
 
             button_send.Enabled = false;
             string sUrl = Form1.g_mailServerName + "/" + Form1.g_mailFileName + "/Memo?CreateDocument";
             // HTTPPost2 reports its own message and returns "FAIL" when an attachment cannot be read.
-            string sRet = xHttp.HTTPPost2(sUrl, aFieldName, aFieldValue, aFileList, Form1.g_mailBodyField, progressBar1, label_progress, Form1.g_userName, Form1.getUserPassword());
+            string sRet = xHttp.HTTPPost2(sUrl, aFieldName, Array.ConvertAll(FieldBoxes(), b => b.Text), aFileList, Form1.g_mailBodyField, progressBar1, label_progress, Form1.g_userName, Form1.getUserPassword());
             button_send.Enabled = true;
             if (sRet.IndexOf("<!--SUCCESS-->") != -1)
             {
@@ -119,10 +123,9 @@ namespace miniAlert
             Directory.CreateDirectory(sDir);
             XmlDocument doc = new XmlDocument();
             doc.AppendChild(doc.CreateElement("MEMO"));
-            string[] aName = { "SendTo", "CopyTo", "BlindCopyTo", "Subject", "Body" };
-            string[] aValue = { textBox_sendTo.Text, textBox_copyTo.Text, textBox_blindCopyTo.Text, textBox_title.Text, textBox_body.Text };
-            for (int i = 0; i < aName.Length; i++)
-                doc.DocumentElement.AppendChild(doc.CreateElement(aName[i])).InnerText = aValue[i];
+            TextBox[] boxes = FieldBoxes();
+            for (int i = 0; i < aFieldName.Length; i++)
+                doc.DocumentElement.AppendChild(doc.CreateElement(aFieldName[i])).InnerText = boxes[i].Text;
             foreach (string f in listBox_files.Items)
                 doc.DocumentElement.AppendChild(doc.CreateElement("File")).InnerText = f;
             doc.Save(sDir + "\\" + textBox_title.Text + ".altavik");
