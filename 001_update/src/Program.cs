@@ -72,7 +72,7 @@ namespace update
                 }
                 Form1 frm = new Form1();
                 if (frm.ShowDialog() == DialogResult.OK)
-                    Process.Start(updatepath + "\\miniAlert.exe", "");
+                    Process.Start(Path.Combine(updatepath, "miniAlert.exe"), "");
             }
             catch (IOException err)
             {

@@ -9,7 +9,7 @@ namespace miniAlert.Tests
 {
     public class LoginTests
     {
-        private static SettingForm FillSettings(Env env, string password)
+        private static SettingForm FillSettings(Env env, string password, string user = "zhangsan")
         {
             SettingForm form = Ui.Run(() => new SettingForm());
             Ui.Run(() =>
@@ -17,7 +17,7 @@ namespace miniAlert.Tests
                 form.Show();
                 form.textBox_oaUrl.Text = env.Server.BaseUrl;
                 form.textBox_mailUrl.Text = "";
-                form.textBox_userName.Text = "zhangsan";
+                form.textBox_userName.Text = user;
                 form.textBox_password.Text = password;
                 form.checkBox_autoLogin.Checked = true;
                 form.button_ok.PerformClick();
@@ -50,11 +50,13 @@ namespace miniAlert.Tests
             using (Env env = new Env())
             {
                 Settings.Default.OAUrl = "";
-                SettingForm form = FillSettings(env, "wrong");
+                Assert.True(env.Login());   // the login in use, which a failed relogin leaves as it was
+                SettingForm form = FillSettings(env, "wrong", "lisi");
                 Assert.Equal(DialogResult.None, Ui.Run(() => form.DialogResult));
                 Assert.True(Ui.WaitFor(() => Ui.Messages.Count > 0));
                 Assert.Contains("登录失败", Ui.TakeMessages()[0]);
                 Assert.Equal("", Settings.Default.OAUrl);
+                Assert.Equal(new[] { "zhangsan", "zs123" }, new[] { Form1.g_userName, Form1.jiemi(Form1.g_password) });
             }
         }
 

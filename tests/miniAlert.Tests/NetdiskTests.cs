@@ -1,4 +1,5 @@
 using System.IO;
+using System.Linq;
 using System.Windows.Forms;
 using GarvoTec;
 using miniAlert;
@@ -8,15 +9,16 @@ namespace miniAlert.Tests
 {
     public class NetdiskTests
     {
-        // The page's DIV_Category would fill the combo; the WebBrowser loads no page under Mono, so the test does.
+        // Selecting the tab fills the folder combo from the server's categories, 我的文件 first.
         private static Form1 OpenNetdisk(Env env)
         {
             Form1 frm = env.OpenMainWindow();
             Ui.Run(() =>
             {
+                Ui.Get<TabControl>(frm, "tabControl1").SelectedTab = Ui.Get<TabPage>(frm, "tabPage_netdisk");
                 ComboBox combo = Ui.Get<ComboBox>(frm, "comboBox_uploadFileType");
-                combo.Items.Add("合同");
-                combo.SelectedIndex = 0;
+                Assert.Equal(new[] { "我的文件", "全部", "合同", "照片" }, combo.Items.Cast<string>());
+                combo.SelectedItem = "合同";
             });
             return frm;
         }

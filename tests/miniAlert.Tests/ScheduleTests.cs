@@ -101,7 +101,7 @@ namespace miniAlert.Tests
                     F<CheckBox>(frm, "checkBox_alertSMS").Checked = true;
                 });
                 Assert.Equal("每周一,三", Ui.Run(() => F<LinkLabel>(frm, "linkLabel_repeatSetting").Text));
-                Ui.Answer(DialogResult.Yes);
+                Ui.Answer(DialogResult.OK);
                 Add(frm, "晨会");
 
                 Appointment a = Find(env, "晨会");
@@ -188,7 +188,7 @@ namespace miniAlert.Tests
                     Ui.Call(frm, "GetAppointmentByDate", other.ToString("yyyy-MM-dd"));
                 });
                 Select(frm, "周报");
-                Ui.Answer(DialogResult.Yes);
+                Ui.Answer(DialogResult.OK);
                 Click(frm, "menu_deleteAppointment_Click");
                 Assert.Equal("成功取消", Ui.TakeMessages().Last());
                 Assert.Null(Find(env, "周报"));

@@ -20,7 +20,7 @@ namespace miniAlert.Tests
                 Assert.False(File.Exists(Path.Combine(Path.GetDirectoryName(typeof(Form1).Assembly.Location), "update.exe")));
                 Form1 frm = env.OpenMainWindow();
                 Ui.TakeMessages();
-                Ui.Answer(DialogResult.Yes);
+                Ui.Answer(DialogResult.OK);
                 Ui.Run(() => Ui.Call(frm, "menu_checkUpdate_Click", null, EventArgs.Empty));
                 string[] m = Ui.TakeMessages();
                 Assert.StartsWith("发现新版本的小秘书：9.9.9.9，", m[0]);

@@ -45,7 +45,7 @@ namespace miniAlert
 
         public static bool confirm(string sText)
         {
-            return MessageBox.Show(sText, "小秘书", MessageBoxButtons.YesNo, MessageBoxIcon.Question) == DialogResult.Yes;
+            return MessageBox.Show(sText, "小秘书", MessageBoxButtons.OKCancel, MessageBoxIcon.Question) == DialogResult.OK;
         }
 
         // 分隔符左边的内容，没有分隔符时返回空

@@ -218,6 +218,7 @@ namespace miniAlert
                     {
                         toolStripStatusLabel1.Text = "正在初始化......";
                         Application.DoEvents();
+                        MyFiles_GetCategoryDirect();
                     }
 
 

@@ -49,7 +49,7 @@ namespace miniAlert
 							{
 								curentPath = s.Substring(0,i);
 
-								Process.Start(curentPath+"\\update.exe");
+								Process.Start(Path.Combine(curentPath, "update.exe"));
 
 								Application.Exit();
 							}
@@ -133,7 +133,7 @@ namespace miniAlert
 			
 				CommonTools.msgbox("小秘书已经下载了最新的升级文件，请点击“确认”进行更新", "伟峰小秘书升级提示", "info");
 				//更新
-				Process.Start(Application.StartupPath + "\\update.exe");
+				Process.Start(Path.Combine(Application.StartupPath, "update.exe"));
 				//退出
 				Application.Exit();
 			}

@@ -1398,6 +1398,7 @@ namespace miniAlert
             this.label_WinQStatus,
             this.winQLabel});
             this.toolStrip1.Name = "toolStrip1";
+            this.toolStrip1.ContextMenuStrip = this.contextMenu_CreateNewDoc;
             // 
             // ic
             // 

@@ -54,6 +54,9 @@ namespace miniAlert
                 return;
             }
 
+            // 验证失败时恢复原来的设置，正在使用的登录不受影响
+            string sOldServer = Form1.g_serverName, sOldMailServer = Form1.g_mailServerName, sOldUser = Form1.g_userName, sOldPassword = Form1.g_password;
+            int iOldInterval = Form1.g_refreshInterval;
             Form1.g_serverName = sOAUrl;
             Form1.g_mailServerName = sMailUrl == "" ? sOAUrl : sMailUrl;
             Form1.g_userName = sUserName;
@@ -64,6 +67,11 @@ namespace miniAlert
             this.Cursor = Cursors.Default;
             if (!bOK)
             {
+                Form1.g_serverName = sOldServer;
+                Form1.g_mailServerName = sOldMailServer;
+                Form1.g_userName = sOldUser;
+                Form1.g_password = sOldPassword;
+                Form1.g_refreshInterval = iOldInterval;
                 CommonTools.msgbox("登录失败：用户名或密码不正确，或者无法连接服务器 " + sOAUrl + "。", "", "");
                 return;
             }

@@ -188,6 +188,7 @@ namespace miniAlert
             // textBox_quickReply
             // 
             this.textBox_quickReply.Location = new System.Drawing.Point(12, 157);
+            this.textBox_quickReply.AcceptsReturn = true;
             this.textBox_quickReply.Multiline = true;
             this.textBox_quickReply.Name = "textBox_quickReply";
             this.textBox_quickReply.ScrollBars = System.Windows.Forms.ScrollBars.Vertical;
