@@ -54,27 +54,22 @@ namespace miniAlert
                 return;
             }
 
-            // 验证失败时恢复原来的设置，正在使用的登录不受影响
-            string sOldServer = Form1.g_serverName, sOldMailServer = Form1.g_mailServerName, sOldUser = Form1.g_userName, sOldPassword = Form1.g_password;
-            int iOldInterval = Form1.g_refreshInterval;
+            // 验证失败时正在使用的登录不受影响：验证只用到服务器地址，其余设置在成功后才换
+            string sOldServer = Form1.g_serverName;
             Form1.g_serverName = sOAUrl;
-            Form1.g_mailServerName = sMailUrl == "" ? sOAUrl : sMailUrl;
-            Form1.g_userName = sUserName;
-            Form1.g_refreshInterval = 5;
-            Form1.g_password = Form1.jiami(textBox_password.Text);
             this.Cursor = Cursors.WaitCursor;
             bool bOK = CommonTools.GetUserInfo(sUserName, textBox_password.Text);
             this.Cursor = Cursors.Default;
             if (!bOK)
             {
                 Form1.g_serverName = sOldServer;
-                Form1.g_mailServerName = sOldMailServer;
-                Form1.g_userName = sOldUser;
-                Form1.g_password = sOldPassword;
-                Form1.g_refreshInterval = iOldInterval;
                 CommonTools.msgbox("登录失败：用户名或密码不正确，或者无法连接服务器 " + sOAUrl + "。", "", "");
                 return;
             }
+            Form1.g_mailServerName = sMailUrl == "" ? sOAUrl : sMailUrl;
+            Form1.g_userName = sUserName;
+            Form1.g_refreshInterval = 5;
+            Form1.g_password = Form1.jiami(textBox_password.Text);
 
             Settings setting = Settings.Default;
             setting.OAUrl = sOAUrl;
