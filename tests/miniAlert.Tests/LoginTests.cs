@@ -61,6 +61,28 @@ namespace miniAlert.Tests
         }
 
         [Fact]
+        public void ReloginAsAnotherUserQuitsThePreviousImConnection()
+        {
+            using (Env env = new Env())
+            {
+                Form1 frm = WinQTests.Open(env, "zhangsan", "zs123");
+                WinQ ww = WinQTests.Client(env, frm, "王五");
+                Assert.True(Ui.WaitFor(() => ww.GetUserState("张三") != "离线"));
+                Ui.OnForm<SettingForm>(f =>
+                {
+                    f.textBox_oaUrl.Text = env.Server.BaseUrl;
+                    f.textBox_userName.Text = "lisi";
+                    f.textBox_password.Text = "ls123";
+                    f.button_ok.PerformClick();
+                });
+                Ui.Run(() => Ui.Call(frm, "menu_openSetting_Click", null, EventArgs.Empty));
+                Assert.Equal("李四", Form1.g_userName2);
+                Assert.True(Ui.WaitFor(() => ww.GetUserState("张三") == "离线" && ww.GetUserState("李四") != "离线"));
+                ww.Quit();
+            }
+        }
+
+        [Fact]
         public void UnreachableServerFailsTheAccountCheck()
         {
             Form1.g_serverName = "http://127.0.0.1:1";

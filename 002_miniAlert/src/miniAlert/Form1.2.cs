@@ -351,6 +351,8 @@ namespace miniAlert
 				CommonTools.DomAuthSessId = "";
 				MessageBox.Show(miniAlert.Properties.Resources.RELOGIN_SUCCESS, "提示", 
 					MessageBoxButtons.OK, MessageBoxIcon.Information);
+				if(m_winQ != null)
+					m_winQ.Quit();
 				Init();
 
 				toolStripStatusLabel1.Text = miniAlert.Properties.Resources.CONNECTING_PLEASE_WAIT;
