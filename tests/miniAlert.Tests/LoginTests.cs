@@ -15,14 +15,19 @@ namespace miniAlert.Tests
             Ui.Run(() =>
             {
                 form.Show();
-                form.textBox_oaUrl.Text = env.Server.BaseUrl;
-                form.textBox_mailUrl.Text = "";
-                form.textBox_userName.Text = user;
-                form.textBox_password.Text = password;
-                form.checkBox_autoLogin.Checked = true;
-                form.button_ok.PerformClick();
+                Fill(form, env, password, user);
             });
             return form;
+        }
+
+        private static void Fill(SettingForm form, Env env, string password, string user)
+        {
+            form.textBox_oaUrl.Text = env.Server.BaseUrl;
+            form.textBox_mailUrl.Text = "";
+            form.textBox_userName.Text = user;
+            form.textBox_password.Text = password;
+            form.checkBox_autoLogin.Checked = true;
+            form.button_ok.PerformClick();
         }
 
         [Fact]
@@ -68,13 +73,7 @@ namespace miniAlert.Tests
                 Form1 frm = WinQTests.Open(env, "zhangsan", "zs123");
                 WinQ ww = WinQTests.Client(env, frm, "王五");
                 Assert.True(Ui.WaitFor(() => ww.GetUserState("张三") != "离线"));
-                Ui.OnForm<SettingForm>(f =>
-                {
-                    f.textBox_oaUrl.Text = env.Server.BaseUrl;
-                    f.textBox_userName.Text = "lisi";
-                    f.textBox_password.Text = "ls123";
-                    f.button_ok.PerformClick();
-                });
+                Ui.OnForm<SettingForm>(f => Fill(f, env, "ls123", "lisi"));
                 Ui.Run(() => Ui.Call(frm, "menu_openSetting_Click", null, EventArgs.Empty));
                 Assert.Equal("李四", Form1.g_userName2);
                 Assert.True(Ui.WaitFor(() => ww.GetUserState("张三") == "离线" && ww.GetUserState("李四") != "离线"));
