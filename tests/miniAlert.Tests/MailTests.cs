@@ -1,6 +1,10 @@
 using System;
 using System.IO;
 using System.Linq;
+using System.Net;
+using System.Net.Sockets;
+using System.Text;
+using System.Threading;
 using System.Windows.Forms;
 using miniAlert;
 using OAServer;
@@ -145,6 +149,34 @@ namespace miniAlert.Tests
                 Assert.Equal(2, left.Length);
                 Assert.Empty(left.Intersect(gone));
                 lock (env.Server.Sync) Assert.Equal(2, env.Server.MailOf("zhangsan").Count);
+            }
+        }
+
+        [Fact]
+        public void MailListLoadsAgainAfterADownloadBrokeOff()
+        {
+            using (Env env = new Env())
+            {
+                Form1 frm = env.OpenMainWindow();
+                // a mail server that drops the connection in the middle of the list
+                TcpListener l = new TcpListener(IPAddress.Loopback, 0);
+                l.Start();
+                new Thread(() =>
+                {
+                    using (TcpClient c = l.AcceptTcpClient())
+                    {
+                        c.GetStream().Read(new byte[8192], 0, 8192);
+                        byte[] b = Encoding.ASCII.GetBytes("HTTP/1.1 200 OK\r\nTransfer-Encoding: chunked\r\n\r\n2000\r\n" + new string('x', 5000));
+                        c.GetStream().Write(b, 0, b.Length);
+                    }
+                }).Start();
+                Form1.g_mailServerName = "http://127.0.0.1:" + ((IPEndPoint)l.LocalEndpoint).Port;
+                Ui.Run(() => Ui.Call(frm, "refresh", true));
+                l.Stop();
+                Form1.g_mailServerName = env.Server.BaseUrl;
+                lock (env.Server.Sync) env.Server.MailOf("zhangsan").Add(new MailItem { Subject = "新邮件", Sender = "王五" });
+                Ui.Run(() => Ui.Call(frm, "refresh", true));
+                Assert.Equal("邮件(4/5)", Ui.Run(() => Ui.Get<TabControl>(frm, "tabControl1").TabPages["tabPage_mail"].Text));
             }
         }
     }

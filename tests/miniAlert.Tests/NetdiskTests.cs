@@ -71,5 +71,41 @@ namespace miniAlert.Tests
                     Assert.Empty(env.Server.NetdiskDocs);
             }
         }
+
+        [Fact]
+        public void MissingAttachmentLeavesTheTempFileFreeForTheNextUpload()
+        {
+            using (Env env = new Env())
+            {
+                string file = Path.Combine(env.Home, "a.txt");
+                File.WriteAllText(file, "x");
+                HttpTool http = Ui.Run(() => new HttpTool());
+                Assert.False(Ui.Run(() => http.WriteTempPostData(null, null, new[] { file + ".gone" }, "NetdiskFile")));
+                Assert.True(Ui.Run(() => http.WriteTempPostData(null, null, new[] { file }, "NetdiskFile")));
+                File.Delete(Path.Combine(http.sMainPath, "temppost.dat"));
+            }
+        }
+
+        [Fact]
+        public void CancelStopsTheUpload()
+        {
+            using (Env env = new Env())
+            {
+                Form1 frm = OpenNetdisk(env);
+                string file = Path.Combine(env.Home, "big.bin");
+                File.WriteAllBytes(file, new byte[2 << 20]);
+                Ui.OnForm<Form1>(f =>
+                {
+                    Button cancel = Ui.Get<Button>(f, "button_cancelUpload");
+                    if (cancel.Visible)
+                        cancel.PerformClick();
+                    return cancel.Visible;
+                });
+                Ui.Run(() => Ui.Call(frm, "HandleUploadFile", (object)new[] { file }));
+                Assert.Contains("用户取消了操作", Ui.TakeMessages());
+                lock (env.Server.Sync)
+                    Assert.Empty(env.Server.NetdiskDocs);
+            }
+        }
     }
 }

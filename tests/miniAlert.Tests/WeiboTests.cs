@@ -2,7 +2,9 @@ using System;
 using System.IO;
 using System.Linq;
 using System.Windows.Forms;
+using GarvoTec;
 using miniAlert;
+using OAServer;
 using Xunit;
 
 namespace miniAlert.Tests
@@ -37,6 +39,26 @@ namespace miniAlert.Tests
                     Assert.Equal(env.Server.WeiboUploads.Single().Unid, post.AttachUnid);
                     Assert.Equal("周报.txt", Assert.Single(post.Files).Name);
                 }
+            }
+        }
+
+        [Fact]
+        public void UploadAfterACancelOnTheSameToolCompletes()
+        {
+            using (Env env = new Env())
+            {
+                Assert.True(env.Login());
+                string file = Path.Combine(env.Home, "图.txt");
+                File.WriteAllText(file, "x");
+                WinFormData data = new WinFormData();
+                data.AppendFile(StandInServer.WeiboField, file);
+                string reply = null;
+                HttpTool http = Ui.Run(() => new HttpTool { AuthCookie = CommonTools.DomAuthSessId });
+                http.OnHttpStateChange += (s, e) => { if (e.State == WinHttpState.Complete) reply = e.ServerResponse; };
+                http.Cancel();   // as the cancel button of an earlier upload does
+                Ui.Run(() => http.PostAsync(env.Server.BaseUrl + "/weboa/km/kmblog.nsf/FileUploadForm?CreateDocument", data, null));
+                Assert.True(Ui.WaitFor(() => reply != null));
+                lock (env.Server.Sync) Assert.Equal("x", System.Text.Encoding.UTF8.GetString(env.Server.WeiboUploads.Single().Files.Single().Data));
             }
         }
     }

@@ -81,9 +81,9 @@ namespace GarvoTec
 	
 		public void Cancel()
 		{
-			// The flag is only checked in WriteCallBack, so it stops PostAsync uploads between
-			// chunks. It is never reset, so after one Cancel every later upload on this instance
-			// stops at its first write.
+			// The flag is checked in WriteCallBack and HTTPPost2, so it stops an upload between
+			// chunks. PostAsync and HTTPPost2 clear it when they start, so a later upload on this
+			// instance runs to its end.
 			m_cancel=true;
 		}
 
@@ -260,6 +260,15 @@ namespace GarvoTec
                     {
                         return false;
                     }
+                    finally
+                    {
+                        // A failed read or write leaves the local file and the response open;
+                        // they are closed here so the file is not kept locked.
+                        if (fs != null)
+                            fs.Close();
+                        if (httpWResponse != null)
+                            httpWResponse.Close();
+                    }
                     break;
                 }//while
                 return true;
@@ -398,6 +407,15 @@ namespace GarvoTec
                             msgbox(e.Message, "");
                         return false;
                     }
+                    finally
+                    {
+                        // A failed read or write leaves the local file and the response open;
+                        // they are closed here so the file is not kept locked.
+                        if (fs != null)
+                            fs.Close();
+                        if (httpWResponse != null)
+                            httpWResponse.Close();
+                    }
                     break;
                 }//while(true)
                 return true;
@@ -520,7 +538,9 @@ namespace GarvoTec
 				byte[] byteResponse = new byte[cc];
 				// Only the first cc (4096) bytes of the reply are read. Longer replies are cut
 				// off. A shorter reply leaves trailing '\0' characters in the decoded string.
-				s.Read(byteResponse, 0, cc);
+				int n = 0, r;
+				while (n < cc && (r = s.Read(byteResponse, n, cc - n)) > 0)
+					n += r;
 				string sReturn = System.Text.Encoding.UTF8.GetString(byteResponse);
 				s.Close();
 
@@ -553,6 +573,7 @@ namespace GarvoTec
 
 				//构建postState对象
 				//
+				m_cancel = false;
 				postState=new RequestState();
 				// UserState is carried through every progress and completion event, so the caller
 				// can match events to uploads.
@@ -845,7 +866,9 @@ namespace GarvoTec
 				byte[] byteResponse = new byte[cc];
 				// Like the simple post, only the first 4096 bytes of the reply are read and
 				// decoded.
-				s.Read(byteResponse, 0, cc);
+				int n = 0, r;
+				while (n < cc && (r = s.Read(byteResponse, n, cc - n)) > 0)
+					n += r;
 				string sReturn = System.Text.Encoding.UTF8.GetString(byteResponse);
 				s.Close();
 
@@ -1120,7 +1143,7 @@ namespace GarvoTec
 					myRequestState.fs.Write(myRequestState.buffer,0,iread);
 					// The percent is computed in long integer arithmetic before conversion. 2048
 					// of 8192 gives 25. Without ContentLength (-1) the value is negative.
-					double rate = 100 * myRequestState.byteRead/myRequestState.response.ContentLength;
+					double rate = 100L * myRequestState.byteRead/myRequestState.response.ContentLength;
 
 
 					RenvoNoHttpEventArgs e = new RenvoNoHttpEventArgs();
@@ -1246,7 +1269,7 @@ namespace GarvoTec
 			System.IO.FileStream fs=null;
 			System.IO.Stream requestStream=null;
 			System.Net.HttpWebResponse httpWResponse;
-			System.Net.HttpWebRequest httpWRequest;
+			System.Net.HttpWebRequest httpWRequest=null;
 
 			byte[] postData = new byte[2];
 			postData[0] = (byte)13;
@@ -1264,6 +1287,7 @@ namespace GarvoTec
 				"--{0}--\r\n", sDataBoundary);
 
 			string sFileHead = "";
+			m_cancel = false;
 
 			string formdataTemplate = "--{0}\r\n";
 			formdataTemplate += "Content-Disposition: form-data; name=\"{1}\"\r\n";
@@ -1389,8 +1413,13 @@ namespace GarvoTec
 
 							// DoEvents lets the progress bar and label repaint during this
 							// blocking upload. It also lets other UI events, including a second
-							// upload, run in the middle of it.
+							// upload or the cancel button, run in the middle of it.
 							Application.DoEvents();
+							if (m_cancel)
+							{
+								httpWRequest.Abort();
+								return "USER_CANCELED";
+							}
 
 							numBytesRead = fs.Read(readBuffer, 0, iBufferSize);
 						}
@@ -1415,8 +1444,11 @@ namespace GarvoTec
 				httpWResponse = (HttpWebResponse)httpWRequest.GetResponse();
 
 				requestStream=httpWResponse.GetResponseStream();
-				numBytesRead = requestStream.Read(readBuffer,0,iBufferSize);
-				// Only the first read of up to 4096 bytes of the reply is returned.
+				numBytesRead = 0;
+				int n;
+				// The reply is read until it ends or fills the 4096-byte buffer; only that is returned.
+				while (numBytesRead < iBufferSize && (n = requestStream.Read(readBuffer, numBytesRead, iBufferSize - numBytesRead)) > 0)
+					numBytesRead += n;
 				sReturn = System.Text.Encoding.UTF8.GetString(readBuffer,0,numBytesRead);
 
 				httpWResponse.Close();
@@ -1427,6 +1459,9 @@ namespace GarvoTec
 				// On failure the exception text itself is returned, not "FAIL". Callers cannot
 				// tell an error text from a server reply by a fixed value.
 				sReturn= ex.Message;
+				// Abort releases the request stream and any response, so the connection is not held.
+				if (httpWRequest != null)
+					httpWRequest.Abort();
 			}
 			finally
 			{
@@ -1682,11 +1717,12 @@ namespace GarvoTec
 				for (int i = 0; i < aFileList.Length; i++)
 				{
 					// All files are checked first, so a missing file returns false before
-					// temppost.dat is touched. The output file has already been created and
-					// emptied by then.
+					// temppost.dat is written. The output file has already been created and
+					// emptied by then, so it is closed here.
 					if (!System.IO.File.Exists(aFileList[i]))
 					{
 						this.msgbox("无法访问要上传的附件： " + aFileList[i] + " ，操作取消。", "");
+						fsOut.Close();
 						return false;
 					}
 				}
