@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Linq;
 using System.Windows.Forms;
 using miniAlert;
@@ -78,6 +79,82 @@ namespace miniAlert.Tests
                 Assert.Equal("李四", Form1.g_userName2);
                 Assert.True(Ui.WaitFor(() => ww.GetUserState("张三") == "离线" && ww.GetUserState("李四") != "离线"));
                 ww.Quit();
+            }
+        }
+
+        /// <summary>The query of each later names.nsf?Login request.</summary>
+        private static List<string> LoginQueries(Env env)
+        {
+            List<string> q = new List<string>();
+            lock (env.Server.Sync)
+            {
+                Action<OAServer.Req> login = env.Server.Routes["names.nsf?login"];
+                env.Server.Routes["names.nsf?login"] = r => { q.Add(r.RawQuery); login(r); };
+            }
+            return q;
+        }
+
+        private static void OpenWithCheckedCookie(Env env, string url)
+        {
+            Settings.Default.CheckCookieBeforeOpen = true;
+            try
+            {
+                Ui.Run(() => Form1.openUrl3(url));
+                Assert.True(Ui.WaitFor(() => env.BrowserUrls().Any(u => u.EndsWith("RedirectTo=" + url))));
+            }
+            finally { Settings.Default.CheckCookieBeforeOpen = false; }
+        }
+
+        [Fact]
+        public void OpeningAPageLogsInWithoutThePasswordInTheUrl()
+        {
+            using (Env env = new Env())
+            {
+                Assert.True(env.Login());
+                List<string> q = LoginQueries(env);
+                CommonTools.DomAuthSessId = "";
+                Ui.Run(() => Form1.openUrl3(env.Server.BaseUrl + "/"));
+                Assert.Equal(new[] { "Login" }, q);
+                Assert.StartsWith("DomAuthSessId=", CommonTools.DomAuthSessId);
+            }
+        }
+
+        [Fact]
+        public void ExpiredSessionInTheMessagePollLogsInWithoutThePasswordInTheUrl()
+        {
+            using (Env env = new Env())
+            {
+                WinQTests.Open(env, "zhangsan", "zs123");
+                List<string> q = LoginQueries(env);
+                CommonTools.DomAuthSessId = "DomAuthSessId=0";
+                Assert.True(Ui.WaitFor(() => CommonTools.DomAuthSessId != "DomAuthSessId=0"));
+                Assert.Equal("Login", q[0]);
+                Assert.StartsWith("DomAuthSessId=", CommonTools.DomAuthSessId);
+            }
+        }
+
+        [Fact]
+        public void ExpiredCookieIsRenewedSilentlyBeforeOpening()
+        {
+            using (Env env = new Env())
+            {
+                Assert.True(env.Login());
+                List<string> q = LoginQueries(env);
+                CommonTools.DomAuthSessId = "DomAuthSessId=0";
+                OpenWithCheckedCookie(env, env.Server.BaseUrl + "/");
+                Assert.Equal(new[] { "Login" }, q);
+                Assert.Empty(Ui.TakeMessages());
+            }
+        }
+
+        [Fact]
+        public void FailedCookieCheckStillOpensThePage()
+        {
+            using (Env env = new Env())
+            {
+                Assert.True(env.Login());
+                lock (env.Server.Sync) env.Server.Routes["checkconnection?readform"] = r => { throw new Exception("down"); };
+                OpenWithCheckedCookie(env, env.Server.BaseUrl + "/");
             }
         }
 

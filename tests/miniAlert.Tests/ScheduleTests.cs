@@ -117,6 +117,24 @@ namespace miniAlert.Tests
         }
 
         [Fact]
+        public void CustomTypeWithAmpersandIsStoredWhole()
+        {
+            using (Env env = new Env())
+            {
+                Form1 frm = Open(env, "tabPage_schedule");
+                Ui.Run(() =>
+                {
+                    F<CheckBox>(frm, "checkBox_moreOption").Checked = true;
+                    F<RadioButton>(frm, "radio_typeElse").Checked = true;
+                    F<TextBox>(frm, "textBox_calendarType2").Text = "R&D";
+                    F<CheckBox>(frm, "checkBox_alertPopup").Checked = true;
+                });
+                Add(frm, "评审");
+                Assert.Equal("R&D", Find(env, "评审").Type);
+            }
+        }
+
+        [Fact]
         public void ScheduleFormSavesTheEdit()
         {
             using (Env env = new Env())

@@ -19,11 +19,13 @@ namespace miniAlert.Tests
                 // where it starts the updater (its catch reports the missing file) and never reaches Application.Exit.
                 Assert.False(File.Exists(Path.Combine(Path.GetDirectoryName(typeof(Form1).Assembly.Location), "update.exe")));
                 Form1 frm = env.OpenMainWindow();
+                // getVersion reads Application.ExecutablePath, here the test host (18.x), not miniAlert.exe (1.0.0.0)
+                lock (env.Server.Sync) env.Server.UpdateVersion = "99.9.9.9";
                 Ui.TakeMessages();
                 Ui.Answer(DialogResult.OK);
                 Ui.Run(() => Ui.Call(frm, "menu_checkUpdate_Click", null, EventArgs.Empty));
                 string[] m = Ui.TakeMessages();
-                Assert.StartsWith("发现新版本的小秘书：9.9.9.9，", m[0]);
+                Assert.StartsWith("发现新版本的小秘书：99.9.9.9，", m[0]);
                 Assert.Equal(2, m.Length);   // then UpdateForm closed with OK, and starting update.exe failed as above
                 lock (env.Server.Sync)
                 {
@@ -45,6 +47,19 @@ namespace miniAlert.Tests
                 Ui.Run(() => Ui.Call(frm, "menu_checkUpdate_Click", null, EventArgs.Empty));
                 Assert.Equal(new[] { "已经是最新版本了。" }, Ui.TakeMessages());
                 Assert.False(Directory.Exists(Path.Combine(CommonTools.MainPath, "autoupdate")));
+            }
+        }
+
+        [Fact]
+        public void SameVersionEndingInCarriageReturnIsNotNewer()
+        {
+            using (Env env = new Env())
+            {
+                Form1 frm = env.OpenMainWindow();
+                lock (env.Server.Sync) env.Server.UpdateVersion = (string)Ui.Run(() => Ui.Call(frm, "getVersion")) + "\r";
+                Ui.TakeMessages();
+                Ui.Run(() => Ui.Call(frm, "menu_checkUpdate_Click", null, EventArgs.Empty));
+                Assert.Equal(new[] { "已经是最新版本了。" }, Ui.TakeMessages());
             }
         }
 

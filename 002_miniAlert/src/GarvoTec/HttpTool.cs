@@ -1773,8 +1773,9 @@ namespace GarvoTec
 		/// 从URI获取Cookie信息
 		/// </summary>
 		/// <param name="sUrl">网址</param>
+		/// <param name="sPostData">登录表单（UserName=..&amp;Password=..，已URL编码），以POST提交，不放在网址里</param>
 		/// <returns></returns>
-		public string GetLoginCookie(string sUrl)
+		public string GetLoginCookie(string sUrl, string sPostData = null)
 		{
 			System.Net.HttpWebRequest webRequestGetCookie=null;
 			System.Net.HttpWebResponse httpWResponseTicket=null;
@@ -1786,6 +1787,16 @@ namespace GarvoTec
 				webRequestGetCookie = (HttpWebRequest)WebRequest.Create(sUrl);
 				webRequestGetCookie.Method = "GET";
 				webRequestGetCookie.CookieContainer = new CookieContainer();
+				if (sPostData != null)
+				{
+					byte[] postData = Encoding.UTF8.GetBytes(sPostData);
+					webRequestGetCookie.Method = "POST";
+					webRequestGetCookie.ContentType = "application/x-www-form-urlencoded";
+					webRequestGetCookie.ContentLength = postData.Length;
+					dataStream = webRequestGetCookie.GetRequestStream();
+					dataStream.Write(postData, 0, postData.Length);
+					dataStream.Close();
+				}
 
 				httpWResponseTicket = (HttpWebResponse)webRequestGetCookie.GetResponse();
 				strCook = httpWResponseTicket.Headers["Set-Cookie"];
@@ -1793,9 +1804,9 @@ namespace GarvoTec
 				// header the request itself carried.
 				if (strCook == null) strCook  = webRequestGetCookie.Headers["Cookie"];
 
-        // Everything from the last ';' is dropped, to keep the name=value pair. "ID=abc; path=/"
-        // becomes "ID=abc". A cookie with several attributes keeps all but the last one.
-        int semicolonIndex = strCook.LastIndexOf(";");
+        // Everything from the first ';' is dropped, to keep the name=value pair. "ID=abc; path=/; HttpOnly"
+        // becomes "ID=abc".
+        int semicolonIndex = strCook.IndexOf(";");
         if (semicolonIndex != -1) strCook = strCook.Substring(0, semicolonIndex);
 				httpWResponseTicket.Close();
 				return strCook;

@@ -96,7 +96,7 @@ namespace miniAlert
             
             if (checkBox_moreOption.Checked)
             {
-                serverAddr += "&RelatePerson=" + sRelatePerson;                
+                serverAddr += "&RelatePerson=" + HttpUtility.UrlEncode(sRelatePerson);                
                 if (checkBox_needStartTime.Checked)
                 {
                     serverAddr += "&StartTime=" + StartTime.Text + "&EndTime=" + EndTime.Text;
@@ -109,7 +109,7 @@ namespace miniAlert
                     sType = "待办事宜";
                 else
                     sType = textBox_calendarType2.Text;
-                serverAddr += "&Type=" + sType;
+                serverAddr += "&Type=" + HttpUtility.UrlEncode(sType);
                             
             
                         
@@ -479,7 +479,7 @@ namespace miniAlert
         {
             if (CommonTools.DomAuthSessId == "")
             {
-                CommonTools.DomAuthSessId = http.GetLoginCookie(g_serverName + "/names.nsf?Login&UserName=" + g_userName + "&Password=" + HttpUtility.UrlEncode(getUserPassword()));
+                CommonTools.DomAuthSessId = http.GetLoginCookie(g_serverName + "/names.nsf?Login", "UserName=" + HttpUtility.UrlEncode(g_userName) + "&Password=" + HttpUtility.UrlEncode(getUserPassword()));
                 lastGetSessionTime = DateTime.Now;
                 bool b;
                 b = CommonTools.InternetSetCookie(g_serverName, "", CommonTools.DomAuthSessId);
@@ -502,11 +502,10 @@ namespace miniAlert
         public static void TestCookieBeforeOpen(object sender, DownloadStringCompletedEventArgs e)
         {
             string sUrl = (string)e.UserState;
-            if (e.Result.IndexOf("_%EXPIRE%_") != -1 || e.Result.IndexOf("_%INCORRECTPASSWORD%_") != -1 || e.Result.IndexOf("names.nsf?Login") != -1)
+            if (e.Error == null && (e.Result.IndexOf("_%EXPIRE%_") != -1 || e.Result.IndexOf("_%INCORRECTPASSWORD%_") != -1 || e.Result.IndexOf("names.nsf?Login") != -1))
             {
 
-                CommonTools.DomAuthSessId = http.GetLoginCookie(g_serverName + "/names.nsf?Login&UserName=" + g_userName + "&Password=" + HttpUtility.UrlEncode(getUserPassword()));
-                MessageBox.Show("TestCookieBeforeOpen:<" + CommonTools.DomAuthSessId + ">");
+                CommonTools.DomAuthSessId = http.GetLoginCookie(g_serverName + "/names.nsf?Login", "UserName=" + HttpUtility.UrlEncode(g_userName) + "&Password=" + HttpUtility.UrlEncode(getUserPassword()));
                 lastGetSessionTime = DateTime.Now;
                 bool b;
                 b = CommonTools.InternetSetCookie(g_serverName, "", CommonTools.DomAuthSessId);

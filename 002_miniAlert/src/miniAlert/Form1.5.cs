@@ -26,9 +26,10 @@ namespace miniAlert
 			{
 				return "";
 			}
-			string serverVersion = files[0];
+			string serverVersion = files[0].Trim();
 			string clientVersion = getVersion();
-			if(serverVersion.CompareTo(clientVersion) > 0)
+			Version v;
+			if(Version.TryParse(serverVersion, out v) && v.CompareTo(new Version(clientVersion)) > 0)
 			{
 				if (CommonTools.confirm("发现新版本的小秘书："+files[0]+"，是否现在更新？"))
 				{
@@ -95,9 +96,10 @@ namespace miniAlert
 			{
 				return;
 			}
-			string serverVersion = files[0];
+			string serverVersion = files[0].Trim();
 			string clientVersion = getVersion();
-			if(serverVersion.CompareTo(clientVersion) <= 0)
+			Version v;
+			if(!Version.TryParse(serverVersion, out v) || v.CompareTo(new Version(clientVersion)) <= 0)
 			{
 				g_Updating=false;
 				return;
@@ -365,7 +367,7 @@ namespace miniAlert
 			{
 				return "";
 			}
-			XmlNodeList ns = g_addressXmlDoc.SelectNodes("/NAMES/DEPT/P[N='"+sName+"']");
+			XmlNodeList ns = g_addressXmlDoc.SelectNodes("/NAMES/DEPT/P[N="+XPathLiteral(sName)+"]");
 			if(ns.Count>0)
 			{
 				return ns[0].ChildNodes[0].InnerText+"|"+ns[0].ChildNodes[1].InnerText+"|"+ns[0].ChildNodes[2].InnerText+"|"+ns[0].ChildNodes[3].InnerText;
@@ -403,7 +405,7 @@ namespace miniAlert
 							//如果不存在则添加
 							if (CommonTools.ListViewFindItemExact(listView_adOnline, user.Name)==null)
 							{
-								ns = g_addressXmlDoc.SelectNodes("/NAMES/DEPT/P[N='"+user.Name+"']");
+								ns = g_addressXmlDoc.SelectNodes("/NAMES/DEPT/P[N="+XPathLiteral(user.Name)+"]");
 								if(ns.Count>0)
 								{
 									item = new ListViewItem(ns[0].ChildNodes[0].InnerText);
@@ -431,6 +433,8 @@ namespace miniAlert
 			catch(Exception e)
 			{
 				string msg = e.Message;			
+				listView_adOnline.EndUpdate();
+				this.label_update_onlineuser.Text = msg;
 			}
 			
 		}
@@ -810,7 +814,7 @@ namespace miniAlert
 			{
 				if(e.Result.IndexOf("_%EXPIRED%_")!=-1)
 				{
-					CommonTools.DomAuthSessId = http.GetLoginCookie(g_serverName+"/names.nsf?Login&UserName="+g_userName+"&Password="+HttpUtility.UrlEncode(getUserPassword()));
+					CommonTools.DomAuthSessId = http.GetLoginCookie(g_serverName+"/names.nsf?Login", "UserName="+HttpUtility.UrlEncode(g_userName)+"&Password="+HttpUtility.UrlEncode(getUserPassword()));
 					bool ret = CommonTools.InternetSetCookie(g_serverName, "", CommonTools.DomAuthSessId);      
 					this.GetMsgTimer_Tick(null, null);
 					return;
