@@ -147,5 +147,24 @@ namespace miniAlert.Tests
                 lock (env.Server.Sync) Assert.Equal(2, env.Server.MailOf("zhangsan").Count);
             }
         }
+
+        [Fact]
+        public void DeletingAMailGoneFromTheServerReportsTheError()
+        {
+            using (Env env = new Env())
+            {
+                Form1 frm = env.OpenMainWindow();
+                ListView mail = Ui.Get<ListView>(frm, "listView2");
+                Ui.Run(() =>
+                {
+                    Ui.Get<TabControl>(frm, "tabControl1").SelectedTab = Ui.Get<TabPage>(frm, "tabPage_mail");
+                    mail.Items[0].Selected = true;
+                });
+                lock (env.Server.Sync) env.Server.MailOf("zhangsan").Clear();   // deleted meanwhile in the browser
+                Ui.Answer(DialogResult.Yes);
+                Ui.Run(() => ContextMenuClick(frm, mail, "menu_deleteMailDoc"));
+                Assert.StartsWith("删除失败", Ui.TakeMessages().Last());
+            }
+        }
     }
 }

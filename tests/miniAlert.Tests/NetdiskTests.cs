@@ -1,3 +1,4 @@
+using System;
 using System.IO;
 using System.Linq;
 using System.Windows.Forms;
@@ -52,6 +53,23 @@ namespace miniAlert.Tests
                     Assert.Equal("价格表", System.Text.Encoding.UTF8.GetString(Assert.Single(doc.Files).Data));
                 }
                 Assert.False(File.Exists(Path.Combine(Ui.Get<HttpTool>(frm, "http").sMainPath, "temppost.dat")));
+            }
+        }
+
+        [Fact]
+        public void UploadDialogTakesAnyFilesAfterASavedMailWasOpened()
+        {
+            using (Env env = new Env())
+            {
+                Form1 frm = OpenNetdisk(env);
+                OpenFileDialog dlg = Ui.Get<OpenFileDialog>(frm, "openFileDialog1");
+                string shown = null;
+                Func<Form, bool> cancel = f => { if (f.GetType().Name != "DialogForm") return false; shown += dlg.Multiselect + dlg.Filter + ";"; f.Close(); return true; };
+                Ui.OnForm(cancel);
+                Ui.Run(() => Ui.Call(frm, "menu_openSavedMail_Click", null, EventArgs.Empty));
+                Ui.OnForm(cancel);
+                Ui.Run(() => Ui.Call(frm, "HandleUploadFile", (object)null));
+                Assert.Equal("False邮件暂存文件(*.altavik)|*.altavik;True;", shown);
             }
         }
 

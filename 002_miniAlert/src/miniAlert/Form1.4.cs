@@ -257,9 +257,9 @@ namespace miniAlert
         private void button_refreshMyFile_Click(object sender, EventArgs e)
         {
             String sUrl = g_mailFileName + "/RedirectToNetdisk?ReadForm";
-            // The browser logs in through names.nsf and is redirected to the network disk, so the
-            // page opens with the user's session.
-            webBrowser1.Url = new Uri(g_serverName + "/names.nsf?Login&UserName=" + g_userName + "&Password=" + Uri.EscapeDataString(getUserPassword()) + "&RedirectTo=" + sUrl);
+            // The browser posts the login form to names.nsf and is redirected to the network disk, so
+            // the page opens with the user's session and the password stays out of the URL.
+            webBrowser1.Navigate(new Uri(g_serverName + "/names.nsf?Login&RedirectTo=" + sUrl), null, System.Text.Encoding.UTF8.GetBytes("UserName=" + Uri.EscapeDataString(g_userName) + "&Password=" + Uri.EscapeDataString(getUserPassword())), "Content-Type: application/x-www-form-urlencoded\r\n");
         }
 
         private void comboBox_uploadFileType_SelectedIndexChanged(object sender, EventArgs e)
@@ -292,7 +292,7 @@ namespace miniAlert
         {
             String sUrl = g_mailFileName + "/RedirectToMyCategory?ReadForm";
             toolStripStatusLabel1.Text = "正在打开，请稍候......";
-            webBrowser1.Url = new Uri(g_serverName + "/names.nsf?Login&UserName=" + g_userName + "&Password=" + Uri.EscapeDataString(getUserPassword()) + "&RedirectTo=" + sUrl);
+            webBrowser1.Navigate(new Uri(g_serverName + "/names.nsf?Login&RedirectTo=" + sUrl), null, System.Text.Encoding.UTF8.GetBytes("UserName=" + Uri.EscapeDataString(g_userName) + "&Password=" + Uri.EscapeDataString(getUserPassword())), "Content-Type: application/x-www-form-urlencoded\r\n");
         }
 
         private void webBrowser1_Navigating(object sender, WebBrowserNavigatingEventArgs e)
@@ -321,8 +321,8 @@ namespace miniAlert
                 return;
             }
 
-            // The search text goes into the query as typed, and results are limited to 250.
-            string sSearch = g_serverName + g_mailFileName + "/($NetdiskSearchView)?SearchView&Query=" + sContent;
+            // The search text goes into the query escaped, and results are limited to 250.
+            string sSearch = g_serverName + g_mailFileName + "/($NetdiskSearchView)?SearchView&Query=" + Uri.EscapeDataString(sContent);
             sSearch += "&SearchMax=250";
             webBrowser1.Url = new Uri(sSearch);
         }
@@ -854,7 +854,8 @@ namespace miniAlert
                 String sRet = http.HTTPGet(sUrl, g_userName, getUserPassword());
 
                 // Success is detected only by this Chinese phrase in the agent's reply. A reply of
-                // "FAIL" or any other text leaves the list as it is, with no refresh.
+                // "FAIL" or any other text leaves the list as it is, with no refresh. Any text other
+                // than "FAIL" (which HTTPGet returns after its own message) is shown as the error.
                 if (sRet.IndexOf("成功删除") != -1)
                 {
                     CommonTools.msgbox("删除成功", "", "info");
@@ -862,7 +863,7 @@ namespace miniAlert
                 }
                 else if (sRet != "FAIL")
                 {
-
+                    CommonTools.msgbox("删除失败。错误信息：\n\n" + sRet, "", "");
                 }
             }
         }
@@ -1001,7 +1002,9 @@ namespace miniAlert
                 frm.ShowDialog();
                 frm.Dispose();
             }
-
+            // The dialog is shared with the upload and send-file buttons, which choose any files, several at once.
+            openFileDialog1.Multiselect = true;
+            openFileDialog1.Filter = "";
         }
 
         private void linkLabel1_LinkClicked(object sender, LinkLabelLinkClickedEventArgs e)
