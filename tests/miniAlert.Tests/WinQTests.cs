@@ -3,6 +3,9 @@ using System.Drawing;
 using System.Drawing.Imaging;
 using System.IO;
 using System.Linq;
+using System.Net;
+using System.Net.Sockets;
+using System.Text;
 using System.Windows.Forms;
 using System.Xml;
 using miniAlert;
@@ -96,6 +99,42 @@ namespace miniAlert.Tests
                 File.Delete(Path.Combine(env.Home, "avatar", "张三.jpg"));
                 ChatForm again = Ui.Run(() => { chat.Close(); Form1.m_winQ.OpenChatForm("", "张三", ""); return ChatWith(Form1.m_winQ, "张三"); });
                 Assert.Equal(saved, Ui.Run(() => Ui.Get<PictureBox>(again, "pictureBox1").ImageLocation));
+            }
+        }
+
+        [Fact]
+        public void LongMessageSplitAcrossReadsKeepsItsText()
+        {
+            using (Env env = new Env())
+            {
+                Open(env, "lisi", "ls123");
+                // 13 header bytes, so the 4096-byte read ends inside a two-byte character
+                string text = new string('中', 3000);
+                env.Server.SendImFrame("李四", "[from:张三#7]" + text + "§");
+                Assert.True(Ui.WaitFor(() => ChatWith(Form1.m_winQ, "张三") != null && ChatWith(Form1.m_winQ, "张三").richTextBox1.Text.Contains(text)));
+            }
+        }
+
+        [Fact]
+        public void RefusedLoginClosesTheConnection()
+        {
+            using (Env env = new Env())
+            {
+                Form1 frm = Open(env, "lisi", "ls123");
+                TcpListener server = new TcpListener(IPAddress.Loopback, 0);
+                server.Start();
+                int port = ((IPEndPoint)server.LocalEndpoint).Port;
+                WinQ q = Ui.Run(() => new WinQ(frm, "张三", "http://127.0.0.1", port));
+                q.Login();
+                using (TcpClient conn = server.AcceptTcpClient())
+                {
+                    conn.ReceiveTimeout = 5000;
+                    NetworkStream st = conn.GetStream();
+                    byte[] b = Encoding.ASCII.GetBytes("[server:login]no");
+                    st.Write(b, 0, b.Length);
+                    while (st.Read(b, 0, b.Length) > 0) { }   // a refused client closes; a timeout throws
+                }
+                server.Stop();
             }
         }
 

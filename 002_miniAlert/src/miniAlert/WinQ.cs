@@ -37,7 +37,7 @@ namespace miniAlert
                 string s = ex.Message;
             }
             if (e.UserState == "离线")
-                m_winQUsers.Clear();
+                lock (Form1.onlineUserLock) m_winQUsers.Clear();
             if (handler != null)
             {
                 handler(this, e);
@@ -74,6 +74,7 @@ namespace miniAlert
         private bool m_fRepeatLogin = false;
 
         private StringBuilder g_stringBuffer = new StringBuilder(4096);
+        private Decoder g_decoder = CommonTools.WinQEncoding.GetDecoder();//a character may be split across two reads
 
         //for detect user's action
         private System.Threading.Timer Timer_CheckInputState;
@@ -191,7 +192,7 @@ namespace miniAlert
                 OnWinQStateChange(ee);
 
                 //login
-                IPAddress hostadd = Dns.GetHostAddresses(serverName)[0];
+                IPAddress hostadd = Array.Find(Dns.GetHostAddresses(serverName), a => a.AddressFamily == AddressFamily.InterNetwork);
                 IPEndPoint ep = new IPEndPoint(hostadd, iPort);
 
                 c = new Socket(AddressFamily.InterNetwork, SocketType.Stream, ProtocolType.Tcp);
@@ -210,6 +211,7 @@ namespace miniAlert
 
                 if (text != "[server:login]ok")
                 {
+                    c.Close();
                     KeepAlive = false;
                     fWinQLogon = false;
 
@@ -228,6 +230,7 @@ namespace miniAlert
                     ee = new WinQEventArgs(m_sUserState);
                     OnWinQStateChange(ee);
 
+                    g_decoder.Reset();//a new connection starts no character
                     //创建receive thread
                     System.Threading.Thread nThread = new System.Threading.Thread(new ThreadStart(RecvThread));
                     nThread.Start();
@@ -239,6 +242,7 @@ namespace miniAlert
             catch (Exception ex)
             {
                 string s = ex.Message;
+                if (c != null) c.Close();
                 KeepAlive = false;
                 fWinQLogon = false;
 
@@ -286,7 +290,8 @@ namespace miniAlert
                 int bytesReceived = c.EndReceive(ar);
                 if (bytesReceived > 0)
                 {
-                    gb_text = CommonTools.WinQEncoding.GetString(buffWinQ, 0, bytesReceived);
+                    char[] chars = new char[g_decoder.GetCharCount(buffWinQ, 0, bytesReceived)];
+                    gb_text = new string(chars, 0, g_decoder.GetChars(buffWinQ, 0, bytesReceived, chars, 0));
                     j = gb_text.LastIndexOf(@"§");
                     if (j == -1)
                     {
@@ -326,7 +331,7 @@ namespace miniAlert
                     {
                         gb_text1 = ee.Message;
                     }
-                    m_winQUsers.Clear();
+                    lock (Form1.onlineUserLock) m_winQUsers.Clear();
                     KeepAlive = false;
                     fWinQLogon = false;
 
@@ -668,7 +673,7 @@ namespace miniAlert
             vLastInputInfo.cbSize = Marshal.SizeOf(vLastInputInfo);
             if (!GetLastInputInfo(ref vLastInputInfo))
                 return;
-            if (Environment.TickCount - (long)vLastInputInfo.dwTime > i * 1000)
+            if ((uint)Environment.TickCount - vLastInputInfo.dwTime > i * 1000)
                 s = "离开";
             else
                 s = "在线";
@@ -713,7 +718,7 @@ namespace miniAlert
                     }
 
                     sw = new StreamWriter(logPath, true, CommonTools.WinQEncoding);
-                    sw.Write(string.Format("{0:yyyy-MM-dd HH:mm:ss}\t{1}\r\n", DateTime.Now.ToString(), s));
+                    sw.Write(string.Format("{0:yyyy-MM-dd HH:mm:ss}\t{1}\r\n", DateTime.Now, s));
                 }
                 catch (Exception ex)
                 {
