@@ -120,5 +120,61 @@ namespace miniAlert.Tests
                 Assert.EndsWith("↓", Ui.Run(() => mail.Columns[2].Text));
             }
         }
+
+        static string[][] SearchRows(Form1 frm, string text)
+        {
+            Ui.Run(() =>
+            {
+                F<ToolStripTextBox>(frm, "toolStripTextBox1").Text = text;
+                Ui.Call(frm, "toolStripTextBox1_KeyDown", null, new KeyEventArgs(Keys.Return));
+            });
+            return Rows(F<ListView>(frm, "listView_ad"));
+        }
+
+        [Fact]
+        public void ApostropheInDepartmentNameListsSelectsAndSearches()
+        {
+            using (Env env = new Env())
+            {
+                lock (env.Server.Sync) env.Server.Users[0].Department = "O'Neil公司\\办公室";
+                Form1 frm = Open(env, "tabPage_addbook");
+                Assert.Equal(new[] { "张三" }, Rows(F<ListView>(frm, "listView_ad")).Select(r => r[0]));
+                Assert.Equal(new[] { "张三" }, ShowDepartment(frm, "O'Neil公司\\办公室").Select(r => r[0]));
+                Assert.Equal(new[] { new[] { "张三", "010-1234", "主任", "13800000001", "办公室" } }, SearchRows(frm, "张三"));
+            }
+        }
+
+        [Fact]
+        public void ShortEntryIsLeftOutAndUnreadableBookIsReported()
+        {
+            using (Env env = new Env())
+            {
+                Form1 frm = Open(env, "tabPage_addbook");
+                string file = System.IO.Path.Combine(Form1.mainPath, "AddressBook", "通讯录.xml");
+                System.IO.File.WriteAllText(file, System.IO.File.ReadAllText(file).Replace("<A>010-1234</A><B>13800000001</B>", ""));
+                Ui.Run(() => Ui.Call(frm, "InitAddressBook"));
+                Assert.Equal(new[] { "李四" }, Rows(F<ListView>(frm, "listView_ad")).Select(r => r[0]));
+                Assert.Equal(new[] { "李四" }, ShowDepartment(frm, "示例公司\\办公室").Select(r => r[0]));
+                Assert.Empty(SearchRows(frm, "张三"));
+                Assert.Equal(new[] { "没有结果" }, Ui.TakeMessages());
+                System.IO.File.WriteAllText(file, "<NAMES>");
+                Ui.Run(() => Ui.Call(frm, "InitAddressBook"));
+                Assert.StartsWith("通讯录读取失败：", Ui.TakeMessages().Single());
+            }
+        }
+
+        [Fact]
+        public void MissingBookFilesLeaveTreeClickAndSearchWorking()
+        {
+            using (Env env = new Env())
+            {
+                Form1 frm = Open(env, "tabPage_addbook");
+                System.IO.Directory.Delete(System.IO.Path.Combine(Form1.mainPath, "AddressBook"), true);
+                Ui.Run(() => Ui.Call(frm, "InitAddressBook"));
+                Assert.Empty(ShowDepartment(frm, "示例公司\\技术部"));
+                Assert.Empty(SearchRows(frm, "王五"));
+                Assert.StartsWith("通讯录读取失败：", Ui.TakeMessages().Single());
+            }
+        }
     }
 }

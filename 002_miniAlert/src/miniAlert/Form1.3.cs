@@ -66,7 +66,7 @@ namespace miniAlert
                 }
 
 
-                nodeList = g_addressXmlDoc.SelectNodes("/NAMES/DEPT[@name='" + g_userCurrentDepartment + "']/P");
+                nodeList = g_addressXmlDoc.SelectNodes("/NAMES/DEPT[@name=" + XPathLiteral(g_userCurrentDepartment) + "]/P[count(*)>3]");
                 n = nodeList.Count;
 
                 listView_ad.BeginUpdate();
@@ -88,12 +88,14 @@ namespace miniAlert
                 g_addressXmlDoc = null;
 
                 string sErrDescr = er.Message;
+                CommonTools.msgbox("通讯录读取失败：" + sErrDescr, "", "error");
             }
             catch (Exception er)
             {
                 g_addressXmlDoc = null;
 
                 string sErrDescr = er.Message;
+                CommonTools.msgbox("通讯录读取失败：" + sErrDescr, "", "error");
             }
         }
 
@@ -150,6 +152,8 @@ namespace miniAlert
                 XmlNodeList nodeList;
                 string sUserName = "";
 
+                if (g_addressXmlDoc == null)
+                    return;
                 XmlNode xnLimitItem = g_addressXmlDoc.SelectSingleNode("/NAMES/LimitItem/LimitPerson");
                 string sLimitPerson;
                 if (xnLimitItem != null)
@@ -164,7 +168,7 @@ namespace miniAlert
                 else
                     sCanView = "";
 
-                nodeList = g_addressXmlDoc.SelectNodes("/NAMES/DEPT[@name='" + sPath + "']/P");
+                nodeList = g_addressXmlDoc.SelectNodes("/NAMES/DEPT[@name=" + XPathLiteral(sPath) + "]/P[count(*)>3]");
                 int n = nodeList.Count;
                 if (n > 0)
                 {
@@ -220,7 +224,15 @@ namespace miniAlert
             string sFile = mainPath + "\\AddressBook\\通讯录.xml";
             XmlNodeList nodeList;
             XmlDocument xmlDoc = new XmlDocument();
-            xmlDoc.Load(sFile);
+            try
+            {
+                xmlDoc.Load(sFile);
+            }
+            catch (Exception er)
+            {
+                CommonTools.msgbox("通讯录读取失败：" + er.Message, "", "error");
+                return;
+            }
 
             sKeyword = toolStripTextBox1.Text.Trim();
             string lower = "abcdefghijklmnopqrstuvwxyz";
@@ -233,13 +245,13 @@ namespace miniAlert
             if (! g_viewOtherCompany)
             {                
                 for (int i = 0; i < listDept.Length; i++)
-                    sWhere += "contains(@name,'" + CommonTools.Left(listDept[i], "\\") + "\\') or ";
+                    sWhere += "contains(@name," + XPathLiteral(CommonTools.Left(listDept[i], "\\") + "\\") + ") or ";
                 if (sWhere != "")
                 {
                     sWhere = "[" + sWhere.Substring(0, sWhere.Length - 4) + "]";
                 }
             }
-            nodeList = xmlDoc.SelectNodes("/NAMES/DEPT" + sWhere + "/P[contains(B," + XPathLiteral(sKeyword) + ") or contains(A," + XPathLiteral(sKeyword) + ") or " +
+            nodeList = xmlDoc.SelectNodes("/NAMES/DEPT" + sWhere + "/P[count(*)>3][contains(B," + XPathLiteral(sKeyword) + ") or contains(A," + XPathLiteral(sKeyword) + ") or " +
                       "contains(translate(N,'" + lower + "','" + upper + "')," + XPathLiteral(sKeyword.ToUpper()) + ") or " +
                       "contains(translate(C,'" + lower + "','" + upper + "')," + XPathLiteral(sKeyword.ToUpper()) + ")" +
                       "]");
@@ -309,6 +321,7 @@ namespace miniAlert
         {
             AboutForm f = new AboutForm();
             f.ShowDialog();
+            f.Dispose();
         }
 
         private void menu_viewPersonDetail_Click(object sender, EventArgs e)
@@ -323,7 +336,6 @@ namespace miniAlert
 
         private void menu_sendMailToPerson_Click(object sender, EventArgs e)
         {
-            MemoForm f = new MemoForm();
             string sReceiver = "";
 
             int i = 0;
@@ -334,6 +346,7 @@ namespace miniAlert
                    sReceiver += lv.Items[lv.SelectedIndices[i]].Text + ",";
                 if (sReceiver != "")
                     sReceiver = sReceiver.Substring(0, sReceiver.Length - 1);
+                MemoForm f = new MemoForm();
                 f.textBox_sendTo.Text = sReceiver;
                 f.ShowDialog();
                 f.Dispose();
