@@ -109,5 +109,51 @@ namespace miniAlert.Tests
                 Assert.Equal("您有2个待办事宜尚未处理！|请尽快办理！|True", Ui.Run(() => f.label1.Text + "|" + f.textBox1.Text + "|" + f.Visible));
             }
         }
+
+        /// <summary>The stand-in's reply on route, passed through change.</summary>
+        private static void Change(Env env, string route, Func<string, string> change)
+        {
+            Action<Req> get = env.Server.Routes[route];
+            env.Server.Routes[route] = r => { get(r); r.Text(change(System.Text.Encoding.UTF8.GetString(r.Out))); };
+        }
+
+        private static string AfterCounts(string reply, string line)
+        {
+            return reply.Insert(reply.IndexOf("\r\n", reply.LastIndexOf("%DOCUMENT%COUNT%")) + 2, line + "\r\n");
+        }
+
+        [Fact]
+        public void TodoLineWithTooFewFieldsIsSkippedAndAnUnreadableReplyIsReported()
+        {
+            using (Env env = new Env())
+            {
+                Form1 frm = env.OpenMainWindow();
+                Assert.True(Ui.WaitFor(() => Titles(frm).Contains("待办事宜(2)")));
+                Change(env, "gettodo?openagent", s => AfterCounts(s, "2099-01-01 00:00§短行"));
+                Ui.Run(() => Ui.Call(frm, "menu_refresh_Click", null, null));
+                Assert.Contains("待办事宜(2)", Ui.Run(() => Titles(frm)));
+                Ui.TakeMessages();
+                env.Server.Routes["gettodo?openagent"] = r => r.Html("<html><body>错误</body></html>");
+                Ui.Run(() => Ui.Call(frm, "menu_refresh_Click", null, null));
+                Assert.Contains("服务器返回的数据格式不正确，可能是密码不正确或者权限不够。请尝试重新设置一下密码。", Ui.TakeMessages());
+            }
+        }
+
+        [Fact]
+        public void MailLineWithTooFewFieldsIsSkippedAndABadCountIsReported()
+        {
+            using (Env env = new Env())
+            {
+                Form1 frm = env.OpenMainWindow();
+                Assert.True(Ui.WaitFor(() => Titles(frm).Contains("邮件(3/4)")));
+                Change(env, "getmail?openagent", s => AfterCounts(s, "2099-01-01 00:00:00§Y§短行"));
+                Ui.Run(() => Ui.Call(frm, "menu_refresh_Click", null, null));
+                Assert.Equal(4, Ui.Run(() => Ui.Get<ListView>(frm, "listView2").Items.Count));
+                Ui.TakeMessages();
+                Change(env, "getmail?openagent", s => s.Replace("%DOCUMENT%COUNT%3", "%DOCUMENT%COUNT%三"));
+                Ui.Run(() => Ui.Call(frm, "menu_refresh_Click", null, null));
+                Assert.Contains(Ui.TakeMessages(), m => m.StartsWith("服务器返回的数据格式不正确。"));
+            }
+        }
     }
 }

@@ -60,6 +60,7 @@ namespace miniAlert
 						this.notifyIcon1.Icon = miniAlert.Properties.Resources.quasano_disabled;
 					else
 						this.notifyIcon1.Icon = miniAlert.Properties.Resources.disabled;
+					objAlertForm.Dispose();
 					return;
 				}
 				if (g_serverName.ToLower().IndexOf("lannotec.example") != -1)
@@ -94,7 +95,10 @@ namespace miniAlert
 				sLocalFile = CommonTools.MainPathPersonal + @"\temp-mail.txt";
 
 				if (!http.DownloadFile(sUrl, sLocalFile, "邮件", g_userName, getUserPassword(), null, fSilent))
+				{
+					objAlertForm.Dispose();
 					return;
+				}
 				//分析消息
 				ProcessMail(objAlertForm, sLocalFile, ref mailHeight, ref iTotalMessageCount, ref iNewMailCount, ref iUnreadMailCount);
 
@@ -130,7 +134,10 @@ namespace miniAlert
 					string sUrl = g_serverName + @"/weboa/common/winfreeinfo.nsf/gettongzhi?OpenAgent";
 					sLocalFile = CommonTools.MainPathPersonal + @"\temp-tongzhi.txt";
 					if (!http.DownloadFile(sUrl, sLocalFile, "通知公告", g_userName, getUserPassword(), null, fSilent))
+					{
+						objAlertForm.Dispose();
 						return;
+					}
 					//分析消息
 					ProcessTongzhi(objAlertForm, sLocalFile, ref mailHeight, ref iNewTongzhiCount);
 					if (iNewTongzhiCount > 0)
@@ -263,6 +270,8 @@ namespace miniAlert
                     if (sLine != "")
                     {
                         items = sLine.Split('§');
+                        if (items.Length < 7)
+                            continue;
                         ListViewItem item = new ListViewItem(items);
                         item.ImageIndex = 0;
                         //插入新行
@@ -285,6 +294,8 @@ namespace miniAlert
             catch (Exception ex)
             {
                 string err = ex.Message;
+                MessageBox.Show("服务器返回的数据格式不正确，可能是密码不正确或者权限不够。请尝试重新设置一下密码。", "提示",
+                    MessageBoxButtons.OK, MessageBoxIcon.Error);
             }
             finally
             {
@@ -710,6 +721,8 @@ namespace miniAlert
                         if (sLine != "")
                         {
                             items = sLine.Split('§');
+                            if (items.Length < 6)
+                                continue;
                             headCount = items[3].LastIndexOf("|");
                             if( headCount != -1 )
                             {
@@ -757,6 +770,8 @@ namespace miniAlert
             catch (Exception ex)
             {
                 string err = ex.Message;
+                MessageBox.Show("服务器返回的数据格式不正确。可能是因为密码不对引起的，请确认您的密码是否更改过。\n\n如果是，请使用“修改密码”的功能修改您的登录密码。", "提示",
+                    MessageBoxButtons.OK, MessageBoxIcon.Error);
             }
             finally
             {
@@ -799,6 +814,8 @@ namespace miniAlert
                     if (sLine != "")
                     {
                         items = sLine.Split('§');
+                        if (items.Length < 5)
+                            continue;
                         //插入新行
                         if (sOldFileNames.Length > 0)
                         {
