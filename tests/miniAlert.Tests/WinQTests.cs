@@ -182,5 +182,18 @@ namespace miniAlert.Tests
                 Assert.Equal("new.wav", sound.InnerText);
             }
         }
+
+        [Fact]
+        public void NewRecentContactTrimsALongListToTheLimit()
+        {
+            using (Env env = new Env())
+            {
+                Form1 frm = Open(env, "lisi", "ls123");
+                ListView recent = frm.listView_adRecent;
+                Ui.Run(() => { for (int i = 0; i < 30; i++) recent.Items.Add("旧" + i); });
+                Ui.Run(() => Ui.Call(frm, "WinQ_OnRecentContactChange", null, new RecentContactChangeEventArgs("张三")));
+                Assert.Equal(21, Ui.Run(() => recent.Items.Count));
+            }
+        }
     }
 }

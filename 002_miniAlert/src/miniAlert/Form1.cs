@@ -564,7 +564,7 @@ namespace miniAlert
 						int max = 20;
 					    if(listView_adRecent.Items.Count > max)
 						{
-							for (int i = max ; i < listView_adRecent.Items.Count ; i ++)
+							for (int i = listView_adRecent.Items.Count ; i > max ; i --)
 								listView_adRecent.Items[max].Remove();
 						}
 					}
