@@ -57,7 +57,7 @@ namespace update
             try
             {
                 string[] afile = Directory.GetFiles(savepath + "\\autoupdate\\", "*.*");
-                if (afile == null)
+                if (afile.Length == 0)
                 {
                     MessageBox.Show("错误：没有找到可供更新的文件");
                     return;

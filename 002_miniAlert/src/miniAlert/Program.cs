@@ -44,7 +44,7 @@ namespace miniAlert
                 {
                     if (Assembly.GetExecutingAssembly().
                     Location.Replace("/", "\\") ==
-                    current.MainModule.FileName)
+                    process.MainModule.FileName)
                     {
                         //返回已经存在的进程
                         return process;
