@@ -120,7 +120,7 @@ namespace miniAlert
             Form1.g_openHomepage = info["OPENHOMEPAGE"].InnerText == "Y";
             int.TryParse(info["DOWNLOADADDRESSBOOKDAYS"].InnerText, out Form1.g_downloadAddressBookDays);
             Form1.g_viewOtherCompany = info["VIEWOTHERCOMPANY"].InnerText == "Y";
-            DomAuthSessId = http.GetLoginCookie(Form1.g_serverName + "/names.nsf?Login&UserName=" + sUserName + "&Password=" + System.Web.HttpUtility.UrlEncode(sPassword));
+            DomAuthSessId = http.GetLoginCookie(Form1.g_serverName + "/names.nsf?Login", "UserName=" + System.Web.HttpUtility.UrlEncode(sUserName) + "&Password=" + System.Web.HttpUtility.UrlEncode(sPassword));
             Form1.lastGetSessionTime = DateTime.Now;
             return true;
         }

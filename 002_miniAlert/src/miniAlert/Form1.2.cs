@@ -40,7 +40,7 @@ namespace miniAlert
             if (CommonTools.DomAuthSessId == ""
                 || (System.DateTime.Now - lastGetSessionTime).TotalMinutes > 30)
 			{
-                CommonTools.DomAuthSessId = http.GetLoginCookie(g_serverName + "/names.nsf?Login&UserName=" + g_userName + "&Password=" + HttpUtility.UrlEncode(getUserPassword()));
+                CommonTools.DomAuthSessId = http.GetLoginCookie(g_serverName + "/names.nsf?Login", "UserName=" + HttpUtility.UrlEncode(g_userName) + "&Password=" + HttpUtility.UrlEncode(getUserPassword()));
 				lastGetSessionTime = DateTime.Now;
                 //call win32 API for SetCookie, so IE automatically logon.
                 bool b1 = CommonTools.InternetSetCookie(g_serverName, "", CommonTools.DomAuthSessId);
