@@ -86,5 +86,26 @@ namespace miniAlert.Tests
                 Assert.Contains("王五", Ui.Run(() => ((RichTextBox)tabs[1].Tag).Text));
             }
         }
+
+        [Fact]
+        public void FileDroppedAfterTheImConnectionBrokeIsReported()
+        {
+            using (Env env = new Env())
+            {
+                Form1 frm = WinQTests.Open(env, "zhangsan", "zs123");
+                string file = Path.Combine(env.Home, "a.txt");
+                File.WriteAllText(file, "x");
+                WinQ first = Form1.m_winQ;
+                ChatForm chat = Ui.Run(() => { first.OpenChatForm("", "李四", ""); return (ChatForm)first.chatFormList[0]; });
+                // a second login of 张三: the server drops the first one's connection
+                WinQ second = WinQTests.Client(env, frm, "张三");
+                Assert.True(Ui.WaitFor(() => first.RepeatLogin && !first.fWinQLogon));
+                Ui.TakeMessages();
+                Ui.Run(() => Ui.Call(chat, "ChatForm_DragDrop", chat, new DragEventArgs(new DataObject(DataFormats.FileDrop, new[] { file }),
+                    0, 0, 0, DragDropEffects.Link, DragDropEffects.Link)));
+                Assert.Contains(Ui.TakeMessages(), m => m.Contains("消息发送不成功"));
+                second.Quit();
+            }
+        }
     }
 }

@@ -182,5 +182,41 @@ namespace miniAlert.Tests
                 Assert.Equal("new.wav", sound.InnerText);
             }
         }
+
+        [Fact]
+        public void DownloadedAvatarIsSetOnTheUiThread()
+        {
+            using (Env env = new Env())
+            {
+                Open(env, "lisi", "ls123");
+                env.Server.DataDir = env.Home;
+                Directory.CreateDirectory(Path.Combine(env.Home, "avatar"));
+                new Bitmap(8, 8).Save(Path.Combine(env.Home, "avatar", "张三.jpg"), ImageFormat.Jpeg);
+                bool? fromWorker = null;
+                Ui.Run(() =>
+                {
+                    Form1.m_winQ.OpenChatForm("", "张三", "");
+                    PictureBox pb = Ui.Get<PictureBox>(ChatWith(Form1.m_winQ, "张三"), "pictureBox1");
+                    pb.LoadCompleted += (s, e) => fromWorker = pb.InvokeRequired;
+                });
+                Assert.True(Ui.WaitFor(() => fromWorker != null));
+                Assert.False(fromWorker.Value);
+            }
+        }
+
+        [Fact]
+        public void ChatHistoryListsOnlyThisContactsLogs()
+        {
+            using (Env env = new Env())
+            {
+                Open(env, "lisi", "ls123");
+                Directory.CreateDirectory(Form1.mainPath + "\\msglog");
+                foreach (string n in new[] { "张三", "张三_1", "张三丰" })
+                    File.WriteAllText(Form1.mainPath + "\\msglog\\" + n + ".rtf", @"{\rtf1 x}");
+                ChatForm chat = Ui.Run(() => { Form1.m_winQ.OpenChatForm("", "张三", ""); return ChatWith(Form1.m_winQ, "张三"); });
+                Assert.Equal(new[] { "张三.rtf", "张三_1.rtf" }, Ui.Run(() => Ui.Get<ComboBox>(chat, "comboBox1").Items.Cast<string>()
+                    .OrderBy(n => n, StringComparer.Ordinal).ToArray()));
+            }
+        }
     }
 }

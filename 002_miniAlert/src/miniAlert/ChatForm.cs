@@ -6,6 +6,7 @@ using System.Media;
 using System.Net.Sockets;
 using System.Runtime.InteropServices;
 using System.Text;
+using System.Text.RegularExpressions;
 using System.Threading;
 using System.Windows.Forms;
 using System.Xml;
@@ -123,7 +124,7 @@ namespace miniAlert
                     this.richTextBox1.SelectionFont = new Font("宋体", 10.5F, FontStyle.Regular);
                     this.richTextBox1.SelectionColor = Color.Black;
                     this.richTextBox1.SelectionIndent = 15;
-                    this.richTextBox1.AppendText(this.textBox2.Text);                    
+                    this.richTextBox1.AppendText(s);                    
                     this.richTextBox1.ScrollToCaret();
                     
                     // The input is cleared only after the send and the echo succeed. If either
@@ -154,7 +155,8 @@ namespace miniAlert
             if (!Directory.Exists(CommonTools.MainPath + "\\msglog"))
                 Directory.CreateDirectory(CommonTools.MainPath + "\\msglog");
             // The pattern "name*.rtf" also matches numbered rollover files such as "name_1.rtf",
-            // so every part of the history is listed.
+            // so every part of the history is listed. It also matches other contacts whose names
+            // begin with this one ("name2.rtf"), so only "name.rtf" and "name_N.rtf" are kept.
             string[] s = Directory.GetFiles(CommonTools.MainPath + "\\msglog", this.sTalkWith + "*.rtf");
             for (int i = 0; i < s.Length; i++)
             {
@@ -165,6 +167,8 @@ namespace miniAlert
                     fileName = s[i].Substring(p + 1);
                 else
                     fileName = s[i];
+                if (!Regex.IsMatch(fileName, "^" + Regex.Escape(this.sTalkWith) + "(_[0-9]+)?\\.rtf$", RegexOptions.IgnoreCase))
+                    continue;
                 this.comboBox1.Items.Add(fileName);
             }
             if (this.comboBox1.Items.Count > 0)
@@ -220,7 +224,8 @@ namespace miniAlert
                 }
                 else
                 {
-                    this.pictureBox1.ImageLocation = sAvatarLocal;
+                    // This runs on the worker thread, so the picture box is set on the UI thread.
+                    this.BeginInvoke(new LoadAvatarDelegate(delegate { this.pictureBox1.ImageLocation = sAvatarLocal; }));
                 }
             }
         }
@@ -534,7 +539,14 @@ namespace miniAlert
             {
                 // Only the first file's name is announced in the chat, even when several files
                 // were dropped.
-                SendMsg("发送文件：" + FileNames[0]);                
+                try
+                {
+                    SendMsg("发送文件：" + FileNames[0]);
+                }
+                catch (Exception ex)
+                {
+                    CommonTools.msgbox("提示：对方下线或者网络连接有问题，消息发送不成功。\n\n建议关闭聊天窗口，确认网络连接之后再试。\n\n详细信息：\n" + ex.Message, "", "error");
+                }
             }
         }
 
@@ -543,12 +555,12 @@ namespace miniAlert
             if (e.Data.GetDataPresent(DataFormats.FileDrop))
             {
                 Array s = (Array)(e.Data.GetData(DataFormats.FileDrop));
-                // The whole drop is refused when any item's attributes equal Directory. Otherwise
+                // The whole drop is refused when any item's attributes include Directory. Otherwise
                 // the link effect is shown.
                 for (int i = 0; i < s.Length; i++)
                 {
                     FileInfo fi = new FileInfo(s.GetValue(i).ToString());
-                    if (fi.Attributes == FileAttributes.Directory)
+                    if ((fi.Attributes & FileAttributes.Directory) == FileAttributes.Directory)
                     {
                         e.Effect = DragDropEffects.None;
                         return;
@@ -596,7 +608,7 @@ namespace miniAlert
             this.richTextBox1.SelectionFont = new Font("宋体", 10.5F, FontStyle.Regular);
             this.richTextBox1.SelectionColor = Color.Black;
             this.richTextBox1.SelectionIndent = 15;
-            this.richTextBox1.AppendText(text);
+            this.richTextBox1.AppendText(s);
             this.richTextBox1.ScrollToCaret();
         }
 
