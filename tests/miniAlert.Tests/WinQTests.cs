@@ -179,6 +179,7 @@ namespace miniAlert.Tests
                 Form1 frm = Open(env, "lisi", "ls123");
                 // a received message, kept in msglog\张三.rtf when the chat window closes
                 Ui.Run(() => { Form1.m_winQ.OpenChatForm("", "张三", "see you at 3"); ChatWith(Form1.m_winQ, "张三").Close(); });
+                File.WriteAllText(Form1.mainPath + "\\msglog\\张三丰.rtf", @"{\rtf1 x}");   // another contact's log
                 ListView ad = Ui.Get<ListView>(frm, "listView_ad");
                 ContextMenuStrip menu = Ui.Get<ContextMenuStrip>(frm, "contextMenu_person");
                 Ui.Run(() =>
