@@ -93,8 +93,17 @@ namespace miniAlert.Tests
                 Directory.CreateDirectory(Path.Combine(env.Home, "avatar"));
                 new Bitmap(8, 8).Save(Path.Combine(env.Home, "avatar", "张三.jpg"), ImageFormat.Jpeg);
                 string saved = Form1.mainPath + "\\Avatar\\张三.jpg";
-                ChatForm chat = Ui.Run(() => { Form1.m_winQ.OpenChatForm("", "张三", ""); return ChatWith(Form1.m_winQ, "张三"); });
+                bool? fromWorker = null;
+                ChatForm chat = Ui.Run(() =>
+                {
+                    Form1.m_winQ.OpenChatForm("", "张三", "");
+                    PictureBox pb = Ui.Get<PictureBox>(ChatWith(Form1.m_winQ, "张三"), "pictureBox1");
+                    pb.LoadCompleted += (s, e) => fromWorker = pb.InvokeRequired;
+                    return ChatWith(Form1.m_winQ, "张三");
+                });
                 Assert.True(Ui.WaitFor(() => File.Exists(saved) && Ui.Get<PictureBox>(chat, "pictureBox1").ImageLocation == saved));
+                Assert.True(Ui.WaitFor(() => fromWorker != null));
+                Assert.False(fromWorker.Value);   // the downloaded avatar is set on the UI thread
                 // the next window shows the saved file without asking the server
                 File.Delete(Path.Combine(env.Home, "avatar", "张三.jpg"));
                 ChatForm again = Ui.Run(() => { chat.Close(); Form1.m_winQ.OpenChatForm("", "张三", ""); return ChatWith(Form1.m_winQ, "张三"); });
@@ -233,27 +242,6 @@ namespace miniAlert.Tests
                 Ui.Run(() => { for (int i = 0; i < 30; i++) recent.Items.Add("旧" + i); });
                 Ui.Run(() => Ui.Call(frm, "WinQ_OnRecentContactChange", null, new RecentContactChangeEventArgs("张三")));
                 Assert.Equal(21, Ui.Run(() => recent.Items.Count));
-            }
-        }
-
-        [Fact]
-        public void DownloadedAvatarIsSetOnTheUiThread()
-        {
-            using (Env env = new Env())
-            {
-                Open(env, "lisi", "ls123");
-                env.Server.DataDir = env.Home;
-                Directory.CreateDirectory(Path.Combine(env.Home, "avatar"));
-                new Bitmap(8, 8).Save(Path.Combine(env.Home, "avatar", "张三.jpg"), ImageFormat.Jpeg);
-                bool? fromWorker = null;
-                Ui.Run(() =>
-                {
-                    Form1.m_winQ.OpenChatForm("", "张三", "");
-                    PictureBox pb = Ui.Get<PictureBox>(ChatWith(Form1.m_winQ, "张三"), "pictureBox1");
-                    pb.LoadCompleted += (s, e) => fromWorker = pb.InvokeRequired;
-                });
-                Assert.True(Ui.WaitFor(() => fromWorker != null));
-                Assert.False(fromWorker.Value);
             }
         }
 
