@@ -9,6 +9,15 @@ namespace miniAlert.Tests
 {
     public class WeiboTests
     {
+        static WeiboForm Open(Form1 frm)
+        {
+            return Ui.Run(() =>
+            {
+                Ui.Call(frm, "ToolStripMenuItem_weibo_Click", null, EventArgs.Empty);
+                return Application.OpenForms.OfType<WeiboForm>().Single();
+            });
+        }
+
         [Fact]
         public void PostWithAttachmentIsStoredWithItsText()
         {
@@ -17,11 +26,7 @@ namespace miniAlert.Tests
                 Form1 frm = env.OpenMainWindow();
                 string file = Path.Combine(env.Home, "周报.txt");
                 File.WriteAllText(file, "本周完成");
-                WeiboForm weibo = Ui.Run(() =>
-                {
-                    Ui.Call(frm, "ToolStripMenuItem_weibo_Click", null, EventArgs.Empty);
-                    return Application.OpenForms.OfType<WeiboForm>().Single();
-                });
+                WeiboForm weibo = Open(frm);
                 Assert.True(Ui.WaitFor(() => Ui.Get<string>(weibo, "bodyFieldName") != ""));
                 Ui.Run(() =>
                 {
@@ -37,6 +42,37 @@ namespace miniAlert.Tests
                     Assert.Equal(env.Server.WeiboUploads.Single().Unid, post.AttachUnid);
                     Assert.Equal("周报.txt", Assert.Single(post.Files).Name);
                 }
+                // the user is told, and the progress bar goes
+                Assert.True(Ui.WaitFor(() => Ui.Messages.Contains("发布成功！")));
+                Assert.False(Ui.Run(() => Ui.Get<ProgressBar>(weibo, "progressBar1").Visible));
+            }
+        }
+
+        [Fact]
+        public void TextWithoutAttachmentIsPosted()
+        {
+            using (Env env = new Env())
+            {
+                WeiboForm weibo = Open(env.OpenMainWindow());
+                Ui.Run(() =>
+                {
+                    weibo.textBox1.Text = "只有文字";
+                    Ui.Call(weibo, "button1_Click", null, EventArgs.Empty);
+                });
+                Assert.True(Ui.WaitFor(() => { lock (env.Server.Sync) return env.Server.WeiboPosts.Count == 1; }));
+                lock (env.Server.Sync) Assert.Equal("只有文字", env.Server.WeiboPosts[0].Text);
+            }
+        }
+
+        [Fact]
+        public void UnreachableServerIsReportedWhenTheFormOpens()
+        {
+            using (Env env = new Env())
+            {
+                Form1 frm = env.OpenMainWindow();
+                Form1.g_serverName = "http://127.0.0.1:1";
+                Open(frm);
+                Assert.True(Ui.WaitFor(() => Ui.Messages.Any(m => m.StartsWith("无法打开发布页面"))));
             }
         }
     }

@@ -61,9 +61,9 @@ namespace miniAlert
 	        if (Form1.g_serverName==null||Form1.g_serverName=="")
                 Form1.g_serverName = "http://192.168.1.3";
             if (Form1.g_userName==null||Form1.g_userName == "")
-                Form1.g_userName = "admin";
+                Form1.g_userName = Properties.Settings.Default.UserName;
             if (Form1.g_password==null||Form1.g_password == "")
-                Form1.g_password = "password";
+                Form1.g_password = Properties.Settings.Default.Password;
 
             imageList = new ImageList();
             imageList.ImageSize = new Size(64, 64);
@@ -88,6 +88,11 @@ namespace miniAlert
 
         void web_DownloadStringCompleted(object sender, DownloadStringCompletedEventArgs e)
         {
+            if (e.Error != null)
+            {
+                CommonTools.msgbox("无法打开发布页面：" + e.Error.Message, "提示", "");
+                return;
+            }
             bodyFieldName = CommonTools.GetBodyFieldName(e.Result);
         }
 
@@ -101,6 +106,7 @@ namespace miniAlert
                 String FilePath = CommonTools.MainPath + "\\Temp\\伟峰截图_"+String.Format("{0:yyyyMMdd}", DateTime.Now)+rnd.Next(9999) + ".png";
                 Image img = Clipboard.GetImage();
                 img.Save(FilePath, System.Drawing.Imaging.ImageFormat.Png);
+                img.Dispose();
                 addFile(FilePath);
             }
             else
@@ -127,6 +133,14 @@ namespace miniAlert
                 http.PostAsync(url, httpContent, null);
                 progressBar1.Visible = true;
             }
+            else if (textBox1.Text.Trim() != "")
+            {
+                // 没有附件时只发文字：按上传完成处理，AttachUNID 为空
+                GarvoTec.RenvoNoHttpEventArgs noAttachment = new GarvoTec.RenvoNoHttpEventArgs();
+                noAttachment.State = GarvoTec.WinHttpState.Complete;
+                noAttachment.ServerResponse = "";
+                http_OnHttpStateChange(this, noAttachment);
+            }
         }
 
         void http_OnHttpStateChange(object sender, GarvoTec.RenvoNoHttpEventArgs e)
@@ -152,6 +166,16 @@ namespace miniAlert
 
         void web_UploadStringCompleted(object sender, UploadStringCompletedEventArgs e)
         {
+            progressBar1.Visible = false;
+            if (e.Error != null)
+                CommonTools.msgbox("发布失败：" + e.Error.Message, "提示", "");
+            else
+                CommonTools.msgbox("发布成功！", "提示", "info");
+        }
+
+        private void button2_Click(object sender, EventArgs e)
+        {
+            this.Close();
         }
 
         private void listView1_KeyUp(object sender, KeyEventArgs e)
@@ -286,6 +310,7 @@ namespace miniAlert
             this.button2.TabIndex = 2;
             this.button2.Text = "取消";
             this.button2.UseVisualStyleBackColor = true;
+            this.button2.Click += new System.EventHandler(this.button2_Click);
             // 
             // listView1
             // 
