@@ -125,16 +125,16 @@ namespace miniAlert.Tests
                 Select(frm, "部门例会");
                 Ui.OnForm<ScheduleForm>(f =>
                 {
-                    F<TextBox>(f, "textBox_appointmentTitle").Text = "部门例会（改期）";
+                    F<TextBox>(f, "textBox_appointmentTitle").Text = "部门例会 & 改期=周三+1%";
                     F<RadioButton>(f, "radio_typeMemo").Checked = true;
                     // OK shows a message box: click later, so that Ui's watcher is free to close it
                     f.BeginInvoke(new MethodInvoker(F<Button>(f, "button_ok").PerformClick));
                 });
                 Click(frm, "listView_richeng_ItemActivate");
                 Assert.Equal(new[] { "更新成功！" }, Ui.TakeMessages());
-                Appointment a = Find(env, "部门例会（改期）");
+                Appointment a = Find(env, "部门例会 & 改期=周三+1%");
                 Assert.Equal(new[] { "备忘", Today, "09:00", "张三,李四" }, new[] { a.Type, a.Date, a.Start, a.Related });
-                Assert.Equal("部门例会（改期）", DayList(frm).Single().Text);
+                Assert.Equal("部门例会 & 改期=周三+1%", DayList(frm).Single().Text);
             }
         }
 

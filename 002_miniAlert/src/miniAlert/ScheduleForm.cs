@@ -4,6 +4,7 @@ using Newtonsoft.Json;
 using GarvoTec;
 using System.Xml;
 using System.Windows.Forms;
+using System.Web;
 
 namespace miniAlert
 {
@@ -247,12 +248,12 @@ namespace miniAlert
                 else sIsAlert += ",sms";
             }
 
-            string datas = "Title=" + textBox_appointmentTitle.Text + "&Planner=" + Form1.g_userName2 +
-                "&AppointmentKey=" + sType + "&CurDate=" + datestring;
+            string datas = "Title=" + HttpUtility.UrlEncode(textBox_appointmentTitle.Text) + "&Planner=" + HttpUtility.UrlEncode(Form1.g_userName2) +
+                "&AppointmentKey=" + HttpUtility.UrlEncode(sType) + "&CurDate=" + datestring;
 
             // Both times are always sent as the pickers' HH:mm text, even when no time was
             // specified.
-            datas = datas + "&StartTime=" + StartTime.Text + "&EndTime=" + EndTime.Text;
+            datas = datas + "&StartTime=" + HttpUtility.UrlEncode(StartTime.Text) + "&EndTime=" + HttpUtility.UrlEncode(EndTime.Text);
 
             // The unit is sent as "minute" or "day", the same words Load looks for.
             if (checkBox_needAlert.Checked)
@@ -263,7 +264,7 @@ namespace miniAlert
 
             // RelatedPerson is left out entirely when the field is blank.
             if (textBox_relatePerson.Text.Trim() != "")
-                datas = datas + "&RelatedPerson="+this.textBox_relatePerson.Text;
+                datas = datas + "&RelatedPerson="+HttpUtility.UrlEncode(this.textBox_relatePerson.Text);
 
 
             string retString = this.xHttp.HTTPPost(sURL, datas,
