@@ -39,6 +39,20 @@ namespace miniAlert.Tests
         }
 
         [Fact]
+        public void BookThatIsNotXmlIsReportedWhenThePickerOpens()
+        {
+            using (Env env = new Env())
+            {
+                string dir = System.IO.Path.Combine(CommonTools.MainPath, "AddressBook");
+                System.IO.Directory.CreateDirectory(dir);
+                foreach (string f in new[] { "组织架构.xml", "通讯录.xml" })
+                    System.IO.File.WriteAllText(System.IO.Path.Combine(dir, f), "<html><body>请先登录<br></body></html>");
+                Ui.Run(() => { using (SelectPersonForm dlg = new SelectPersonForm()) Ui.Call(dlg, "SelectPersonForm_Load", null, EventArgs.Empty); });
+                Assert.Contains(Ui.TakeMessages(), m => m.Contains("通讯录的数据格式不正确"));
+            }
+        }
+
+        [Fact]
         public void RestrictedPhoneIsBlankForOthers()
         {
             using (Env env = new Env())

@@ -52,17 +52,29 @@ namespace miniAlert
 			InitializeComponent();
 		}
 
-		private void InitAdd()
+		// Returns false when a file is not valid XML (an error page saved by a download, say);
+		// the message is shown and the tree and list show what could be read.
+		private bool InitAdd()
 		{
+			bool bLoaded = true;
 			xmlDept = new XmlDocument();
 			// With no resolver, Load does not fetch DTDs or entities the file refers to.
 			xmlDept.XmlResolver = null;
-			xmlDept.Load(Form1.mainPath+"\\AddressBook\\组织架构.xml");
 			xmlPerson = new XmlDocument();
 			xmlPerson.XmlResolver = null;
-			xmlPerson.Load(Form1.mainPath+"\\AddressBook\\通讯录.xml");
+			try
+			{
+				xmlDept.Load(Form1.mainPath+"\\AddressBook\\组织架构.xml");
+				xmlPerson.Load(Form1.mainPath+"\\AddressBook\\通讯录.xml");
+			}
+			catch(System.Xml.XmlException xmle)
+			{
+				CommonTools.msgbox(xmle.Message+"\r\n\r\n通讯录的数据格式不正确，这可能是因为用户名和密码不对引起的。\r\n请确认您设置的登录OA的密码是否正确？","","");
+				bLoaded = false;
+			}
 
 			InitAddressBook();
+			return bLoaded;
 		}
 		private void SelectPersonForm_Load(object sender, System.EventArgs e)
 		{
@@ -392,8 +404,8 @@ namespace miniAlert
 
 			if(this.DownloadAddressBook()==true)
 			{
-				InitAdd();
-				CommonTools.msgbox("更新成功！","","info");
+				if(InitAdd())
+					CommonTools.msgbox("更新成功！","","info");
 			}
 
 			button_update.Enabled=true;
