@@ -12,8 +12,8 @@ namespace miniAlert
     public class SelectFaceForm : System.Windows.Forms.Form
     {
         private Rectangle m_activeFace;
-        private int m_activeCol;
-        private int m_activeRow;
+        private int m_activeCol = -1;
+        private int m_activeRow = -1;
         private int m_selectedIndex;
 
         /// <summary>
@@ -80,7 +80,7 @@ namespace miniAlert
             if (m_faceImage != null)
                 img = m_faceImage;
             else
-                img = Properties.Resources.facebk;
+                img = m_faceImage = Properties.Resources.facebk;
 
             BufferedGraphicsContext context = BufferedGraphicsManager.Current;
             BufferedGraphics bufferedGraphics = context.Allocate(e.Graphics, this.ClientRectangle);
@@ -104,6 +104,7 @@ namespace miniAlert
             g.DrawRectangle(Pens.Red, m_activeFace);
 
             bufferedGraphics.Render(e.Graphics);
+            bufferedGraphics.Dispose();
         }
 
         private void SelectFaceForm_MouseMove(object sender, MouseEventArgs e)
@@ -165,6 +166,8 @@ namespace miniAlert
             {
                 components.Dispose();
             }
+            if (disposing && m_faceImage != null)
+                m_faceImage.Dispose();
             base.Dispose(disposing);
         }
 
