@@ -196,7 +196,7 @@ namespace OAServer
             else ParseForm(r.Form, r.Body);
         }
 
-        /// <summary>urlencoded body; in a body holding raw non-ASCII bytes (ScheduleForm sends it unencoded) '+' stays '+'.</summary>
+        /// <summary>urlencoded body; in a body holding raw non-ASCII bytes (sent unencoded) '+' stays '+'.</summary>
         public static void ParseForm(Dictionary<string, string> form, byte[] body)
         {
             bool raw = Array.Exists(body, b => b >= 0x80);

@@ -73,7 +73,7 @@ namespace miniAlert
             if (CommonTools.DomAuthSessId == ""||CommonTools.DomAuthSessId==null)
             {
                 HttpTool http = new HttpTool();
-                CommonTools.DomAuthSessId = http.GetLoginCookie(Form1.g_serverName + "/names.nsf?Login&UserName=" + HttpUtility.UrlEncode(Form1.g_userName) + "&Password=" + HttpUtility.UrlEncode(Form1.getUserPassword()));
+                CommonTools.DomAuthSessId = http.GetLoginCookie(Form1.g_serverName + "/names.nsf?Login", "UserName=" + HttpUtility.UrlEncode(Form1.g_userName) + "&Password=" + HttpUtility.UrlEncode(Form1.getUserPassword()));
 
             }
             web.Headers["Cookie"] = CommonTools.DomAuthSessId;
