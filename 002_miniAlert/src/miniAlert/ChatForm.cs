@@ -6,7 +6,6 @@ using System.Media;
 using System.Net.Sockets;
 using System.Runtime.InteropServices;
 using System.Text;
-using System.Text.RegularExpressions;
 using System.Threading;
 using System.Windows.Forms;
 using System.Xml;
@@ -167,7 +166,7 @@ namespace miniAlert
                     fileName = s[i].Substring(p + 1);
                 else
                     fileName = s[i];
-                if (!Regex.IsMatch(fileName, "^" + Regex.Escape(this.sTalkWith) + "(_[0-9]+)?\\.rtf$", RegexOptions.IgnoreCase))
+                if (!CommonTools.IsMessageLogOf(fileName, this.sTalkWith))
                     continue;
                 this.comboBox1.Items.Add(fileName);
             }

@@ -125,6 +125,15 @@ namespace miniAlert
             return true;
         }
 
+        /// <summary>
+        /// Whether a msglog file (a bare name or a path) is one of sName's logs: "name.rtf" or a rollover
+        /// "name_N.rtf". The search pattern "name*.rtf" also matches contacts whose names begin with sName.
+        /// </summary>
+        public static bool IsMessageLogOf(string sFile, string sName)
+        {
+            return Regex.IsMatch(sFile, "(^|[\\\\/])" + Regex.Escape(sName) + "(_[0-9]+)?\\.rtf$", RegexOptions.IgnoreCase);
+        }
+
         public static bool CheckUploadFileSize(long lSize)
         {
             if (lSize <= MaxUploadFileSize)

@@ -602,8 +602,7 @@ namespace miniAlert
 			if (lv.SelectedItems.Count<=0) return;
 
 			string[] s = Directory.GetFiles(mainPath+"\\msglog", lv.SelectedItems[0].Text+"*.rtf");
-			// "name*.rtf" also matches other contacts whose names begin with this one: keep "name.rtf" and "name_N.rtf"
-			s = Array.FindAll(s, f => System.Text.RegularExpressions.Regex.IsMatch(f, "[\\\\/]" + System.Text.RegularExpressions.Regex.Escape(lv.SelectedItems[0].Text) + "(_[0-9]+)?\\.rtf$", System.Text.RegularExpressions.RegexOptions.IgnoreCase));
+			s = Array.FindAll(s, f => CommonTools.IsMessageLogOf(f, lv.SelectedItems[0].Text));
 
 			if (s.Length==0)
 			{
