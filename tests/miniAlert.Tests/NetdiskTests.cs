@@ -111,7 +111,7 @@ namespace miniAlert.Tests
             {
                 Form1 frm = OpenNetdisk(env);
                 string file = Path.Combine(env.Home, "big.bin");
-                File.WriteAllBytes(file, new byte[2 << 20]);
+                File.WriteAllBytes(file, new byte[16 << 20]);   // long enough for the 100 ms watch to see the cancel button
                 Ui.OnForm<Form1>(f =>
                 {
                     Button cancel = Ui.Get<Button>(f, "button_cancelUpload");
