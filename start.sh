@@ -9,8 +9,8 @@ export PATH="$PWD/stubs:$PATH"
 case $what in
 server) dotnet build -v q stubs/OAServer >/dev/null && exec mono stubs/OAServer/bin/Debug/net48/OAServer.exe "${1:-18080}" "${2:-18081}" ;;
 miniAlert|update)
-  dotnet build -v q 002_miniAlert >/dev/null
-  out=002_miniAlert/bin/Debug/net48
+  dotnet build -v q miniAlert >/dev/null
+  out=miniAlert/bin/Debug/net48
   bash stubs/native/build.sh "$out"
   exec mono "$out/$what.exe" "$@" ;;
 esac

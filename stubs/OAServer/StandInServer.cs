@@ -53,7 +53,7 @@ namespace OAServer
         static string SuccessUnid(string unid) { return "<html><body><!--SUCCESS--><UNID>" + unid + "</UNID></body></html>"; }
 
         static readonly Random Rnd = new Random();
-        /// <summary>The protocol's check key (Form1.2 CheckMaster/jiemi2): 40 digits A then 40 digits R, A_i = code(c) + R_i - 1084, over "yyyy-MM-dd".</summary>
+        /// <summary>The protocol's check key (Form1.Refresh CheckMaster/jiemi2): 40 digits A then 40 digits R, A_i = code(c) + R_i - 1084, over "yyyy-MM-dd".</summary>
         public static string CheckKey(DateTime now)
         {
             var a = new StringBuilder(); var r = new StringBuilder();
