@@ -63,14 +63,14 @@ namespace miniAlert
 
                 //保证程序运行时同时不已经存在的运行实例，如果已经存在
                 //就取消当前进程的打开
-                Process thisProc = RunningInstance();
+                Process runningProc = RunningInstance();
                 // When another copy is found, the message is shown first, then that copy's window
                 // is raised, and this process exits before any setup.
-                if (thisProc != null)
+                if (runningProc != null)
                 {
 
                     MessageBox.Show(null, "您已经运行了一个小秘书，请点击屏幕右下角确认。\n\n这个程序即将退出。", Application.ProductName, MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
-                    HandleRunningInstance(thisProc);
+                    HandleRunningInstance(runningProc);
                     return;
                 }
             }
@@ -101,12 +101,11 @@ namespace miniAlert
                     useAutoLogin = true;
                 }
             }
-            catch (Exception ex1)
+            catch (Exception ex)
             {
                 // If reading the settings fails, the error is shown and useAutoLogin stays false,
                 // so the settings dialog follows.
-                string err1 = ex1.Message;
-                MessageBox.Show(err1);
+                MessageBox.Show(ex.Message);
             }
             finally
             {
