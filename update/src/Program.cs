@@ -10,17 +10,17 @@ namespace update
 {
     static class Program
     {
-        public delegate bool CallBack(int hwnd, int y);
+        public delegate bool CallBack(int hwnd, int lParam);
         [DllImport("user32.dll", EntryPoint = "EnumWindows")]
         //该函数枚举所有屏幕上的顶层窗口，并将窗口句柄传送给应用程序定义的回调函数
         //BOOL EnumWindows(增强版回调函数地址，应用程序提供的值);
-        public static extern int EnumWindows(CallBack x, int y);
+        public static extern int EnumWindows(CallBack callback, int lParam);
         [DllImport("user32", EntryPoint = "GetWindowText")]
         //该函数将获得指定窗口的标题栏文本（如果存在的话）
         //intGetWindowText(窗口句柄，获得的信息字符串，字符串的字符数目)
         public static extern int GetWindowText(int hwnd, StringBuilder lptrString, int nMaxCount);
 
-        public static bool renvono(int hwnd, int y)
+        public static bool renvono(int hwnd, int lParam)
         {
             StringBuilder title = new StringBuilder(512);
             GetWindowText(hwnd, title, 512);
