@@ -87,15 +87,13 @@ namespace miniAlert
             {
                 g_addressXmlDoc = null;
 
-                string sErrDescr = er.Message;
-                CommonTools.msgbox("通讯录读取失败：" + sErrDescr, "", "error");
+                CommonTools.msgbox("通讯录读取失败：" + er.Message, "", "error");
             }
             catch (Exception er)
             {
                 g_addressXmlDoc = null;
 
-                string sErrDescr = er.Message;
-                CommonTools.msgbox("通讯录读取失败：" + sErrDescr, "", "error");
+                CommonTools.msgbox("通讯录读取失败：" + er.Message, "", "error");
             }
         }
 
@@ -104,25 +102,25 @@ namespace miniAlert
         TreeNode AddTreeNode(TreeView tv, string sText)
         {
             TreeNode newNode = null;
-            TreeNode[] arr = null;
+            TreeNode[] parents = null;
 
             string sLeft = "";
-            int m = sText.LastIndexOf("\\");
-            if (m != -1)
-                sLeft = sText.Substring(0, m);
+            int iSep = sText.LastIndexOf("\\");
+            if (iSep != -1)
+                sLeft = sText.Substring(0, iSep);
             else
                 sLeft = "";
             if (sLeft != "")
             {
-                arr = tv.Nodes.Find(sLeft, true);
-                if (arr.Length != 0)
-                    newNode = arr[0].Nodes.Add(sText, sText.Substring(m + 1));
+                parents = tv.Nodes.Find(sLeft, true);
+                if (parents.Length != 0)
+                    newNode = parents[0].Nodes.Add(sText, sText.Substring(iSep + 1));
                 else
                 {
                     AddTreeNode(tv, sLeft);
-                    arr = tv.Nodes.Find(sLeft, true);
-                    if (arr.Length != 0)
-                        newNode = arr[0].Nodes.Add(sText, sText.Substring(m + 1));
+                    parents = tv.Nodes.Find(sLeft, true);
+                    if (parents.Length != 0)
+                        newNode = parents[0].Nodes.Add(sText, sText.Substring(iSep + 1));
                 }
             }
             else
@@ -298,10 +296,10 @@ namespace miniAlert
         public static string EncodeURI(string s)
         {
             int i;
-            byte[] arr = Encoding.UTF8.GetBytes(s);
+            byte[] bytes = Encoding.UTF8.GetBytes(s);
             string result = "";
-            for (i = 0; i < arr.Length; i++)
-                result += "%25" + string.Format("{0:x}", arr[i]);
+            for (i = 0; i < bytes.Length; i++)
+                result += "%25" + string.Format("{0:x}", bytes[i]);
             return result.ToUpper();
         }
         private void listView_ad_SelectedIndexChanged(object sender, EventArgs e)
@@ -328,9 +326,8 @@ namespace miniAlert
         {
             string sURL = "";
             ListView lv = (ListView)contextMenu_person.SourceControl;
-            string p = lv.Items[lv.SelectedIndices[0]].Text;
-            string p2 = HttpUtility.UrlEncode(p);
-            sURL = g_serverName + "/oanames.nsf/($VIMPeopleByLastName)/" + p2 + "?OpenDocument";
+            string sName = lv.Items[lv.SelectedIndices[0]].Text;
+            sURL = g_serverName + "/oanames.nsf/($VIMPeopleByLastName)/" + HttpUtility.UrlEncode(sName) + "?OpenDocument";
             openUrl3(sURL);
         }
 
