@@ -120,7 +120,7 @@ namespace miniAlert
                 frm.sUrl = sUrl;
                 frm.Text = "回复：" + listView1.Items[selItem].SubItems[4].Text.Replace("【系统提醒】", "");
                 frm.textBox_copyTo.Text = listView1.Items[selItem].SubItems[3].Text;
-                DialogResult ret = frm.ShowDialog();
+                frm.ShowDialog();
                 frm.Dispose();
             }
 
@@ -137,7 +137,7 @@ namespace miniAlert
                 frm.sUrl = sUrl;
                 frm.Text = "回复：" +  listView2.Items[selItem].SubItems[2].Text.Replace("【系统提醒】", "");
                 frm.textBox_copyTo.Text = listView2.Items[selItem].SubItems[1].Text;
-                DialogResult ret = frm.ShowDialog();
+                frm.ShowDialog();
                 frm.Dispose();
             }
         }
@@ -156,7 +156,7 @@ namespace miniAlert
                     MemoForm frm = new MemoForm();
                     frm.textBox_title.Text = "回复：" + listView2.Items[idx].SubItems[2].Text.Replace("【系统提醒】", "");
                     frm.textBox_sendTo.Text = listView2.Items[idx].SubItems[1].Text;
-                    DialogResult ret = frm.ShowDialog();
+                    frm.ShowDialog();
                     frm.Dispose();
                 }
             }
@@ -592,7 +592,7 @@ namespace miniAlert
             XmlNodeList nodes = null;
 
             //设置有日程或备忘录的黑体日期
-            DateTime[] lFrom = new DateTime[31];
+            DateTime[] boldedDates = new DateTime[31];
 
             try
             {
@@ -628,7 +628,7 @@ namespace miniAlert
                             int year = int.Parse(nodes[i].InnerText.Substring(0, 4));
                             int month = int.Parse(nodes[i].InnerText.Substring(5, 2));
                             int day = int.Parse(nodes[i].InnerText.Substring(8, 2));
-                            lFrom[x++] = new DateTime(year, month, day);
+                            boldedDates[x++] = new DateTime(year, month, day);
                         }
                         catch (Exception error)
                         {
@@ -640,7 +640,7 @@ namespace miniAlert
 
                 // Set for every month, so a date whose last item went is no longer bold. Unused
                 // slots keep the default DateTime value.
-                monthCalendar1.BoldedDates = lFrom;
+                monthCalendar1.BoldedDates = boldedDates;
 
                 //读提醒日期
                 String sAlertDoubleCheck = ",";
@@ -652,7 +652,7 @@ namespace miniAlert
                     sAlertDoubleCheck = ",";
                     x = 0;
                     String vDateTime = "";
-                    String vDoubleCheck = "";
+                    String vAlertDateTime = "";
 
                     for (i = 0; i < c; i++)
                     {
@@ -663,9 +663,9 @@ namespace miniAlert
 
                         loc = vDateTime.IndexOf("|");
                         if (loc != -1)
-                            vDoubleCheck = vDateTime.Substring(0, loc);
+                            vAlertDateTime = vDateTime.Substring(0, loc);
                         else
-                            vDoubleCheck = vDateTime;
+                            vAlertDateTime = vDateTime;
 
                         // Alerts are deduplicated by ID, so alertData can end with trailing null
                         // slots when IDs repeat.
@@ -673,7 +673,7 @@ namespace miniAlert
                         {
                             sAlertDoubleCheck = sAlertDoubleCheck + nodes[i].ChildNodes[7].InnerText + ",";
                             alertData[x] = new AlertData();
-                            alertData[x].sDateTime = vDoubleCheck;
+                            alertData[x].sDateTime = vAlertDateTime;
                             alertData[x++].sID = nodes[i].ChildNodes[7].InnerText;
                         }
                     }
@@ -831,7 +831,6 @@ namespace miniAlert
 
             int i;
             int loc = 0;
-            String sUnid;
             String sUrl = "";
             String sCollectUnid = "";
             String sData;
@@ -1047,7 +1046,7 @@ namespace miniAlert
                 frm.sUrl = sUrl;
                 frm.Text = "论坛回复：" + sTitle.Replace("【论坛】", "");
                 frm.textBox_copyTo.Text = sSender;
-                DialogResult ret = frm.ShowDialog();
+                frm.ShowDialog();
                 frm.Dispose();
             }
             else {
@@ -1067,10 +1066,10 @@ namespace miniAlert
             {
                 // The item's Name holds a server-relative path that is added after the server
                 // name.
-                int loc = lv.SelectedIndices[0];
-                if (loc >= 0)
+                int idx = lv.SelectedIndices[0];
+                if (idx >= 0)
                 {
-                    ListViewItem lvi = lv.Items[loc];
+                    ListViewItem lvi = lv.Items[idx];
                     string sURI = g_serverName + lvi.Name;
                     openUrl3(sURI);
                 }
