@@ -186,8 +186,8 @@ namespace miniAlert
 				{
 					sel = this.listView2.SelectedIndices[0];
 					sUrl = this.listView2.Items[sel].SubItems[3].Text;
-					int o = sUrl.IndexOf("|");
-					if(o!=-1)sUrl = sUrl.Substring(o+1);
+					int loc = sUrl.IndexOf("|");
+					if(loc!=-1)sUrl = sUrl.Substring(loc+1);
 					sUNID = CommonTools.getParamValue("ParentUNID", sUrl);
 					if(sUNID!="")
 					{
@@ -200,7 +200,7 @@ namespace miniAlert
 							dlg.sUrl = sUrl;
 							dlg.Text = "回复点评："+this.listView2.Items[sel].SubItems[2].Text.Replace("【系统提醒】","");
 							dlg.textBox_copyTo.Text = this.listView2.Items[sel].SubItems[1].Text;
-							DialogResult r = dlg.ShowDialog();
+							dlg.ShowDialog();
 							dlg.Dispose();
 						}
 					}
@@ -353,7 +353,7 @@ namespace miniAlert
 		}
 
 
-		private void button1_Click_3(object sender, System.EventArgs e)
+		private void TestAsyncDownload_Click(object sender, System.EventArgs e)
 		{	
 			
 
@@ -382,7 +382,7 @@ namespace miniAlert
 			tabPage_online.Text = Properties.Resources.TABLABEL_ONLINE_USER + "(" + m_winQ.m_winQUsers.Count.ToString() + ")";
 		}
 
-		private void GetAllOnlineUser2()
+		private void RefreshOnlineUserList()
 		{
 			ListViewItem item;
 			XmlNodeList ns;
@@ -601,10 +601,10 @@ namespace miniAlert
 			ListView lv = (ListView)this.contextMenu_person.SourceControl;
 			if (lv.SelectedItems.Count<=0) return;
 
-			string[] s = Directory.GetFiles(mainPath+"\\msglog", lv.SelectedItems[0].Text+"*.rtf");
-			s = Array.FindAll(s, f => CommonTools.IsMessageLogOf(f, lv.SelectedItems[0].Text));
+			string[] logFiles = Directory.GetFiles(mainPath+"\\msglog", lv.SelectedItems[0].Text+"*.rtf");
+			logFiles = Array.FindAll(logFiles, f => CommonTools.IsMessageLogOf(f, lv.SelectedItems[0].Text));
 
-			if (s.Length==0)
+			if (logFiles.Length==0)
 			{
 				CommonTools.msgbox("没有相关的消息记录。", "提示", "");
 				return;
@@ -614,10 +614,10 @@ namespace miniAlert
 			string f="";
 			ListViewItem li;
 			MessageLogForm frm = new MessageLogForm();
-			for(i=0;i<s.Length;i++)
+			for(i=0;i<logFiles.Length;i++)
 			{
-				int j = s[i].LastIndexOfAny(new char[] { '\\', '/' });
-				if (j!=-1) f = s[i].Substring(j+1); else f=s[i];
+				int j = logFiles[i].LastIndexOfAny(new char[] { '\\', '/' });
+				if (j!=-1) f = logFiles[i].Substring(j+1); else f=logFiles[i];
 				li = new ListViewItem(f);
 				frm.listView1.Items.Add(li);
 			}
@@ -722,7 +722,7 @@ namespace miniAlert
 
 		private void link_updateOnlineUser_LinkClicked(object sender, System.Windows.Forms.LinkLabelLinkClickedEventArgs e)
 		{
-			GetAllOnlineUser2();
+			RefreshOnlineUserList();
 		}
 
 		private void menuItem_SendFile_Click(object sender, System.EventArgs e)
@@ -756,8 +756,8 @@ namespace miniAlert
 			}
 			if(!fFind)
 			{
-				FileTransferLogForm am = new FileTransferLogForm();
-				am.Show();     
+				FileTransferLogForm logForm = new FileTransferLogForm();
+				logForm.Show();     
 			}
 		}
 
@@ -849,18 +849,18 @@ namespace miniAlert
 
 		private void HandleNewMessage(string json, bool fFrom)
 		{
-			bool r = false;
+			bool fFound = false;
 			WinQMainForm frm=null;
 			foreach(Form f in Application.OpenForms)
 			{
 				if(f.Name=="WinQMainForm")
 				{
 					frm = (WinQMainForm)f;
-					r = true;
+					fFound = true;
 				}
 			}
 
-			if(!r)
+			if(!fFound)
 			{
 				frm = new WinQMainForm();
 				frm.Show();
