@@ -2,7 +2,7 @@ using System;
 using System.Drawing;
 using System.Windows.Forms;
 
-namespace WindowsFormsApplication4
+namespace miniAlert
 {
     /// <summary>
     /// 表情选择：把表情图 FaceImage 按格子显示，点击的格子是 SelectedIndex。

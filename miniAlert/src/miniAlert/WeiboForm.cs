@@ -22,7 +22,7 @@ namespace miniAlert
         private System.Windows.Forms.ListView listView1;
         private System.Windows.Forms.OpenFileDialog openFileDialog1;
         private System.Windows.Forms.ProgressBar progressBar1;
-        private WindowsFormsApplication4.FaceSelector faceSelector1;
+        private miniAlert.FaceSelector faceSelector1;
         public System.Windows.Forms.TextBox textBox1;
         string bodyFieldName = "";
         private IContainer components = null;
@@ -241,7 +241,7 @@ namespace miniAlert
             this.listView1 = new System.Windows.Forms.ListView();
             this.openFileDialog1 = new System.Windows.Forms.OpenFileDialog();
             this.progressBar1 = new System.Windows.Forms.ProgressBar();
-            this.faceSelector1 = new WindowsFormsApplication4.FaceSelector();
+            this.faceSelector1 = new miniAlert.FaceSelector();
             this.SuspendLayout();
             // 
             // textBox1
