@@ -168,10 +168,10 @@ namespace miniAlert
                         // The lead time is the second '|' part. If it isn't a number, or exceeds
                         // the spinner's 1000 maximum, this throws into the catch. With no '|', it
                         // falls back to 5.
-                        string[] p = aSchedule.ChildNodes[6].InnerText.Split('|');
+                        string[] alertParts = aSchedule.ChildNodes[6].InnerText.Split('|');
 
-                        if (p.Length > 1)
-                            this.numericUpDown_preAlertTime.Value = int.Parse(p[1]);
+                        if (alertParts.Length > 1)
+                            this.numericUpDown_preAlertTime.Value = int.Parse(alertParts[1]);
                         else
                             this.numericUpDown_preAlertTime.Value = 5;
 
@@ -225,7 +225,7 @@ namespace miniAlert
             string sURL = Form1.g_serverName + @"/weboa/common/schedule.nsf/0/" + this.sID + @"?SaveDocument";
 
             string sType = "";
-            string sIsAlert = "";
+            string sInformType = "";
             // The server expects the date as yyyy-MM-dd.
             string datestring = string.Format("{0:yyyy-MM-dd}", this.dateTimePicker1.Value);
 
@@ -241,11 +241,11 @@ namespace miniAlert
 
             // InformType is "popup", "sms" or "popup,sms". It is empty when alerts are on but
             // neither box is ticked.
-            if (checkBox_alertPopup.Checked) sIsAlert = "popup";
+            if (checkBox_alertPopup.Checked) sInformType = "popup";
             if (checkBox_alertSMS.Checked)
             {
-                if (sIsAlert == "") sIsAlert = "sms";
-                else sIsAlert += ",sms";
+                if (sInformType == "") sInformType = "sms";
+                else sInformType += ",sms";
             }
 
             string datas = "Title=" + HttpUtility.UrlEncode(textBox_appointmentTitle.Text) + "&Planner=" + HttpUtility.UrlEncode(Form1.g_userName2) +
@@ -258,7 +258,7 @@ namespace miniAlert
             // The unit is sent as "minute" or "day", the same words Load looks for.
             if (checkBox_needAlert.Checked)
                 datas = datas + "&IsAlert=Y&pre=" + this.numericUpDown_preAlertTime.Value.ToString() +
-                    "&pre_type=" + ((this.comboBox_preAlertType.SelectedItem.ToString() == "分钟") ? "minute" : "day") + "&InformType=" + sIsAlert;
+                    "&pre_type=" + ((this.comboBox_preAlertType.SelectedItem.ToString() == "分钟") ? "minute" : "day") + "&InformType=" + sInformType;
             else
                 datas = datas + "&IsAlert=N";
 
