@@ -54,7 +54,7 @@ namespace miniAlert
 
 		// Returns false when a file is not valid XML (an error page saved by a download, say);
 		// the message is shown and the tree and list show what could be read.
-		private bool InitAdd()
+		private bool LoadAddressBook()
 		{
 			bool bLoaded = true;
 			xmlDept = new XmlDocument();
@@ -78,29 +78,29 @@ namespace miniAlert
 		}
 		private void SelectPersonForm_Load(object sender, System.EventArgs e)
 		{
-			InitAdd();
+			LoadAddressBook();
 
 			if(selectedSendTo!="")
 			{
 				// treeView2 always has three designer-made roots: 0 holds To, 1 Copy and 2 Blind
 				// copy, and every index below relies on that order.
-				string[] tos = CommonTools.VerifyCommaString(selectedSendTo).Split(new char[]{','});
- 				for(int i=0;i<tos.Length;i++)
-					treeView2.Nodes[0].Nodes.Add(tos[i]);
+				string[] names = CommonTools.VerifyCommaString(selectedSendTo).Split(new char[]{','});
+ 				for(int i=0;i<names.Length;i++)
+					treeView2.Nodes[0].Nodes.Add(names[i]);
 			}
 
 			if(selectedCopyTo!="")
 			{
-				string[] tos = CommonTools.VerifyCommaString(selectedCopyTo).Split(new char[]{','});
-				for(int i=0;i<tos.Length;i++)
-					treeView2.Nodes[1].Nodes.Add(tos[i]);
+				string[] names = CommonTools.VerifyCommaString(selectedCopyTo).Split(new char[]{','});
+				for(int i=0;i<names.Length;i++)
+					treeView2.Nodes[1].Nodes.Add(names[i]);
 			}
 
 			if(selectedBlindCopyTo!="")
 			{
-				string[] tos = CommonTools.VerifyCommaString(selectedBlindCopyTo).Split(new char[]{','});
-				for(int i=0;i<tos.Length;i++)
-					treeView2.Nodes[2].Nodes.Add(tos[i]);
+				string[] names = CommonTools.VerifyCommaString(selectedBlindCopyTo).Split(new char[]{','});
+				for(int i=0;i<names.Length;i++)
+					treeView2.Nodes[2].Nodes.Add(names[i]);
 			}
 			treeView2.ExpandAll();
 		}
@@ -123,7 +123,7 @@ namespace miniAlert
 		private void InitAddressBook()
 		{
 			int  i,p_count;
-			string att1="";
+			string deptPath="";
 			try
 			{
 				// 部门
@@ -135,11 +135,11 @@ namespace miniAlert
 				TreeNode tmpNode;
 				for(i=0;i<p_count;i++)
 				{
-					att1 = nodeList[i].InnerText;
-					tmpNode = AddTreeNode(treeView1,att1);
+					deptPath = nodeList[i].InnerText;
+					tmpNode = AddTreeNode(treeView1,deptPath);
 					// Only the ancestors of the user's department are expanded; the node itself
 					// stays collapsed and unselected.
-					if(att1==Form1.g_userCurrentDepartment)
+					if(deptPath==Form1.g_userCurrentDepartment)
 					{
 						// 如果是就展开其上级节点
 						TreeNode parentNode = tmpNode.Parent;
@@ -188,21 +188,21 @@ namespace miniAlert
 		{
 			TreeNode node=null;
 			TreeNode[] nodes=null;
-			string Parent="";
+			string parentPath="";
 			int pos=sText.LastIndexOf("\\");
 			if(pos!=-1)
-				Parent=sText.Substring(0,pos);
+				parentPath=sText.Substring(0,pos);
 			else
-				Parent="";
-			if(Parent!="")
+				parentPath="";
+			if(parentPath!="")
 			{
-				nodes=tv.Nodes.Find(Parent,true);
+				nodes=tv.Nodes.Find(parentPath,true);
 				if(nodes.Length!=0)
 					node = nodes[0].Nodes.Add(sText,sText.Substring(pos+1));
 				else
 				{
-					AddTreeNode(tv,Parent);
-					nodes=tv.Nodes.Find(Parent,true);
+					AddTreeNode(tv,parentPath);
+					nodes=tv.Nodes.Find(parentPath,true);
 					if(nodes.Length!=0)
 						node = nodes[0].Nodes.Add(sText,sText.Substring(pos+1));
 				}
@@ -229,8 +229,8 @@ namespace miniAlert
 			// FullPath joins node texts with the default backslash separator, which rebuilds the
 			// key from AddTreeNode, so the name attribute in the person file must hold that full
 			// path.
-			string att1 = e.Node.FullPath;
-			XmlNodeList nodeList = xmlPerson.SelectNodes("/NAMES/DEPT[@name="+XPathLiteral(att1)+"]/P");
+			string deptPath = e.Node.FullPath;
+			XmlNodeList nodeList = xmlPerson.SelectNodes("/NAMES/DEPT[@name="+XPathLiteral(deptPath)+"]/P");
 			int p_count = nodeList.Count;
 
 			listView_ad.BeginUpdate();
@@ -404,7 +404,7 @@ namespace miniAlert
 
 			if(this.DownloadAddressBook()==true)
 			{
-				if(InitAdd())
+				if(LoadAddressBook())
 					CommonTools.msgbox("更新成功！","","info");
 			}
 
