@@ -35,8 +35,7 @@ namespace miniAlert
         private void addFile(string filePath)
         {
             System.Windows.Forms.ListViewItem item;
-            Icon icon1 = CommonTools.GetFileIcon(filePath);
-            imageList.Images.Add(icon1);
+            imageList.Images.Add(CommonTools.GetFileIcon(filePath));
             item = new System.Windows.Forms.ListViewItem();
             item.Text = Path.GetFileName(filePath);
             item.ToolTipText = filePath;
