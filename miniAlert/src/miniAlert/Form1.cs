@@ -225,7 +225,7 @@ namespace miniAlert
             xmlSchedule = null;
 			ScheduleInitialized = false;
 			http = new HttpTool();
-			id = (WindowsIdentity)WindowsIdentity.GetCurrent();
+			id = WindowsIdentity.GetCurrent();
 			if (g_serverName.ToLower().IndexOf("lannotec.com") != -1)
 				g_autoCloseAlertWindowTime = defaultCloseAlertWindowTime;
 			else
@@ -421,10 +421,10 @@ namespace miniAlert
 				itemUrl = CommonTools.Right(itemAndUrl[i], "|");
 				if (itemName != "" && itemUrl != "")
 				{
-                    ToolStripMenuItem menu_opentyy = new ToolStripMenuItem(itemName, null, handleOpenUrlCommand);
-                    menu_opentyy.Tag = itemUrl;
-                    menu_opentyy.Name = "ExtendMenu";
-                    contextMenuStrip1.Items.Insert(1, menu_opentyy);
+                    ToolStripMenuItem extendMenuItem = new ToolStripMenuItem(itemName, null, handleOpenUrlCommand);
+                    extendMenuItem.Tag = itemUrl;
+                    extendMenuItem.Name = "ExtendMenu";
+                    contextMenuStrip1.Items.Insert(1, extendMenuItem);
 				}
 			}
 
@@ -442,10 +442,10 @@ namespace miniAlert
                 itemUrl = CommonTools.Right(itemAndUrl[i], "|");
                 if (itemName != "" && itemUrl != "")
                 {
-                    ToolStripMenuItem menu_opentyy = new ToolStripMenuItem(itemName, null, handleOpenUrlCommand);
-                    menu_opentyy.Tag = itemUrl;
-                    menu_opentyy.Name = "ExtendMenu";
-                    ic.DropDownItems.Insert(1, menu_opentyy);
+                    ToolStripMenuItem extendMenuItem = new ToolStripMenuItem(itemName, null, handleOpenUrlCommand);
+                    extendMenuItem.Tag = itemUrl;
+                    extendMenuItem.Name = "ExtendMenu";
+                    ic.DropDownItems.Insert(1, extendMenuItem);
                 }
             }
 			string sFile = mainPath + @"\WinQ.xml";
@@ -594,23 +594,23 @@ namespace miniAlert
 		private void handleCreateNewCommand(object sender, System.EventArgs e)
 		{
  
-			int a; int b;
+			int flowNameStart; int flowNameEnd;
 			string sFlowNameString = "";
 			string url = ((ToolStripMenuItem)sender).Tag.ToString();
-			a = url.IndexOf("FlowName%3D");
+			flowNameStart = url.IndexOf("FlowName%3D");
  
-			if (a > 0)
+			if (flowNameStart > 0)
 			{
-				b = url.IndexOf("%26",a+1);
-				if (b > 0)
+				flowNameEnd = url.IndexOf("%26",flowNameStart+1);
+				if (flowNameEnd > 0)
 				{
-					sFlowNameString = url.Substring(a+11,b-(a+11));
-					string[] sa= sFlowNameString.Split(new string[] {"%24"},StringSplitOptions.None);
+					sFlowNameString = url.Substring(flowNameStart+11,flowNameEnd-(flowNameStart+11));
+					string[] charCodes= sFlowNameString.Split(new string[] {"%24"},StringSplitOptions.None);
 					sFlowNameString="";
-					for(int i=0;i<sa.Length;i++)
+					for(int i=0;i<charCodes.Length;i++)
 					{
-						if(sa[i]!="")
-							sFlowNameString += ((char)int.Parse(sa[i])).ToString();
+						if(charCodes[i]!="")
+							sFlowNameString += ((char)int.Parse(charCodes[i])).ToString();
 					}
  
 					if(sFlowNameString!="")
@@ -619,7 +619,7 @@ namespace miniAlert
 							sFlowNameString = HttpUtility.UrlEncode(sFlowNameString);
 						else
 							sFlowNameString = HttpUtility.UrlEncode(sFlowNameString);
-						url = (url.Substring(0,a) + "FlowName%3D" + sFlowNameString + url.Substring(b));
+						url = (url.Substring(0,flowNameStart) + "FlowName%3D" + sFlowNameString + url.Substring(flowNameEnd));
 					}
 				}
 			}
@@ -740,10 +740,10 @@ namespace miniAlert
 				n+=3;
 			}
 			
-			string tt = System.Text.Encoding.Default.GetString(result,0,result.Length);
-			if (System.Text.Encoding.Default.GetByteCount(tt) != max)
+			string decoded = System.Text.Encoding.Default.GetString(result,0,result.Length);
+			if (System.Text.Encoding.Default.GetByteCount(decoded) != max)
 				return "";
-			return tt;
+			return decoded;
 		}
 
 
