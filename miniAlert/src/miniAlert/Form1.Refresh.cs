@@ -43,7 +43,7 @@ namespace miniAlert
                 CommonTools.DomAuthSessId = http.GetLoginCookie(g_serverName + "/names.nsf?Login", "UserName=" + HttpUtility.UrlEncode(g_userName) + "&Password=" + HttpUtility.UrlEncode(getUserPassword()));
 				lastGetSessionTime = DateTime.Now;
                 //call win32 API for SetCookie, so IE automatically logon.
-                bool b1 = CommonTools.InternetSetCookie(g_serverName, "", CommonTools.DomAuthSessId);
+                CommonTools.InternetSetCookie(g_serverName, "", CommonTools.DomAuthSessId);
 			}
 
 			//GetTodo
@@ -225,17 +225,17 @@ namespace miniAlert
 			int iFlag = 0;
 			int iLocalLength = 0;
 			Encoding encode;
-			char[] p = new char[512];
+			char[] firstChars = new char[512];
 			System.IO.StreamReader sr = null;
             try
             {
                 sr = new System.IO.StreamReader(CommonTools.MainPathPersonal + @"\temp-todo.txt", Encoding.GetEncoding("GB2312"));
-                sr.Read(p, 0, 512);
+                sr.Read(firstChars, 0, 512);
                 sr.Close();
                 iLocalLength = 0;
                 for (; iLocalLength < 512; iLocalLength++)
                 {
-                    if (p[iLocalLength] == (char)167)
+                    if (firstChars[iLocalLength] == (char)167)
                         iFlag = 1;
                 }
                 if (iFlag == 1)
@@ -307,12 +307,12 @@ namespace miniAlert
             }
 		}
 
-		private int arrayGetIndex(string[] a, string sText)
+		private int arrayGetIndex(string[] array, string sText)
 		{
 			int i = 0;
-			for (i = 0; i < a.Length; i++)
+			for (i = 0; i < array.Length; i++)
 			{
-				if (a[i] == sText)
+				if (array[i] == sText)
 					return i;
 			}
 			return -1;
@@ -555,8 +555,7 @@ namespace miniAlert
         // 登录到第三方集成系统
 		private void loginHome()
 		{
-			string u = g_serverName;
-			openUrl3(u);
+			openUrl3(g_serverName);
 
 		}
 
@@ -575,7 +574,7 @@ namespace miniAlert
 			ref int iHeight, ref int iTotalMailCount, ref int iNewMailCount, ref int iUnreadCount)
 		{
 			int i, j;
-			int headCount = 0;
+			int barPos = 0;
 
 			string operation="";
 			string[] items = null;
@@ -663,14 +662,14 @@ namespace miniAlert
                     sr = null;
                     int iFlag = 0;
                     Encoding encode;
-                    char[] p = new char[512];
+                    char[] firstChars = new char[512];
                     sr = new System.IO.StreamReader(CommonTools.MainPathPersonal + @"\temp-mail.txt", Encoding.GetEncoding("GB2312"));
-                    sr.Read(p, 0, 512);
+                    sr.Read(firstChars, 0, 512);
                     sr.Close();
                     sr = null;
                     for (j = 0; j < 512; j++)
                     {
-                        if (p[j] == (char)167)
+                        if (firstChars[j] == (char)167)
                             iFlag = 1;
                     }
                     encode = Encoding.UTF8;
@@ -723,11 +722,11 @@ namespace miniAlert
                             items = sLine.Split('§');
                             if (items.Length < 6)
                                 continue;
-                            headCount = items[3].LastIndexOf("|");
-                            if( headCount != -1 )
+                            barPos = items[3].LastIndexOf("|");
+                            if( barPos != -1 )
                             {
-                                operation = items[3].Substring(headCount + 1);
-                                items[3] = items[3].Substring(0,headCount);
+                                operation = items[3].Substring(barPos + 1);
+                                items[3] = items[3].Substring(0,barPos);
                             }
                             else
                             {//如果附件列为空，是通知公告的标志
@@ -800,7 +799,7 @@ namespace miniAlert
 			
 			ListViewItem item = null;
 			
-			bool isnew = false;
+			bool wasListed = false;
 			System.IO.StreamReader sr = null;
 			string sLine = "";
             try
@@ -819,14 +818,14 @@ namespace miniAlert
                         //插入新行
                         if (sOldFileNames.Length > 0)
                         {
-                            isnew = false;
+                            wasListed = false;
                             for (i = 0; i < sOldFileNames.Length; i++)
                             {
                                 if (items[3].ToLower() == sOldFileNames[i].ToLower())
-                                    isnew = true;
+                                    wasListed = true;
                             }
 
-                            if ((!isnew) && items[4] == "Y")
+                            if ((!wasListed) && items[4] == "Y")
                             {
                                 //新行，则提示出来
                                 alertForm.addItem("tongzhi", items[2], items[3], "", items[1], "", "");
@@ -900,9 +899,9 @@ namespace miniAlert
 							sLine = menuSubItems[j].InnerText;
 							if (sLine.IndexOf(",") != -1)
 							{
-								string[] m = sLine.Split(',');
-								for (int k = 0; k < m.Length; k++)
-									addSubMenuItem(tsmi, m[k]);
+								string[] menuEntries = sLine.Split(',');
+								for (int k = 0; k < menuEntries.Length; k++)
+									addSubMenuItem(tsmi, menuEntries[k]);
 							}
 							else
 								addSubMenuItem(tsmi, sLine);
@@ -915,9 +914,9 @@ namespace miniAlert
 							sLine = menuSubItems[j].InnerText;
 							if (sLine.IndexOf(",") != -1)
 							{
-								string[] m = sLine.Split(',');
-								for (int k = 0; k < m.Length; k++)
-									addSubMenuItem(tsmi, m[k]);
+								string[] menuEntries = sLine.Split(',');
+								for (int k = 0; k < menuEntries.Length; k++)
+									addSubMenuItem(tsmi, menuEntries[k]);
 							}
 							else
 								addSubMenuItem(tsmi, sLine);
