@@ -144,12 +144,12 @@ namespace miniAlert
             sContent = http.HTTPGet(serverAddr, g_userName, getUserPassword());
             if (sContent == "FAIL")
                 return false;
-            int n1 = sContent.IndexOf("<!--");
-            if (n1 != -1)
+            int commentStart = sContent.IndexOf("<!--");
+            if (commentStart != -1)
             {
-                int n2 = sContent.IndexOf("-->");
-                if (n2 != -1)
-                    re = sContent.Substring(n1 + 4, n2 - (n1 + 4));
+                int commentEnd = sContent.IndexOf("-->");
+                if (commentEnd != -1)
+                    re = sContent.Substring(commentStart + 4, commentEnd - (commentStart + 4));
                 else re = sContent;
             }
             else re = sContent;
@@ -262,11 +262,10 @@ namespace miniAlert
             string sNow = "";
 
             bool bNotify = false;
-            IntPtr it = new IntPtr();
-            DateTime aa = DateTime.Now;
+            IntPtr hWnd = new IntPtr();
 
 
-            sNow = string.Format("{0:yyyy-MM-dd HH:mm}", aa);
+            sNow = string.Format("{0:yyyy-MM-dd HH:mm}", DateTime.Now);
 
             AlertFormTodoCount f = null;
             XmlNode node = null;
@@ -285,13 +284,13 @@ namespace miniAlert
                         if (node != null)
                         {
                             bNotify = false;
-                            it = new IntPtr();
+                            hWnd = new IntPtr();
                             do
                             {
-                                it = FindWindowEx(IntPtr.Zero, it, IntPtr.Zero, "小秘书 - 日程提醒");
-                                if (!it.Equals(IntPtr.Zero))
+                                hWnd = FindWindowEx(IntPtr.Zero, hWnd, IntPtr.Zero, "小秘书 - 日程提醒");
+                                if (!hWnd.Equals(IntPtr.Zero))
                                 {
-                                    f = (AlertFormTodoCount)Control.FromHandle(it);
+                                    f = (AlertFormTodoCount)Control.FromHandle(hWnd);
                                     if (f.sID == alertData[i].sID)
                                     {
                                         f.PlaySoundAndWarning();
@@ -300,7 +299,7 @@ namespace miniAlert
                                 }
 
                             }
-                            while (!it.Equals(IntPtr.Zero));
+                            while (!hWnd.Equals(IntPtr.Zero));
                             if (!bNotify)
                             {
                                 f = new AlertFormTodoCount();
@@ -481,8 +480,7 @@ namespace miniAlert
             {
                 CommonTools.DomAuthSessId = http.GetLoginCookie(g_serverName + "/names.nsf?Login", "UserName=" + HttpUtility.UrlEncode(g_userName) + "&Password=" + HttpUtility.UrlEncode(getUserPassword()));
                 lastGetSessionTime = DateTime.Now;
-                bool b;
-                b = CommonTools.InternetSetCookie(g_serverName, "", CommonTools.DomAuthSessId);
+                CommonTools.InternetSetCookie(g_serverName, "", CommonTools.DomAuthSessId);
                 _openUrl3(sUrl);
             }
             else
@@ -507,8 +505,7 @@ namespace miniAlert
 
                 CommonTools.DomAuthSessId = http.GetLoginCookie(g_serverName + "/names.nsf?Login", "UserName=" + HttpUtility.UrlEncode(g_userName) + "&Password=" + HttpUtility.UrlEncode(getUserPassword()));
                 lastGetSessionTime = DateTime.Now;
-                bool b;
-                b = CommonTools.InternetSetCookie(g_serverName, "", CommonTools.DomAuthSessId);
+                CommonTools.InternetSetCookie(g_serverName, "", CommonTools.DomAuthSessId);
                 
             }
             _openUrl3(sUrl);
@@ -516,8 +513,8 @@ namespace miniAlert
         }
         public static void _openUrl3(string sUrl)
         {
-            string openUrl = g_serverName + "/domcfg.nsf/LoginHelper?OpenAgent&Key=" + CommonTools.DomAuthSessId + "&RedirectTo=" + sUrl;
-            CommonTools.StartBrowser(openUrl);
+            string loginUrl = g_serverName + "/domcfg.nsf/LoginHelper?OpenAgent&Key=" + CommonTools.DomAuthSessId + "&RedirectTo=" + sUrl;
+            CommonTools.StartBrowser(loginUrl);
         }
         public static void openUrl(string sUrl)
         {
@@ -525,20 +522,20 @@ namespace miniAlert
             
 
             bool bResult = false;
-            string sTemp;
-            sTemp = Environment.GetFolderPath(Environment.SpecialFolder.ProgramFiles) + "\\Internet Explorer\\iexplore.exe";
+            string sIEPath;
+            sIEPath = Environment.GetFolderPath(Environment.SpecialFolder.ProgramFiles) + "\\Internet Explorer\\iexplore.exe";
             try
             {
-                if (File.Exists(sTemp))
+                if (File.Exists(sIEPath))
                 {
-                    FileVersionInfo fvi = FileVersionInfo.GetVersionInfo(sTemp);
+                    FileVersionInfo fvi = FileVersionInfo.GetVersionInfo(sIEPath);
                     if (fvi.FileMajorPart < 7)
                     {
                        
                         Process ieProcess = new Process();
                         ieProcess.StartInfo.Verb = "open";
                         ieProcess.StartInfo.Arguments = sUrl;
-                        ieProcess.StartInfo.FileName = sTemp;
+                        ieProcess.StartInfo.FileName = sIEPath;
                         ieProcess.StartInfo.WindowStyle = ProcessWindowStyle.Maximized;
                         ieProcess.Start();
                         bResult = true;
@@ -555,12 +552,12 @@ namespace miniAlert
                 bResult = true;
                 try
                 {
-                    ProcessStartInfo k = new ProcessStartInfo();
-                    k.Verb = "open";
-                    k.FileName = sUrl;
-                    k.UseShellExecute = true;
-                    k.WindowStyle = ProcessWindowStyle.Maximized;
-                    System.Diagnostics.Process.Start(k);
+                    ProcessStartInfo startInfo = new ProcessStartInfo();
+                    startInfo.Verb = "open";
+                    startInfo.FileName = sUrl;
+                    startInfo.UseShellExecute = true;
+                    startInfo.WindowStyle = ProcessWindowStyle.Maximized;
+                    System.Diagnostics.Process.Start(startInfo);
                 }
                 catch (Exception err)
                 {
@@ -616,10 +613,10 @@ namespace miniAlert
         private void menu_copyText_Click(object sender, EventArgs e)
         {
             int i;
-            string ss = "";            
+            string text = "";            
             for (i = 0; i < listView_richeng.SelectedItems.Count; i++)
-                ss += listView_richeng.SelectedItems[i].Text + "\r\n";
-            Clipboard.SetData(DataFormats.Text, ss);
+                text += listView_richeng.SelectedItems[i].Text + "\r\n";
+            Clipboard.SetData(DataFormats.Text, text);
             toolStripStatusLabel1.Text = "文本已经复制到剪贴板";
         }
     }
