@@ -26,8 +26,8 @@ namespace GarvoTec
 		public CookieContainer cookieContainer;
 		public string AuthCookie;
 		
-		public const int cc = 1024*4;
-		private byte[] bx;
+		public const int BufferSize = 1024*4;
+		private byte[] buffer;
 
 		public int Index;
 		private RequestState xstate=null;
@@ -57,7 +57,7 @@ namespace GarvoTec
 
 		public HttpTool()
 		{
-			bx = new byte[cc];
+			buffer = new byte[BufferSize];
 			cookieContainer = null;
 			// Captured at construction, so the instance must be created on the UI thread.
 			// WriteCallBack and PostResponseCallback post their events through this context. If it
@@ -188,7 +188,7 @@ namespace GarvoTec
             HttpWebRequest httpWRequest = null;
             HttpWebResponse httpWResponse = null;
             int numBytesRead = 0;
-            int iBufferSize = 1024 * 4;
+            int iBufferSize = BufferSize;
             byte[] returnValue = new byte[iBufferSize];
             string sReturn = "";
             string strUrl = sUrl;
@@ -236,9 +236,9 @@ namespace GarvoTec
                             while (numBytesRead > 0)
                             {
                                 fs.Write(returnValue, 0, numBytesRead);
-                                // Later reads use cc, which equals iBufferSize (4096), so the
+                                // Later reads use BufferSize, which equals iBufferSize (4096), so the
                                 // buffer bound holds.
-                                numBytesRead = dataStream.Read(returnValue, 0, cc);
+                                numBytesRead = dataStream.Read(returnValue, 0, BufferSize);
                             }
                             fs.Close();
                             fs.Dispose();
@@ -282,7 +282,7 @@ namespace GarvoTec
 			HttpWebRequest httpWRequest = null;
 			HttpWebResponse httpWResponse = null;
 			int numBytesRead = 0;
-			int iBufferSize = 1024*4;
+			int iBufferSize = BufferSize;
 			long allBufferSize = 0;
 			byte[] returnValue = new byte[iBufferSize];
 			string sReturn = "";
@@ -335,7 +335,7 @@ namespace GarvoTec
                             while (numBytesRead > 0)
                             {
                                 fs.Write(returnValue, 0, numBytesRead);
-                                numBytesRead = dataStream.Read(returnValue, 0, cc);
+                                numBytesRead = dataStream.Read(returnValue, 0, BufferSize);
                                 // The count is added after the next read, so the bar tracks bytes
                                 // read rather than bytes written. With ContentLength 8192 and two
                                 // 4096-byte reads the bar reaches 100 once the second chunk is
@@ -535,11 +535,11 @@ namespace GarvoTec
 				myRequestState.response = (HttpWebResponse)request.EndGetResponse(asyncResult);
 
 				Stream s = myRequestState.response.GetResponseStream();
-				byte[] byteResponse = new byte[cc];
-				// Only the first cc (4096) bytes of the reply are read. Longer replies are cut
+				byte[] byteResponse = new byte[BufferSize];
+				// Only the first BufferSize (4096) bytes of the reply are read. Longer replies are cut
 				// off. A shorter reply leaves trailing '\0' characters in the decoded string.
 				int n = 0, r;
-				while (n < cc && (r = s.Read(byteResponse, n, cc - n)) > 0)
+				while (n < BufferSize && (r = s.Read(byteResponse, n, BufferSize - n)) > 0)
 					n += r;
 				string sReturn = System.Text.Encoding.UTF8.GetString(byteResponse);
 				s.Close();
@@ -773,7 +773,7 @@ namespace GarvoTec
 					//放到buffer前面
 					byte[] byteFileHead = System.Text.Encoding.UTF8.GetBytes(strReq);
 					// The part header sits at the start of the buffer and file bytes are read in
-					// right after it. The buffer must hold header + cc file bytes + 2 + closing
+					// right after it. The buffer must hold header + BufferSize file bytes + 2 + closing
 					// boundary in one chunk.
 					Buffer.BlockCopy(byteFileHead, 0, myRequestState.buffer, 0, byteFileHead.Length);
 
@@ -787,9 +787,9 @@ namespace GarvoTec
 				}
 
 				//读文件
-				int n = myRequestState.fs.Read(myRequestState.buffer, t, cc);
+				int n = myRequestState.fs.Read(myRequestState.buffer, t, BufferSize);
 
-				//判断这次写入的大小（如果不是文件结尾，则是cc=4096）
+				//判断这次写入的大小（如果不是文件结尾，则是BufferSize=4096）
 				myRequestState.ByteWriting = n + t;
 
 				//如果这次读取是当前文件的结尾，那就读取最后一个字符，并关闭文件指针
@@ -863,11 +863,11 @@ namespace GarvoTec
 				myRequestState.response = (HttpWebResponse)request.EndGetResponse(asyncResult);
 
 				Stream s = myRequestState.response.GetResponseStream();
-				byte[] byteResponse = new byte[cc];
+				byte[] byteResponse = new byte[BufferSize];
 				// Like the simple post, only the first 4096 bytes of the reply are read and
 				// decoded.
 				int n = 0, r;
-				while (n < cc && (r = s.Read(byteResponse, n, cc - n)) > 0)
+				while (n < BufferSize && (r = s.Read(byteResponse, n, BufferSize - n)) > 0)
 					n += r;
 				string sReturn = System.Text.Encoding.UTF8.GetString(byteResponse);
 				s.Close();
@@ -997,7 +997,7 @@ namespace GarvoTec
 							myRequestState.stringBuf = new byte[myRequestState.response.ContentLength];
 
 							//前提是目标文件有长度。有些是根据提交的参数动态输出的，就只能去读，不能BeginRead方式读有长度的流。
-							iRead = myRequestState.response.ContentLength > cc ? cc : (int)myRequestState.response.ContentLength;
+							iRead = myRequestState.response.ContentLength > BufferSize ? BufferSize : (int)myRequestState.response.ContentLength;
 
 							Stream s = myRequestState.response.GetResponseStream();
 							myRequestState.dataStream = s;
@@ -1050,11 +1050,11 @@ namespace GarvoTec
 
 				if (iread > 0)
 				{
-					// Each further read asks for the remaining bytes, capped at cc. For 10000
+					// Each further read asks for the remaining bytes, capped at BufferSize. For 10000
 					// total after 4096 read it asks for 4096, then 1808. The last request may ask
 					// for 0, which ends the loop.
 					iGetfileSize = (int)myRequestState.response.ContentLength - myRequestState.byteRead;
-					iGetfileSize = iGetfileSize > cc ? cc : iGetfileSize;
+					iGetfileSize = iGetfileSize > BufferSize ? BufferSize : iGetfileSize;
 
 					IAsyncResult r = (IAsyncResult)responseStream.BeginRead(myRequestState.stringBuf, myRequestState.byteRead, iGetfileSize, new AsyncCallback(ReadCallBack2), myRequestState); 
 				}
@@ -1112,7 +1112,7 @@ namespace GarvoTec
 				Stream s = myRequestState.response.GetResponseStream();
 				myRequestState.dataStream = s;
 				//从remote服务器每次接受4096字节大小的数据
-				IAsyncResult r = (IAsyncResult)s.BeginRead(myRequestState.buffer, 0, cc, new AsyncCallback(ReadCallBack), myRequestState);
+				IAsyncResult r = (IAsyncResult)s.BeginRead(myRequestState.buffer, 0, BufferSize, new AsyncCallback(ReadCallBack), myRequestState);
 			}
 			catch(WebException webex)
 			{
@@ -1153,7 +1153,7 @@ namespace GarvoTec
 					// control updates.
 					OnHttpStateChange(this,e);
 
-					IAsyncResult r = (IAsyncResult)responseStream.BeginRead(myRequestState.buffer, 0, cc, new AsyncCallback(ReadCallBack), myRequestState);
+					IAsyncResult r = (IAsyncResult)responseStream.BeginRead(myRequestState.buffer, 0, BufferSize, new AsyncCallback(ReadCallBack), myRequestState);
 				}
 					//结束读取（读完拉整），返回完成事件
 				else
@@ -1263,7 +1263,7 @@ namespace GarvoTec
 		{
 			string sReturn = "";
 			int numBytesRead;
-			int iBufferSize=cc;  //buffer数组大小
+			int iBufferSize=BufferSize;  //buffer数组大小
 			int iTransedSize=0;  //累计传送大小
 			System.IO.FileInfo f;
 			System.IO.FileStream fs=null;
@@ -1489,7 +1489,7 @@ namespace GarvoTec
 			System.IO.Stream dataStream = null;
 			HttpWebRequest httpWRequest = null;
 			HttpWebResponse httpWResponse = null;
-			int iBufferSize = 1024*4;
+			int iBufferSize = BufferSize;
 			byte[] returnValue = new byte[iBufferSize];
 
 			string strUrl = sUrl;
@@ -1596,7 +1596,7 @@ namespace GarvoTec
 			System.IO.Stream dataStream=null;
 			HttpWebRequest httpWRequest=null;
 			HttpWebResponse httpWResponse=null;
-			int iBufferSize=1024*4;
+			int iBufferSize=BufferSize;
 			byte[] returnValue=new byte[iBufferSize];
 
 			string strUrl = sUrl;//保护性复制，因为Url可能被Redirect所修改
@@ -1687,7 +1687,7 @@ namespace GarvoTec
 			//临时存放附件数据
 			int iRead=0;
 			int numBytesRead = 0;      
-			int iBufferSize=cc;		//传送字节大小
+			int iBufferSize=BufferSize;		//传送字节大小
 			bool fSuccess = true;
 
 			byte[] returnValue = new byte[iBufferSize];
