@@ -30,7 +30,7 @@ namespace GarvoTec
 		private byte[] buffer;
 
 		public int Index;
-		private RequestState xstate=null;
+		private RequestState downloadState=null;
 		public RequestState postState=null;
 		/// <summary>
 		/// One boundary per instance, shared by PostAsync, WriteCallBack and WriteTempPostData. The
@@ -428,7 +428,7 @@ namespace GarvoTec
 		/// <param name="sUrl">服务器url</param>
 		public string HTTPPostAsyncSimple(string sUrl, string sPostData,  string sUserName, string sPassword)
 		{
-			string creq = "";
+			string sReturn = "";
 			HttpWebRequest httpWRequest=null;
 			// A copy of the URL is kept so the original argument stays as passed if the request
 			// gets redirected.
@@ -466,14 +466,14 @@ namespace GarvoTec
 
 
 				//开始异步请求写操作
-				IAsyncResult r = (IAsyncResult)httpWRequest.BeginGetRequestStream(new AsyncCallback(GetRequestStreamCallback2), postState);
+				httpWRequest.BeginGetRequestStream(new AsyncCallback(GetRequestStreamCallback2), postState);
 			}
 			catch(Exception ex)
 			{
 				MessageBox.Show(ex.Message, "提示", MessageBoxButtons.OK, MessageBoxIcon.Error);
-				creq = "FAIL";
+				sReturn = "FAIL";
 			}
-			return creq;
+			return sReturn;
 		}
 
 		// 写完Post数据后开始异步请求Http响应。
@@ -485,7 +485,7 @@ namespace GarvoTec
 				myRequestState.dataStream = myRequestState.request.EndGetRequestStream(asyncResult);
 
 				//写完postData之后
-				IAsyncResult  r = (IAsyncResult ) myRequestState.dataStream.BeginWrite(myRequestState.PostData, 0, myRequestState.PostDataLength, new AsyncCallback(WriteCallBackSimple), myRequestState);
+				myRequestState.dataStream.BeginWrite(myRequestState.PostData, 0, myRequestState.PostDataLength, new AsyncCallback(WriteCallBackSimple), myRequestState);
 			}
 			catch(Exception ex)
 			{
@@ -564,7 +564,7 @@ namespace GarvoTec
 		/// <param name="FormData">Post数据</param>
 		public string PostAsync(string sUrl, WinFormData FormData, object UserState)
 		{
-			string creq = "";
+			string sReturn = "";
 			HttpWebRequest httpWRequest=null;
 			string  strUrl =sUrl;
 			long contentLength=0;
@@ -654,14 +654,14 @@ namespace GarvoTec
 				postState.request=httpWRequest;
 
 				//开始异步请求写操作
-				IAsyncResult r = (IAsyncResult)httpWRequest.BeginGetRequestStream(new AsyncCallback(GetRequestStreamCallback), postState);
+				httpWRequest.BeginGetRequestStream(new AsyncCallback(GetRequestStreamCallback), postState);
 			}
 			catch(Exception ex)
 			{
 				MessageBox.Show(ex.Message, "提示", MessageBoxButtons.OK, MessageBoxIcon.Error);
-				creq = "FAIL";
+				sReturn = "FAIL";
 			}
-			return creq;
+			return sReturn;
 		}
 
 		// 向http post发送数据流之后返回响应。
@@ -684,7 +684,7 @@ namespace GarvoTec
 
 				// The first write carries all form fields. Files follow chunk by chunk, each write
 				// started from the completion of the previous one.
-				IAsyncResult  r = (IAsyncResult ) myRequestState.dataStream.BeginWrite(Content, 0, Content.Length, new AsyncCallback(WriteCallBack), myRequestState);
+				myRequestState.dataStream.BeginWrite(Content, 0, Content.Length, new AsyncCallback(WriteCallBack), myRequestState);
 			}
 			catch(WebException webex)
 			{
@@ -904,7 +904,7 @@ namespace GarvoTec
 		/// <returns>成功返回空字符串；失败返回'FAIL'</returns>
 		public string DownloadFileAsync(string sUrl, string sLocal, string sUserName, string sPassword, ProgressBar progressBar, Label label)
 		{
-			string creq = "";
+			string sReturn = "";
 			HttpWebRequest httpWRequest=null;
 
 			try
@@ -927,27 +927,27 @@ namespace GarvoTec
 				httpWRequest.KeepAlive = false;
 
 				//构造异步发送的状态对象
-				xstate=new RequestState();
+				downloadState=new RequestState();
 				// FilePath is the local target here. ReadCallBack creates that file only on the
 				// first non-empty read, so an empty reply never creates the file.
-				xstate.FilePath = sLocal;
-				xstate.request = httpWRequest;
-				xstate.p=progressBar;
+				downloadState.FilePath = sLocal;
+				downloadState.request = httpWRequest;
+				downloadState.p=progressBar;
 
-				IAsyncResult r=(IAsyncResult)httpWRequest.BeginGetResponse(new AsyncCallback(ResponseCallback), xstate);
+				httpWRequest.BeginGetResponse(new AsyncCallback(ResponseCallback), downloadState);
 			}
 			catch(Exception e)
 			{
 				MessageBox.Show(e.Message + "\n\n请检查网络是否连通（即能不能上网），或者查看系统设置的服务器地址是否正确。", "小秘书", MessageBoxButtons.OK, MessageBoxIcon.Error);
-				creq = "FAIL";
+				sReturn = "FAIL";
 			}
-			return creq;
+			return sReturn;
 
 		}
 
 		public string GetAsString(string sUrl,HttpCompleteDelegate callback)
 		{
-			string creq = "";
+			string sReturn = "";
 			HttpWebRequest httpWRequest=null;
 
 			try
@@ -960,18 +960,18 @@ namespace GarvoTec
 				httpWRequest.KeepAlive = false;
 
 				//构造异步发送的状态对象
-				xstate=new RequestState();
-				xstate.request = httpWRequest;
-				xstate.callback = callback;
+				downloadState=new RequestState();
+				downloadState.request = httpWRequest;
+				downloadState.callback = callback;
 
-				IAsyncResult r=(IAsyncResult)httpWRequest.BeginGetResponse(new AsyncCallback(ReadResponseCallback), xstate);
+				httpWRequest.BeginGetResponse(new AsyncCallback(ReadResponseCallback), downloadState);
 			}
 			catch(Exception e)
 			{
 				MessageBox.Show(e.Message + "\n\n请检查网络是否连通（即能不能上网），或者查看系统设置的服务器地址是否正确。", "小秘书", MessageBoxButtons.OK, MessageBoxIcon.Error);
-				creq = "FAIL";
+				sReturn = "FAIL";
 			}
-			return creq;
+			return sReturn;
 		}
 
 		private void ReadResponseCallback(IAsyncResult asyncResult)
@@ -1001,7 +1001,7 @@ namespace GarvoTec
 
 							Stream s = myRequestState.response.GetResponseStream();
 							myRequestState.dataStream = s;
-							IAsyncResult r=(IAsyncResult)s.BeginRead(myRequestState.stringBuf, myRequestState.byteRead, iRead, new AsyncCallback(ReadCallBack2), myRequestState);
+							s.BeginRead(myRequestState.stringBuf, myRequestState.byteRead, iRead, new AsyncCallback(ReadCallBack2), myRequestState);
 
 						}
 
@@ -1056,7 +1056,7 @@ namespace GarvoTec
 					iGetfileSize = (int)myRequestState.response.ContentLength - myRequestState.byteRead;
 					iGetfileSize = iGetfileSize > BufferSize ? BufferSize : iGetfileSize;
 
-					IAsyncResult r = (IAsyncResult)responseStream.BeginRead(myRequestState.stringBuf, myRequestState.byteRead, iGetfileSize, new AsyncCallback(ReadCallBack2), myRequestState); 
+					responseStream.BeginRead(myRequestState.stringBuf, myRequestState.byteRead, iGetfileSize, new AsyncCallback(ReadCallBack2), myRequestState); 
 				}
 				else
 				{
@@ -1079,10 +1079,10 @@ namespace GarvoTec
 		{
 			// Aborting makes the pending EndGetResponse or EndRead throw a WebException, which the
 			// callbacks report in a message box.
-			if (xstate != null)
+			if (downloadState != null)
 			{
-				if (xstate.request!=null)
-					xstate.request.Abort();
+				if (downloadState.request!=null)
+					downloadState.request.Abort();
 			}
 		}
 
@@ -1112,7 +1112,7 @@ namespace GarvoTec
 				Stream s = myRequestState.response.GetResponseStream();
 				myRequestState.dataStream = s;
 				//从remote服务器每次接受4096字节大小的数据
-				IAsyncResult r = (IAsyncResult)s.BeginRead(myRequestState.buffer, 0, BufferSize, new AsyncCallback(ReadCallBack), myRequestState);
+				s.BeginRead(myRequestState.buffer, 0, BufferSize, new AsyncCallback(ReadCallBack), myRequestState);
 			}
 			catch(WebException webex)
 			{
@@ -1153,7 +1153,7 @@ namespace GarvoTec
 					// control updates.
 					OnHttpStateChange(this,e);
 
-					IAsyncResult r = (IAsyncResult)responseStream.BeginRead(myRequestState.buffer, 0, BufferSize, new AsyncCallback(ReadCallBack), myRequestState);
+					responseStream.BeginRead(myRequestState.buffer, 0, BufferSize, new AsyncCallback(ReadCallBack), myRequestState);
 				}
 					//结束读取（读完拉整），返回完成事件
 				else
