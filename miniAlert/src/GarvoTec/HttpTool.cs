@@ -466,7 +466,7 @@ namespace GarvoTec
 
 
 				//开始异步请求写操作
-				httpWRequest.BeginGetRequestStream(new AsyncCallback(GetRequestStreamCallback2), postState);
+				httpWRequest.BeginGetRequestStream(new AsyncCallback(GetRequestStreamCallbackSimple), postState);
 			}
 			catch(Exception ex)
 			{
@@ -477,7 +477,7 @@ namespace GarvoTec
 		}
 
 		// 写完Post数据后开始异步请求Http响应。
-		private void GetRequestStreamCallback2(IAsyncResult asyncResult)
+		private void GetRequestStreamCallbackSimple(IAsyncResult asyncResult)
 		{
 			try
 			{
@@ -932,7 +932,7 @@ namespace GarvoTec
 				// first non-empty read, so an empty reply never creates the file.
 				downloadState.FilePath = sLocal;
 				downloadState.request = httpWRequest;
-				downloadState.p=progressBar;
+				downloadState.progressBar=progressBar;
 
 				httpWRequest.BeginGetResponse(new AsyncCallback(ResponseCallback), downloadState);
 			}
@@ -1001,7 +1001,7 @@ namespace GarvoTec
 
 							Stream s = myRequestState.response.GetResponseStream();
 							myRequestState.dataStream = s;
-							s.BeginRead(myRequestState.stringBuf, myRequestState.byteRead, iRead, new AsyncCallback(ReadCallBack2), myRequestState);
+							s.BeginRead(myRequestState.stringBuf, myRequestState.byteRead, iRead, new AsyncCallback(ReadStringCallBack), myRequestState);
 
 						}
 
@@ -1037,7 +1037,7 @@ namespace GarvoTec
 			}
 		}
 
-		private void ReadCallBack2(IAsyncResult asyncResult)
+		private void ReadStringCallBack(IAsyncResult asyncResult)
 		{
 			RequestState myRequestState = (RequestState)asyncResult.AsyncState;
 
@@ -1056,7 +1056,7 @@ namespace GarvoTec
 					iGetfileSize = (int)myRequestState.response.ContentLength - myRequestState.byteRead;
 					iGetfileSize = iGetfileSize > BufferSize ? BufferSize : iGetfileSize;
 
-					responseStream.BeginRead(myRequestState.stringBuf, myRequestState.byteRead, iGetfileSize, new AsyncCallback(ReadCallBack2), myRequestState); 
+					responseStream.BeginRead(myRequestState.stringBuf, myRequestState.byteRead, iGetfileSize, new AsyncCallback(ReadStringCallBack), myRequestState); 
 				}
 				else
 				{

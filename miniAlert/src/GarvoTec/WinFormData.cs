@@ -12,10 +12,10 @@ namespace GarvoTec
     {
         public string FieldName;
         public string Value;
-        public WinFormField(string n, string v)
+        public WinFormField(string fieldName, string value)
         {
-            this.FieldName = n;
-            this.Value = v;
+            this.FieldName = fieldName;
+            this.Value = value;
         }
     }
 
@@ -23,10 +23,10 @@ namespace GarvoTec
     {
         public string FieldName;
         public string FilePath;
-        public WinFormFileUpload(string n, string p)
+        public WinFormFileUpload(string fieldName, string filePath)
         {
-            this.FieldName = n;
-            this.FilePath = p;
+            this.FieldName = fieldName;
+            this.FilePath = filePath;
         }
     }
 
@@ -110,7 +110,7 @@ namespace GarvoTec
         public string Password;
         //公开的共有属性
 
-        public ProgressBar p;
+        public ProgressBar progressBar;
         #endregion
         #region 响应
         //公开的共有属性 已经读取的字节数
