@@ -707,11 +707,11 @@ namespace GarvoTec
 		{
             try { 
 			//post数据区域，2个字节
-			byte[] postData = new byte[2];
-			postData[0] = (byte)13;
-			postData[1] = (byte)10;
+			byte[] crlf = new byte[2];
+			crlf[0] = 13;
+			crlf[1] = 10;
 
-			int t = 0;
+			int headLength = 0;
 			RequestState myRequestState = (RequestState)asyncResult.AsyncState;
 
             //如果不能异步完成，记录一下日志
@@ -752,7 +752,7 @@ namespace GarvoTec
 			//如果改次传送进度还没结束，继续
 			if (myRequestState.FileUpload.Count > 0 && myRequestState.CurrentFileIndex < myRequestState.FileUpload.Count)
 			{
-				t = 0;
+				headLength = 0;
 
 				//打开文件开始传送
 				if (myRequestState.fs == null)
@@ -783,14 +783,14 @@ namespace GarvoTec
 
 					myRequestState.FilePath = myRequestState.FileUpload[iCurFile].FilePath;
 
-					t = byteFileHead.Length;
+					headLength = byteFileHead.Length;
 				}
 
 				//读文件
-				int n = myRequestState.fs.Read(myRequestState.buffer, t, BufferSize);
+				int n = myRequestState.fs.Read(myRequestState.buffer, headLength, BufferSize);
 
 				//判断这次写入的大小（如果不是文件结尾，则是BufferSize=4096）
-				myRequestState.ByteWriting = n + t;
+				myRequestState.ByteWriting = n + headLength;
 
 				//如果这次读取是当前文件的结尾，那就读取最后一个字符，并关闭文件指针
 				//然后，判断这个文件是不是list中文件尾巴的那个文件，如果是，多载入一个附件文件尾
@@ -801,7 +801,7 @@ namespace GarvoTec
 					myRequestState.fs = null;
 
 					//结尾补上10,13
-					Buffer.BlockCopy(postData, 0, myRequestState.buffer, myRequestState.ByteWriting, 2);
+					Buffer.BlockCopy(crlf, 0, myRequestState.buffer, myRequestState.ByteWriting, 2);
 					myRequestState.ByteWriting += 2;
 
 					//如果已经处理完所有文件，附加文件尾
@@ -1271,9 +1271,9 @@ namespace GarvoTec
 			System.Net.HttpWebResponse httpWResponse;
 			System.Net.HttpWebRequest httpWRequest=null;
 
-			byte[] postData = new byte[2];
-			postData[0] = (byte)13;
-			postData[1] = (byte)10;
+			byte[] crlf = new byte[2];
+			crlf[0] = 13;
+			crlf[1] = 10;
 
 			byte[] encodeFormDataByte;					//
 			byte[] bytePostHead;
@@ -1308,14 +1308,14 @@ namespace GarvoTec
 				}
 
 
-			StringBuilder k = new System.Text.StringBuilder();
+			StringBuilder formItem = new System.Text.StringBuilder();
 			// aFieldValue must be at least as long as aFieldName; values are matched by index.
 			for (int i = 0; i < aFieldName.Length; i++)
 			{
-				k.Append(string.Format(formdataTemplate, sDataBoundary, aFieldName[i], aFieldValue[i]));
+				formItem.Append(string.Format(formdataTemplate, sDataBoundary, aFieldName[i], aFieldValue[i]));
 			}
 
-			encodeFormDataByte = Encoding.UTF8.GetBytes(k.ToString());
+			encodeFormDataByte = Encoding.UTF8.GetBytes(formItem.ToString());
 			allFileSize = encodeFormDataByte.Length;
 
 			//
@@ -1425,7 +1425,7 @@ namespace GarvoTec
 						}
 
 						fs.Close();
-						requestStream.Write(postData, 0, 2);
+						requestStream.Write(crlf, 0, 2);
 						allFormFieldSize+= 2;
 					} //for (int i = 0; i < aFileList.Length; i++)
 
@@ -1480,10 +1480,10 @@ namespace GarvoTec
 		/// <returns>成功返回内容字符串；失败返回"FAIL"</returns>
 		public string HTTPGet(string sUrl, string sUserName, string sPassword)
 		{
-			string lotussessQuery = sUrl.ToLower().Replace("http://", "").Replace("https://", "");
-			int iSlash = lotussessQuery.IndexOf('/');
+			string sServerHost = sUrl.ToLower().Replace("http://", "").Replace("https://", "");
+			int iSlash = sServerHost.IndexOf('/');
 			if (iSlash != -1)
-				lotussessQuery = lotussessQuery.Substring(0, iSlash);
+				sServerHost = sServerHost.Substring(0, iSlash);
 
 			string sReturn = "";
 			System.IO.Stream dataStream = null;
@@ -1541,7 +1541,7 @@ namespace GarvoTec
 							sReturn.IndexOf("_%EXPIRED%_") != -1
 							)
 						{
-							msgbox("错误：密码不正确。用户名为“" + sUserName + "”，访问的服务器为：" + lotussessQuery + "\n\n请尝试重新输入密码。","");
+							msgbox("错误：密码不正确。用户名为“" + sUserName + "”，访问的服务器为：" + sServerHost + "\n\n请尝试重新输入密码。","");
 							return "FAIL";
 						}
 
@@ -1698,9 +1698,9 @@ namespace GarvoTec
 			System.IO.FileStream fsOut = new System.IO.FileStream(filePath, System.IO.FileMode.Create, System.IO.FileAccess.Write);
 			System.IO.FileStream fs;
 
-			byte[] postData = new byte[2];
-			postData[0] = (byte) 13;
-			postData[1] = (byte) 10;
+			byte[] crlf = new byte[2];
+			crlf[0] = 13;
+			crlf[1] = 10;
 
 			string sFileHead = "";
 			string strPostTail = string.Format(
@@ -1711,7 +1711,7 @@ namespace GarvoTec
 			formdataTemplate += "\r\n";
 			formdataTemplate += "{2}\r\n";
 
-			System.Text.StringBuilder k = new System.Text.StringBuilder();
+			System.Text.StringBuilder formItem = new System.Text.StringBuilder();
 			//测试文件是否全都可以访问到
 			if (aFileList != null)
 				for (int i = 0; i < aFileList.Length; i++)
@@ -1736,10 +1736,10 @@ namespace GarvoTec
 				{
 					for (int i = 0; i < aFieldName.Length; i++)
 					{
-						k.Append(string.Format(formdataTemplate, post_boundary, aFieldName[i], aFieldValue[i]));
+						formItem.Append(string.Format(formdataTemplate, post_boundary, aFieldName[i], aFieldValue[i]));
 					}
 
-					encodeFormDataByte = Encoding.UTF8.GetBytes(k.ToString());
+					encodeFormDataByte = Encoding.UTF8.GetBytes(formItem.ToString());
 					fsOut.Write(encodeFormDataByte, 0, encodeFormDataByte.Length);
 				}
 
@@ -1771,7 +1771,7 @@ namespace GarvoTec
 						//写入完成标记
 						fs.Close();
 						// This CRLF ends each file part, as in the upload methods.
-						fsOut.Write(postData, 0, postData.Length);
+						fsOut.Write(crlf, 0, crlf.Length);
 					}
 				}
 
