@@ -26,11 +26,11 @@ namespace GarvoTec
 		public CookieContainer cookieContainer;
 		public string AuthCookie;
 		
-		public const int cc = 1024*4;
-		private byte[] bx;
+		public const int BufferSize = 1024*4;
+		private byte[] buffer;
 
 		public int Index;
-		private RequestState xstate=null;
+		private RequestState downloadState=null;
 		public RequestState postState=null;
 		/// <summary>
 		/// One boundary per instance, shared by PostAsync, WriteCallBack and WriteTempPostData. The
@@ -57,7 +57,7 @@ namespace GarvoTec
 
 		public HttpTool()
 		{
-			bx = new byte[cc];
+			buffer = new byte[BufferSize];
 			cookieContainer = null;
 			// Captured at construction, so the instance must be created on the UI thread.
 			// WriteCallBack and PostResponseCallback post their events through this context. If it
@@ -188,7 +188,7 @@ namespace GarvoTec
             HttpWebRequest httpWRequest = null;
             HttpWebResponse httpWResponse = null;
             int numBytesRead = 0;
-            int iBufferSize = 1024 * 4;
+            int iBufferSize = BufferSize;
             byte[] returnValue = new byte[iBufferSize];
             string sReturn = "";
             string strUrl = sUrl;
@@ -236,9 +236,9 @@ namespace GarvoTec
                             while (numBytesRead > 0)
                             {
                                 fs.Write(returnValue, 0, numBytesRead);
-                                // Later reads use cc, which equals iBufferSize (4096), so the
+                                // Later reads use BufferSize, which equals iBufferSize (4096), so the
                                 // buffer bound holds.
-                                numBytesRead = dataStream.Read(returnValue, 0, cc);
+                                numBytesRead = dataStream.Read(returnValue, 0, BufferSize);
                             }
                             fs.Close();
                             fs.Dispose();
@@ -282,7 +282,7 @@ namespace GarvoTec
 			HttpWebRequest httpWRequest = null;
 			HttpWebResponse httpWResponse = null;
 			int numBytesRead = 0;
-			int iBufferSize = 1024*4;
+			int iBufferSize = BufferSize;
 			long allBufferSize = 0;
 			byte[] returnValue = new byte[iBufferSize];
 			string sReturn = "";
@@ -335,7 +335,7 @@ namespace GarvoTec
                             while (numBytesRead > 0)
                             {
                                 fs.Write(returnValue, 0, numBytesRead);
-                                numBytesRead = dataStream.Read(returnValue, 0, cc);
+                                numBytesRead = dataStream.Read(returnValue, 0, BufferSize);
                                 // The count is added after the next read, so the bar tracks bytes
                                 // read rather than bytes written. With ContentLength 8192 and two
                                 // 4096-byte reads the bar reaches 100 once the second chunk is
@@ -428,7 +428,7 @@ namespace GarvoTec
 		/// <param name="sUrl">服务器url</param>
 		public string HTTPPostAsyncSimple(string sUrl, string sPostData,  string sUserName, string sPassword)
 		{
-			string creq = "";
+			string sReturn = "";
 			HttpWebRequest httpWRequest=null;
 			// A copy of the URL is kept so the original argument stays as passed if the request
 			// gets redirected.
@@ -466,18 +466,18 @@ namespace GarvoTec
 
 
 				//开始异步请求写操作
-				IAsyncResult r = (IAsyncResult)httpWRequest.BeginGetRequestStream(new AsyncCallback(GetRequestStreamCallback2), postState);
+				httpWRequest.BeginGetRequestStream(new AsyncCallback(GetRequestStreamCallbackSimple), postState);
 			}
 			catch(Exception ex)
 			{
 				MessageBox.Show(ex.Message, "提示", MessageBoxButtons.OK, MessageBoxIcon.Error);
-				creq = "FAIL";
+				sReturn = "FAIL";
 			}
-			return creq;
+			return sReturn;
 		}
 
 		// 写完Post数据后开始异步请求Http响应。
-		private void GetRequestStreamCallback2(IAsyncResult asyncResult)
+		private void GetRequestStreamCallbackSimple(IAsyncResult asyncResult)
 		{
 			try
 			{
@@ -485,7 +485,7 @@ namespace GarvoTec
 				myRequestState.dataStream = myRequestState.request.EndGetRequestStream(asyncResult);
 
 				//写完postData之后
-				IAsyncResult  r = (IAsyncResult ) myRequestState.dataStream.BeginWrite(myRequestState.PostData, 0, myRequestState.PostDataLength, new AsyncCallback(WriteCallBackSimple), myRequestState);
+				myRequestState.dataStream.BeginWrite(myRequestState.PostData, 0, myRequestState.PostDataLength, new AsyncCallback(WriteCallBackSimple), myRequestState);
 			}
 			catch(Exception ex)
 			{
@@ -535,11 +535,11 @@ namespace GarvoTec
 				myRequestState.response = (HttpWebResponse)request.EndGetResponse(asyncResult);
 
 				Stream s = myRequestState.response.GetResponseStream();
-				byte[] byteResponse = new byte[cc];
-				// Only the first cc (4096) bytes of the reply are read. Longer replies are cut
+				byte[] byteResponse = new byte[BufferSize];
+				// Only the first BufferSize (4096) bytes of the reply are read. Longer replies are cut
 				// off. A shorter reply leaves trailing '\0' characters in the decoded string.
 				int n = 0, r;
-				while (n < cc && (r = s.Read(byteResponse, n, cc - n)) > 0)
+				while (n < BufferSize && (r = s.Read(byteResponse, n, BufferSize - n)) > 0)
 					n += r;
 				string sReturn = System.Text.Encoding.UTF8.GetString(byteResponse);
 				s.Close();
@@ -564,7 +564,7 @@ namespace GarvoTec
 		/// <param name="FormData">Post数据</param>
 		public string PostAsync(string sUrl, WinFormData FormData, object UserState)
 		{
-			string creq = "";
+			string sReturn = "";
 			HttpWebRequest httpWRequest=null;
 			string  strUrl =sUrl;
 			long contentLength=0;
@@ -654,14 +654,14 @@ namespace GarvoTec
 				postState.request=httpWRequest;
 
 				//开始异步请求写操作
-				IAsyncResult r = (IAsyncResult)httpWRequest.BeginGetRequestStream(new AsyncCallback(GetRequestStreamCallback), postState);
+				httpWRequest.BeginGetRequestStream(new AsyncCallback(GetRequestStreamCallback), postState);
 			}
 			catch(Exception ex)
 			{
 				MessageBox.Show(ex.Message, "提示", MessageBoxButtons.OK, MessageBoxIcon.Error);
-				creq = "FAIL";
+				sReturn = "FAIL";
 			}
-			return creq;
+			return sReturn;
 		}
 
 		// 向http post发送数据流之后返回响应。
@@ -684,7 +684,7 @@ namespace GarvoTec
 
 				// The first write carries all form fields. Files follow chunk by chunk, each write
 				// started from the completion of the previous one.
-				IAsyncResult  r = (IAsyncResult ) myRequestState.dataStream.BeginWrite(Content, 0, Content.Length, new AsyncCallback(WriteCallBack), myRequestState);
+				myRequestState.dataStream.BeginWrite(Content, 0, Content.Length, new AsyncCallback(WriteCallBack), myRequestState);
 			}
 			catch(WebException webex)
 			{
@@ -707,11 +707,11 @@ namespace GarvoTec
 		{
             try { 
 			//post数据区域，2个字节
-			byte[] postData = new byte[2];
-			postData[0] = (byte)13;
-			postData[1] = (byte)10;
+			byte[] crlf = new byte[2];
+			crlf[0] = 13;
+			crlf[1] = 10;
 
-			int t = 0;
+			int headLength = 0;
 			RequestState myRequestState = (RequestState)asyncResult.AsyncState;
 
             //如果不能异步完成，记录一下日志
@@ -752,7 +752,7 @@ namespace GarvoTec
 			//如果改次传送进度还没结束，继续
 			if (myRequestState.FileUpload.Count > 0 && myRequestState.CurrentFileIndex < myRequestState.FileUpload.Count)
 			{
-				t = 0;
+				headLength = 0;
 
 				//打开文件开始传送
 				if (myRequestState.fs == null)
@@ -773,7 +773,7 @@ namespace GarvoTec
 					//放到buffer前面
 					byte[] byteFileHead = System.Text.Encoding.UTF8.GetBytes(strReq);
 					// The part header sits at the start of the buffer and file bytes are read in
-					// right after it. The buffer must hold header + cc file bytes + 2 + closing
+					// right after it. The buffer must hold header + BufferSize file bytes + 2 + closing
 					// boundary in one chunk.
 					Buffer.BlockCopy(byteFileHead, 0, myRequestState.buffer, 0, byteFileHead.Length);
 
@@ -783,14 +783,14 @@ namespace GarvoTec
 
 					myRequestState.FilePath = myRequestState.FileUpload[iCurFile].FilePath;
 
-					t = byteFileHead.Length;
+					headLength = byteFileHead.Length;
 				}
 
 				//读文件
-				int n = myRequestState.fs.Read(myRequestState.buffer, t, cc);
+				int n = myRequestState.fs.Read(myRequestState.buffer, headLength, BufferSize);
 
-				//判断这次写入的大小（如果不是文件结尾，则是cc=4096）
-				myRequestState.ByteWriting = n + t;
+				//判断这次写入的大小（如果不是文件结尾，则是BufferSize=4096）
+				myRequestState.ByteWriting = n + headLength;
 
 				//如果这次读取是当前文件的结尾，那就读取最后一个字符，并关闭文件指针
 				//然后，判断这个文件是不是list中文件尾巴的那个文件，如果是，多载入一个附件文件尾
@@ -801,7 +801,7 @@ namespace GarvoTec
 					myRequestState.fs = null;
 
 					//结尾补上10,13
-					Buffer.BlockCopy(postData, 0, myRequestState.buffer, myRequestState.ByteWriting, 2);
+					Buffer.BlockCopy(crlf, 0, myRequestState.buffer, myRequestState.ByteWriting, 2);
 					myRequestState.ByteWriting += 2;
 
 					//如果已经处理完所有文件，附加文件尾
@@ -863,11 +863,11 @@ namespace GarvoTec
 				myRequestState.response = (HttpWebResponse)request.EndGetResponse(asyncResult);
 
 				Stream s = myRequestState.response.GetResponseStream();
-				byte[] byteResponse = new byte[cc];
+				byte[] byteResponse = new byte[BufferSize];
 				// Like the simple post, only the first 4096 bytes of the reply are read and
 				// decoded.
 				int n = 0, r;
-				while (n < cc && (r = s.Read(byteResponse, n, cc - n)) > 0)
+				while (n < BufferSize && (r = s.Read(byteResponse, n, BufferSize - n)) > 0)
 					n += r;
 				string sReturn = System.Text.Encoding.UTF8.GetString(byteResponse);
 				s.Close();
@@ -904,7 +904,7 @@ namespace GarvoTec
 		/// <returns>成功返回空字符串；失败返回'FAIL'</returns>
 		public string DownloadFileAsync(string sUrl, string sLocal, string sUserName, string sPassword, ProgressBar progressBar, Label label)
 		{
-			string creq = "";
+			string sReturn = "";
 			HttpWebRequest httpWRequest=null;
 
 			try
@@ -927,27 +927,27 @@ namespace GarvoTec
 				httpWRequest.KeepAlive = false;
 
 				//构造异步发送的状态对象
-				xstate=new RequestState();
+				downloadState=new RequestState();
 				// FilePath is the local target here. ReadCallBack creates that file only on the
 				// first non-empty read, so an empty reply never creates the file.
-				xstate.FilePath = sLocal;
-				xstate.request = httpWRequest;
-				xstate.p=progressBar;
+				downloadState.FilePath = sLocal;
+				downloadState.request = httpWRequest;
+				downloadState.progressBar=progressBar;
 
-				IAsyncResult r=(IAsyncResult)httpWRequest.BeginGetResponse(new AsyncCallback(ResponseCallback), xstate);
+				httpWRequest.BeginGetResponse(new AsyncCallback(ResponseCallback), downloadState);
 			}
 			catch(Exception e)
 			{
 				MessageBox.Show(e.Message + "\n\n请检查网络是否连通（即能不能上网），或者查看系统设置的服务器地址是否正确。", "小秘书", MessageBoxButtons.OK, MessageBoxIcon.Error);
-				creq = "FAIL";
+				sReturn = "FAIL";
 			}
-			return creq;
+			return sReturn;
 
 		}
 
 		public string GetAsString(string sUrl,HttpCompleteDelegate callback)
 		{
-			string creq = "";
+			string sReturn = "";
 			HttpWebRequest httpWRequest=null;
 
 			try
@@ -960,18 +960,18 @@ namespace GarvoTec
 				httpWRequest.KeepAlive = false;
 
 				//构造异步发送的状态对象
-				xstate=new RequestState();
-				xstate.request = httpWRequest;
-				xstate.callback = callback;
+				downloadState=new RequestState();
+				downloadState.request = httpWRequest;
+				downloadState.callback = callback;
 
-				IAsyncResult r=(IAsyncResult)httpWRequest.BeginGetResponse(new AsyncCallback(ReadResponseCallback), xstate);
+				httpWRequest.BeginGetResponse(new AsyncCallback(ReadResponseCallback), downloadState);
 			}
 			catch(Exception e)
 			{
 				MessageBox.Show(e.Message + "\n\n请检查网络是否连通（即能不能上网），或者查看系统设置的服务器地址是否正确。", "小秘书", MessageBoxButtons.OK, MessageBoxIcon.Error);
-				creq = "FAIL";
+				sReturn = "FAIL";
 			}
-			return creq;
+			return sReturn;
 		}
 
 		private void ReadResponseCallback(IAsyncResult asyncResult)
@@ -997,11 +997,11 @@ namespace GarvoTec
 							myRequestState.stringBuf = new byte[myRequestState.response.ContentLength];
 
 							//前提是目标文件有长度。有些是根据提交的参数动态输出的，就只能去读，不能BeginRead方式读有长度的流。
-							iRead = myRequestState.response.ContentLength > cc ? cc : (int)myRequestState.response.ContentLength;
+							iRead = myRequestState.response.ContentLength > BufferSize ? BufferSize : (int)myRequestState.response.ContentLength;
 
 							Stream s = myRequestState.response.GetResponseStream();
 							myRequestState.dataStream = s;
-							IAsyncResult r=(IAsyncResult)s.BeginRead(myRequestState.stringBuf, myRequestState.byteRead, iRead, new AsyncCallback(ReadCallBack2), myRequestState);
+							s.BeginRead(myRequestState.stringBuf, myRequestState.byteRead, iRead, new AsyncCallback(ReadStringCallBack), myRequestState);
 
 						}
 
@@ -1037,7 +1037,7 @@ namespace GarvoTec
 			}
 		}
 
-		private void ReadCallBack2(IAsyncResult asyncResult)
+		private void ReadStringCallBack(IAsyncResult asyncResult)
 		{
 			RequestState myRequestState = (RequestState)asyncResult.AsyncState;
 
@@ -1050,13 +1050,13 @@ namespace GarvoTec
 
 				if (iread > 0)
 				{
-					// Each further read asks for the remaining bytes, capped at cc. For 10000
+					// Each further read asks for the remaining bytes, capped at BufferSize. For 10000
 					// total after 4096 read it asks for 4096, then 1808. The last request may ask
 					// for 0, which ends the loop.
 					iGetfileSize = (int)myRequestState.response.ContentLength - myRequestState.byteRead;
-					iGetfileSize = iGetfileSize > cc ? cc : iGetfileSize;
+					iGetfileSize = iGetfileSize > BufferSize ? BufferSize : iGetfileSize;
 
-					IAsyncResult r = (IAsyncResult)responseStream.BeginRead(myRequestState.stringBuf, myRequestState.byteRead, iGetfileSize, new AsyncCallback(ReadCallBack2), myRequestState); 
+					responseStream.BeginRead(myRequestState.stringBuf, myRequestState.byteRead, iGetfileSize, new AsyncCallback(ReadStringCallBack), myRequestState); 
 				}
 				else
 				{
@@ -1079,10 +1079,10 @@ namespace GarvoTec
 		{
 			// Aborting makes the pending EndGetResponse or EndRead throw a WebException, which the
 			// callbacks report in a message box.
-			if (xstate != null)
+			if (downloadState != null)
 			{
-				if (xstate.request!=null)
-					xstate.request.Abort();
+				if (downloadState.request!=null)
+					downloadState.request.Abort();
 			}
 		}
 
@@ -1112,7 +1112,7 @@ namespace GarvoTec
 				Stream s = myRequestState.response.GetResponseStream();
 				myRequestState.dataStream = s;
 				//从remote服务器每次接受4096字节大小的数据
-				IAsyncResult r = (IAsyncResult)s.BeginRead(myRequestState.buffer, 0, cc, new AsyncCallback(ReadCallBack), myRequestState);
+				s.BeginRead(myRequestState.buffer, 0, BufferSize, new AsyncCallback(ReadCallBack), myRequestState);
 			}
 			catch(WebException webex)
 			{
@@ -1153,7 +1153,7 @@ namespace GarvoTec
 					// control updates.
 					OnHttpStateChange(this,e);
 
-					IAsyncResult r = (IAsyncResult)responseStream.BeginRead(myRequestState.buffer, 0, cc, new AsyncCallback(ReadCallBack), myRequestState);
+					responseStream.BeginRead(myRequestState.buffer, 0, BufferSize, new AsyncCallback(ReadCallBack), myRequestState);
 				}
 					//结束读取（读完拉整），返回完成事件
 				else
@@ -1263,7 +1263,7 @@ namespace GarvoTec
 		{
 			string sReturn = "";
 			int numBytesRead;
-			int iBufferSize=cc;  //buffer数组大小
+			int iBufferSize=BufferSize;  //buffer数组大小
 			int iTransedSize=0;  //累计传送大小
 			System.IO.FileInfo f;
 			System.IO.FileStream fs=null;
@@ -1271,9 +1271,9 @@ namespace GarvoTec
 			System.Net.HttpWebResponse httpWResponse;
 			System.Net.HttpWebRequest httpWRequest=null;
 
-			byte[] postData = new byte[2];
-			postData[0] = (byte)13;
-			postData[1] = (byte)10;
+			byte[] crlf = new byte[2];
+			crlf[0] = 13;
+			crlf[1] = 10;
 
 			byte[] encodeFormDataByte;					//
 			byte[] bytePostHead;
@@ -1308,14 +1308,14 @@ namespace GarvoTec
 				}
 
 
-			StringBuilder k = new System.Text.StringBuilder();
+			StringBuilder formItem = new System.Text.StringBuilder();
 			// aFieldValue must be at least as long as aFieldName; values are matched by index.
 			for (int i = 0; i < aFieldName.Length; i++)
 			{
-				k.Append(string.Format(formdataTemplate, sDataBoundary, aFieldName[i], aFieldValue[i]));
+				formItem.Append(string.Format(formdataTemplate, sDataBoundary, aFieldName[i], aFieldValue[i]));
 			}
 
-			encodeFormDataByte = Encoding.UTF8.GetBytes(k.ToString());
+			encodeFormDataByte = Encoding.UTF8.GetBytes(formItem.ToString());
 			allFileSize = encodeFormDataByte.Length;
 
 			//
@@ -1425,7 +1425,7 @@ namespace GarvoTec
 						}
 
 						fs.Close();
-						requestStream.Write(postData, 0, 2);
+						requestStream.Write(crlf, 0, 2);
 						allFormFieldSize+= 2;
 					} //for (int i = 0; i < aFileList.Length; i++)
 
@@ -1480,16 +1480,16 @@ namespace GarvoTec
 		/// <returns>成功返回内容字符串；失败返回"FAIL"</returns>
 		public string HTTPGet(string sUrl, string sUserName, string sPassword)
 		{
-			string lotussessQuery = sUrl.ToLower().Replace("http://", "").Replace("https://", "");
-			int iSlash = lotussessQuery.IndexOf('/');
+			string sServerHost = sUrl.ToLower().Replace("http://", "").Replace("https://", "");
+			int iSlash = sServerHost.IndexOf('/');
 			if (iSlash != -1)
-				lotussessQuery = lotussessQuery.Substring(0, iSlash);
+				sServerHost = sServerHost.Substring(0, iSlash);
 
 			string sReturn = "";
 			System.IO.Stream dataStream = null;
 			HttpWebRequest httpWRequest = null;
 			HttpWebResponse httpWResponse = null;
-			int iBufferSize = 1024*4;
+			int iBufferSize = BufferSize;
 			byte[] returnValue = new byte[iBufferSize];
 
 			string strUrl = sUrl;
@@ -1541,7 +1541,7 @@ namespace GarvoTec
 							sReturn.IndexOf("_%EXPIRED%_") != -1
 							)
 						{
-							msgbox("错误：密码不正确。用户名为“" + sUserName + "”，访问的服务器为：" + lotussessQuery + "\n\n请尝试重新输入密码。","");
+							msgbox("错误：密码不正确。用户名为“" + sUserName + "”，访问的服务器为：" + sServerHost + "\n\n请尝试重新输入密码。","");
 							return "FAIL";
 						}
 
@@ -1596,7 +1596,7 @@ namespace GarvoTec
 			System.IO.Stream dataStream=null;
 			HttpWebRequest httpWRequest=null;
 			HttpWebResponse httpWResponse=null;
-			int iBufferSize=1024*4;
+			int iBufferSize=BufferSize;
 			byte[] returnValue=new byte[iBufferSize];
 
 			string strUrl = sUrl;//保护性复制，因为Url可能被Redirect所修改
@@ -1687,7 +1687,7 @@ namespace GarvoTec
 			//临时存放附件数据
 			int iRead=0;
 			int numBytesRead = 0;      
-			int iBufferSize=cc;		//传送字节大小
+			int iBufferSize=BufferSize;		//传送字节大小
 			bool fSuccess = true;
 
 			byte[] returnValue = new byte[iBufferSize];
@@ -1698,9 +1698,9 @@ namespace GarvoTec
 			System.IO.FileStream fsOut = new System.IO.FileStream(filePath, System.IO.FileMode.Create, System.IO.FileAccess.Write);
 			System.IO.FileStream fs;
 
-			byte[] postData = new byte[2];
-			postData[0] = (byte) 13;
-			postData[1] = (byte) 10;
+			byte[] crlf = new byte[2];
+			crlf[0] = 13;
+			crlf[1] = 10;
 
 			string sFileHead = "";
 			string strPostTail = string.Format(
@@ -1711,7 +1711,7 @@ namespace GarvoTec
 			formdataTemplate += "\r\n";
 			formdataTemplate += "{2}\r\n";
 
-			System.Text.StringBuilder k = new System.Text.StringBuilder();
+			System.Text.StringBuilder formItem = new System.Text.StringBuilder();
 			//测试文件是否全都可以访问到
 			if (aFileList != null)
 				for (int i = 0; i < aFileList.Length; i++)
@@ -1736,10 +1736,10 @@ namespace GarvoTec
 				{
 					for (int i = 0; i < aFieldName.Length; i++)
 					{
-						k.Append(string.Format(formdataTemplate, post_boundary, aFieldName[i], aFieldValue[i]));
+						formItem.Append(string.Format(formdataTemplate, post_boundary, aFieldName[i], aFieldValue[i]));
 					}
 
-					encodeFormDataByte = Encoding.UTF8.GetBytes(k.ToString());
+					encodeFormDataByte = Encoding.UTF8.GetBytes(formItem.ToString());
 					fsOut.Write(encodeFormDataByte, 0, encodeFormDataByte.Length);
 				}
 
@@ -1771,7 +1771,7 @@ namespace GarvoTec
 						//写入完成标记
 						fs.Close();
 						// This CRLF ends each file part, as in the upload methods.
-						fsOut.Write(postData, 0, postData.Length);
+						fsOut.Write(crlf, 0, crlf.Length);
 					}
 				}
 
