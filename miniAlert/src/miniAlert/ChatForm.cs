@@ -26,7 +26,7 @@ namespace miniAlert
         public string SendMsgKey = "CtrlAndEnterKey";
         public bool fActivated = false;
         public HttpTool http;
-        public Socket c;
+        public Socket socket;
         private Panel panel1;
         private RichTextBox richTextBox2;
         private ComboBox comboBox1;
@@ -72,7 +72,7 @@ namespace miniAlert
 
             this.sMyName = sMyName;
             this.sTalkWith = sName;
-            c = socket;
+            this.socket = socket;
             this.Text = "与" + sName + "聊天中";
             InitializeComponent();
         }
@@ -101,8 +101,8 @@ namespace miniAlert
                     byte[] bytes = CommonTools.WinQEncoding.GetBytes("[to:" + this.sTalkWith + "#" + this.m_sID + "]" + s + "§");
                     // The send waits at most 2000 ms. A timeout raises SocketException, which the
                     // first catch below handles.
-                    this.c.SendTimeout = 2000; // 发送超时时间
-                    this.c.Send(bytes, bytes.Length, SocketFlags.None);
+                    this.socket.SendTimeout = 2000; // 发送超时时间
+                    this.socket.Send(bytes, bytes.Length, SocketFlags.None);
 
                     // A line break goes in only when the log already has text, so the first entry
                     // does not start with an empty line.
@@ -590,8 +590,8 @@ namespace miniAlert
             s = s.Replace('§', ' ');
 
             byte[] bytes = CommonTools.WinQEncoding.GetBytes("[to:" + this.sTalkWith + "#" + this.m_sID + "]" + s + "§");
-            this.c.SendTimeout = 2000; // 发送超时时间
-            this.c.Send(bytes, bytes.Length, SocketFlags.None);
+            this.socket.SendTimeout = 2000; // 发送超时时间
+            this.socket.Send(bytes, bytes.Length, SocketFlags.None);
 
             if (richTextBox1.Text != "")
                 richTextBox1.AppendText("\r\n");

@@ -68,7 +68,7 @@ namespace miniAlert
                 foreach (string sPerson in file.SendTo.Split(','))
                 {
                     byte[] bytes = CommonTools.WinQEncoding.GetBytes("[to:" + sPerson + "#" + m.Groups[1].Value + "]$FILEID:" + m.Groups[1].Value + "§");
-                    Form1.m_winQ.c.Send(bytes, bytes.Length, SocketFlags.None);
+                    Form1.m_winQ.socket.Send(bytes, bytes.Length, SocketFlags.None);
                 }
             }
             catch (Exception ex)

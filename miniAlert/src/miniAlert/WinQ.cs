@@ -68,7 +68,7 @@ namespace miniAlert
         public ArrayList chatFormList = null;
         public ArrayList m_winQUsers = new ArrayList(1);
 
-        public Socket c = null;
+        public Socket socket = null;
 
         private string m_sUserState = "";
         private bool m_fRepeatLogin = false;
@@ -195,23 +195,23 @@ namespace miniAlert
                 IPAddress hostadd = Array.Find(Dns.GetHostAddresses(serverName), a => a.AddressFamily == AddressFamily.InterNetwork);
                 IPEndPoint ep = new IPEndPoint(hostadd, iPort);
 
-                c = new Socket(AddressFamily.InterNetwork, SocketType.Stream, ProtocolType.Tcp);
-                c.ReceiveTimeout = 15000;//15 seconds
-                c.Connect(ep);
+                socket = new Socket(AddressFamily.InterNetwork, SocketType.Stream, ProtocolType.Tcp);
+                socket.ReceiveTimeout = 15000;//15 seconds
+                socket.Connect(ep);
 
                 Byte[] msg = CommonTools.WinQEncoding.GetBytes(@"[login:" + userName + "]" + Form1.g_password + '§');
 
-                int bytesSent = c.Send(msg, 0, msg.Length, SocketFlags.None);
+                int bytesSent = socket.Send(msg, 0, msg.Length, SocketFlags.None);
 
                 string text = "";
                 byte[] buffer = new byte[1024];
-                int i = c.Receive(buffer, buffer.Length, SocketFlags.None);
+                int i = socket.Receive(buffer, buffer.Length, SocketFlags.None);
                 if (i > 0)
                     text = CommonTools.WinQEncoding.GetString(buffer, 0, i);
 
                 if (text != "[server:login]ok")
                 {
-                    c.Close();
+                    socket.Close();
                     KeepAlive = false;
                     fWinQLogon = false;
 
@@ -236,13 +236,13 @@ namespace miniAlert
                     nThread.Start();
 
                     msg = CommonTools.WinQEncoding.GetBytes(@"[getonlineuser:xx]xx" + '§');
-                    c.Send(msg, 0, msg.Length, SocketFlags.None);
+                    socket.Send(msg, 0, msg.Length, SocketFlags.None);
                 }
             }
             catch (Exception ex)
             {
                 string s = ex.Message;
-                if (c != null) c.Close();
+                if (socket != null) socket.Close();
                 KeepAlive = false;
                 fWinQLogon = false;
 
@@ -259,7 +259,7 @@ namespace miniAlert
                 while (KeepAlive)
                 {
                     waitEvent.Reset();
-                    c.BeginReceive(buffWinQ, 0, buffWinQ.Length, SocketFlags.None,
+                    socket.BeginReceive(buffWinQ, 0, buffWinQ.Length, SocketFlags.None,
                         new AsyncCallback(RecvCallback), null);
                     waitEvent.WaitOne();
                 }
@@ -287,7 +287,7 @@ namespace miniAlert
 
             try
             {
-                int bytesReceived = c.EndReceive(ar);
+                int bytesReceived = socket.EndReceive(ar);
                 if (bytesReceived > 0)
                 {
                     char[] chars = new char[g_decoder.GetCharCount(buffWinQ, 0, bytesReceived)];
@@ -324,8 +324,8 @@ namespace miniAlert
                 {
                     try
                     {
-                        c.Shutdown(SocketShutdown.Both);
-                        c.Close();
+                        socket.Shutdown(SocketShutdown.Both);
+                        socket.Close();
                     }
                     catch (Exception ee)
                     {
@@ -356,7 +356,7 @@ namespace miniAlert
             {
                 LogDebugInfo("RecvCallBack:\r\n" +
                     ex.Message + "\r\n" + ex.StackTrace);
-                try { c.Shutdown(SocketShutdown.Both); c.Close(); } catch (Exception ee) { gb_text1 = ee.Message; }
+                try { socket.Shutdown(SocketShutdown.Both); socket.Close(); } catch (Exception ee) { gb_text1 = ee.Message; }
 
                 KeepAlive = false;
                 fWinQLogon = false;
@@ -525,8 +525,8 @@ namespace miniAlert
             {
                 LogDebugInfo("ProcessCommand:\r\n" +
                     ex.Message + "\r\n" + ex.StackTrace);
-                c.Shutdown(SocketShutdown.Both);
-                c.Close();
+                socket.Shutdown(SocketShutdown.Both);
+                socket.Close();
 
                 KeepAlive = false;
                 fWinQLogon = false;
@@ -550,8 +550,8 @@ namespace miniAlert
             fWinQLogon = false;
             try
             {
-                c.Shutdown(SocketShutdown.Both);
-                c.Close();
+                socket.Shutdown(SocketShutdown.Both);
+                socket.Close();
             }
             catch (Exception ex)
             {
@@ -628,7 +628,7 @@ namespace miniAlert
 
             if (!gotit)
             {
-                ChatForm form = new ChatForm(userName, sTalkWith, sChatFormID, c);
+                ChatForm form = new ChatForm(userName, sTalkWith, sChatFormID, socket);
                 form.Show();
                 if (sText != "")
                 {
@@ -652,7 +652,7 @@ namespace miniAlert
                     Byte[] data = CommonTools.WinQEncoding.GetBytes(
                         string.Format(@"[state:{0}]{1}",
                         UserState, '§'));
-                    c.BeginSend(data, 0, data.Length, SocketFlags.None, new AsyncCallback(SendCallback), c);
+                    socket.BeginSend(data, 0, data.Length, SocketFlags.None, new AsyncCallback(SendCallback), socket);
                 }
             }
             catch (Exception ex)
