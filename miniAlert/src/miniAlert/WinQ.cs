@@ -155,23 +155,23 @@ namespace miniAlert
             }
         }
         //获取一个用户的状态
-        public string GetUserState(string n)
+        public string GetUserState(string name)
         {
-            string us = "离线";
+            string state = "离线";
             lock (Form1.onlineUserLock)
             {
                 for (int j = 0; j < m_winQUsers.Count; j++)
                 {
                     WinQUser user = (WinQUser)m_winQUsers[j];
-                    if (user.Name == n)
+                    if (user.Name == name)
                     {
-                        us = user.State;
+                        state = user.State;
                         break;
                     }
                 }
             }
 
-            return us;
+            return state;
         }
 
         //登录WinQ服务器
@@ -199,7 +199,7 @@ namespace miniAlert
                 socket.ReceiveTimeout = 15000;//15 seconds
                 socket.Connect(ep);
 
-                Byte[] msg = CommonTools.WinQEncoding.GetBytes(@"[login:" + userName + "]" + Form1.g_password + '§');
+                Byte[] msg = CommonTools.WinQEncoding.GetBytes(@"[login:" + userName + "]" + Form1.g_password + EndChar);
 
                 int bytesSent = socket.Send(msg, 0, msg.Length, SocketFlags.None);
 
@@ -235,7 +235,7 @@ namespace miniAlert
                     System.Threading.Thread nThread = new System.Threading.Thread(new ThreadStart(RecvThread));
                     nThread.Start();
 
-                    msg = CommonTools.WinQEncoding.GetBytes(@"[getonlineuser:xx]xx" + '§');
+                    msg = CommonTools.WinQEncoding.GetBytes(@"[getonlineuser:xx]xx" + EndChar);
                     socket.Send(msg, 0, msg.Length, SocketFlags.None);
                 }
             }
@@ -313,10 +313,10 @@ namespace miniAlert
 
                     if (gb_text1 != "")
                     {
-                        string[] dd = gb_text1.Split(@"§".ToCharArray());
-                        for (i = 0; i < dd.Length; i++)
+                        string[] commands = gb_text1.Split(@"§".ToCharArray());
+                        for (i = 0; i < commands.Length; i++)
                         {
-                            ProcessCommand(dd[i]);
+                            ProcessCommand(commands[i]);
                         }
                     }
                 }
@@ -603,18 +603,18 @@ namespace miniAlert
             OnRecentContactChange(ee);
 
             bool gotit = false;
-            ChatForm ff;
+            ChatForm chatForm;
             for (int i = 0; i < chatFormList.Count; i++)
             {
-                ff = ((ChatForm)chatFormList[i]);
-                if (ff.sTalkWith == sTalkWith && sTalkWith != "")
+                chatForm = ((ChatForm)chatFormList[i]);
+                if (chatForm.sTalkWith == sTalkWith && sTalkWith != "")
                     gotit = true;
-                if (ff.ID == sChatFormID && sChatFormID != "")
+                if (chatForm.ID == sChatFormID && sChatFormID != "")
                     gotit = true;
                 if (gotit)
                 {
-                    if (!ff.fActivated)
-                        CommonTools.FlashWindow(ff.Handle, true);
+                    if (!chatForm.fActivated)
+                        CommonTools.FlashWindow(chatForm.Handle, true);
                     if (sText != "")
                     {
                         if (sText == "$USEROFFLINE$")
@@ -651,7 +651,7 @@ namespace miniAlert
                 {
                     Byte[] data = CommonTools.WinQEncoding.GetBytes(
                         string.Format(@"[state:{0}]{1}",
-                        UserState, '§'));
+                        UserState, EndChar));
                     socket.BeginSend(data, 0, data.Length, SocketFlags.None, new AsyncCallback(SendCallback), socket);
                 }
             }
@@ -664,7 +664,7 @@ namespace miniAlert
         private void Timer_CheckInputState_Tick(object state)
         {
             string s = "";
-            int i = 20;//用户20秒不操作就切换到离开状态
+            int idleSeconds = 20;//用户20秒不操作就切换到离开状态
 
             if (!fWinQLogon)//没登录了，不需要做操作
                 return;
@@ -673,7 +673,7 @@ namespace miniAlert
             vLastInputInfo.cbSize = Marshal.SizeOf(vLastInputInfo);
             if (!GetLastInputInfo(ref vLastInputInfo))
                 return;
-            if ((uint)Environment.TickCount - vLastInputInfo.dwTime > i * 1000)
+            if ((uint)Environment.TickCount - vLastInputInfo.dwTime > idleSeconds * 1000)
                 s = "离开";
             else
                 s = "在线";
