@@ -156,16 +156,16 @@ namespace miniAlert
             // The pattern "name*.rtf" also matches numbered rollover files such as "name_1.rtf",
             // so every part of the history is listed. It also matches other contacts whose names
             // begin with this one ("name2.rtf"), so only "name.rtf" and "name_N.rtf" are kept.
-            string[] s = Directory.GetFiles(CommonTools.MainPath + "\\msglog", this.sTalkWith + "*.rtf");
-            for (int i = 0; i < s.Length; i++)
+            string[] logFiles = Directory.GetFiles(CommonTools.MainPath + "\\msglog", this.sTalkWith + "*.rtf");
+            for (int i = 0; i < logFiles.Length; i++)
             {
                 // Only the bare file name is stored in the list. Loading joins it back with the
                 // msglog folder.
-                p = s[i].LastIndexOfAny(new char[] { '\\', '/' });
+                p = logFiles[i].LastIndexOfAny(new char[] { '\\', '/' });
                 if (p != -1)
-                    fileName = s[i].Substring(p + 1);
+                    fileName = logFiles[i].Substring(p + 1);
                 else
-                    fileName = s[i];
+                    fileName = logFiles[i];
                 if (!CommonTools.IsMessageLogOf(fileName, this.sTalkWith))
                     continue;
                 this.comboBox1.Items.Add(fileName);
@@ -382,7 +382,7 @@ namespace miniAlert
             //创建一个Point类型的位置，Point类型表示一个位置( point ) ，这是一个整数 x 坐标和一个整数 y 坐标对.
             Point ptScreen = new Point(0, btnSender.Height);
             //根据button控件，在指定位置（当前是button的左下角）显示contextMenuStrip1控件(已设定有菜单项).
-            contextMenuStrip1.Show((Control)btnSender, ptScreen);
+            contextMenuStrip1.Show(btnSender, ptScreen);
         }
 
         protected override bool ProcessCmdKey(ref Message msg, Keys keyData)
@@ -522,19 +522,19 @@ namespace miniAlert
             //创建一个Point类型的位置，Point类型表示一个位置( point ) ，这是一个整数 x 坐标和一个整数 y 坐标对.
             Point ptScreen = new Point(0, btnSender.Height);
             //根据button控件，在指定位置（当前是button的左下角）显示FileTransferMenu控件(已设定有菜单项).
-            FileTransferMenu.Show((Control)btnSender, ptScreen);
+            FileTransferMenu.Show(btnSender, ptScreen);
         }
 
         private void ChatForm_DragDrop(object sender, DragEventArgs e)
         {
-            Array s = (Array)(e.Data.GetData(DataFormats.FileDrop));
-            string[] FileNames = new string[s.Length];
-            for (int i = 0; i < s.Length; i++)
-                FileNames[i] = s.GetValue(i).ToString();
-            FileTransferForm ff = new FileTransferForm();
-            ff.FileNames = FileNames;
-            ff.sendTo = sTalkWith;
-            if (ff.ShowDialog() == DialogResult.OK)
+            Array droppedFiles = (Array)(e.Data.GetData(DataFormats.FileDrop));
+            string[] FileNames = new string[droppedFiles.Length];
+            for (int i = 0; i < droppedFiles.Length; i++)
+                FileNames[i] = droppedFiles.GetValue(i).ToString();
+            FileTransferForm transferForm = new FileTransferForm();
+            transferForm.FileNames = FileNames;
+            transferForm.sendTo = sTalkWith;
+            if (transferForm.ShowDialog() == DialogResult.OK)
             {
                 // Only the first file's name is announced in the chat, even when several files
                 // were dropped.
@@ -553,12 +553,12 @@ namespace miniAlert
         {
             if (e.Data.GetDataPresent(DataFormats.FileDrop))
             {
-                Array s = (Array)(e.Data.GetData(DataFormats.FileDrop));
+                Array droppedFiles = (Array)(e.Data.GetData(DataFormats.FileDrop));
                 // The whole drop is refused when any item's attributes include Directory. Otherwise
                 // the link effect is shown.
-                for (int i = 0; i < s.Length; i++)
+                for (int i = 0; i < droppedFiles.Length; i++)
                 {
-                    FileInfo fi = new FileInfo(s.GetValue(i).ToString());
+                    FileInfo fi = new FileInfo(droppedFiles.GetValue(i).ToString());
                     if ((fi.Attributes & FileAttributes.Directory) == FileAttributes.Directory)
                     {
                         e.Effect = DragDropEffects.None;
@@ -617,10 +617,10 @@ namespace miniAlert
             openFileDialog1.Multiselect = false;
             if (openFileDialog1.ShowDialog() == DialogResult.OK)
             {
-                 FileTransferForm ff = new FileTransferForm();
-                ff.FileNames = openFileDialog1.FileNames;
-                ff.sendTo = sTalkWith;
-                ff.Show();   
+                 FileTransferForm transferForm = new FileTransferForm();
+                transferForm.FileNames = openFileDialog1.FileNames;
+                transferForm.sendTo = sTalkWith;
+                transferForm.Show();   
             }
         }
 
@@ -641,8 +641,8 @@ namespace miniAlert
 
             if (!hasShow)
             { 
-            FileTransferLogForm ff = new FileTransferLogForm();
-            ff.Show();
+            FileTransferLogForm logForm = new FileTransferLogForm();
+            logForm.Show();
             }
 
         }
