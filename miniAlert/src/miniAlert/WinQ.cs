@@ -68,7 +68,7 @@ namespace miniAlert
         public ArrayList chatFormList = null;
         public ArrayList m_winQUsers = new ArrayList(1);
 
-        public Socket c = null;
+        public Socket socket = null;
 
         private string m_sUserState = "";
         private bool m_fRepeatLogin = false;
@@ -155,23 +155,23 @@ namespace miniAlert
             }
         }
         //获取一个用户的状态
-        public string GetUserState(string n)
+        public string GetUserState(string name)
         {
-            string us = "离线";
+            string state = "离线";
             lock (Form1.onlineUserLock)
             {
                 for (int j = 0; j < m_winQUsers.Count; j++)
                 {
                     WinQUser user = (WinQUser)m_winQUsers[j];
-                    if (user.Name == n)
+                    if (user.Name == name)
                     {
-                        us = user.State;
+                        state = user.State;
                         break;
                     }
                 }
             }
 
-            return us;
+            return state;
         }
 
         //登录WinQ服务器
@@ -195,23 +195,23 @@ namespace miniAlert
                 IPAddress hostadd = Array.Find(Dns.GetHostAddresses(serverName), a => a.AddressFamily == AddressFamily.InterNetwork);
                 IPEndPoint ep = new IPEndPoint(hostadd, iPort);
 
-                c = new Socket(AddressFamily.InterNetwork, SocketType.Stream, ProtocolType.Tcp);
-                c.ReceiveTimeout = 15000;//15 seconds
-                c.Connect(ep);
+                socket = new Socket(AddressFamily.InterNetwork, SocketType.Stream, ProtocolType.Tcp);
+                socket.ReceiveTimeout = 15000;//15 seconds
+                socket.Connect(ep);
 
-                Byte[] msg = CommonTools.WinQEncoding.GetBytes(@"[login:" + userName + "]" + Form1.g_password + '§');
+                Byte[] msg = CommonTools.WinQEncoding.GetBytes(@"[login:" + userName + "]" + Form1.g_password + EndChar);
 
-                int bytesSent = c.Send(msg, 0, msg.Length, SocketFlags.None);
+                int bytesSent = socket.Send(msg, 0, msg.Length, SocketFlags.None);
 
                 string text = "";
                 byte[] buffer = new byte[1024];
-                int i = c.Receive(buffer, buffer.Length, SocketFlags.None);
+                int i = socket.Receive(buffer, buffer.Length, SocketFlags.None);
                 if (i > 0)
                     text = CommonTools.WinQEncoding.GetString(buffer, 0, i);
 
                 if (text != "[server:login]ok")
                 {
-                    c.Close();
+                    socket.Close();
                     KeepAlive = false;
                     fWinQLogon = false;
 
@@ -235,14 +235,14 @@ namespace miniAlert
                     System.Threading.Thread nThread = new System.Threading.Thread(new ThreadStart(RecvThread));
                     nThread.Start();
 
-                    msg = CommonTools.WinQEncoding.GetBytes(@"[getonlineuser:xx]xx" + '§');
-                    c.Send(msg, 0, msg.Length, SocketFlags.None);
+                    msg = CommonTools.WinQEncoding.GetBytes(@"[getonlineuser:xx]xx" + EndChar);
+                    socket.Send(msg, 0, msg.Length, SocketFlags.None);
                 }
             }
             catch (Exception ex)
             {
                 string s = ex.Message;
-                if (c != null) c.Close();
+                if (socket != null) socket.Close();
                 KeepAlive = false;
                 fWinQLogon = false;
 
@@ -259,7 +259,7 @@ namespace miniAlert
                 while (KeepAlive)
                 {
                     waitEvent.Reset();
-                    c.BeginReceive(buffWinQ, 0, buffWinQ.Length, SocketFlags.None,
+                    socket.BeginReceive(buffWinQ, 0, buffWinQ.Length, SocketFlags.None,
                         new AsyncCallback(RecvCallback), null);
                     waitEvent.WaitOne();
                 }
@@ -287,7 +287,7 @@ namespace miniAlert
 
             try
             {
-                int bytesReceived = c.EndReceive(ar);
+                int bytesReceived = socket.EndReceive(ar);
                 if (bytesReceived > 0)
                 {
                     char[] chars = new char[g_decoder.GetCharCount(buffWinQ, 0, bytesReceived)];
@@ -313,10 +313,10 @@ namespace miniAlert
 
                     if (gb_text1 != "")
                     {
-                        string[] dd = gb_text1.Split(@"§".ToCharArray());
-                        for (i = 0; i < dd.Length; i++)
+                        string[] commands = gb_text1.Split(@"§".ToCharArray());
+                        for (i = 0; i < commands.Length; i++)
                         {
-                            ProcessCommand(dd[i]);
+                            ProcessCommand(commands[i]);
                         }
                     }
                 }
@@ -324,8 +324,8 @@ namespace miniAlert
                 {
                     try
                     {
-                        c.Shutdown(SocketShutdown.Both);
-                        c.Close();
+                        socket.Shutdown(SocketShutdown.Both);
+                        socket.Close();
                     }
                     catch (Exception ee)
                     {
@@ -356,7 +356,7 @@ namespace miniAlert
             {
                 LogDebugInfo("RecvCallBack:\r\n" +
                     ex.Message + "\r\n" + ex.StackTrace);
-                try { c.Shutdown(SocketShutdown.Both); c.Close(); } catch (Exception ee) { gb_text1 = ee.Message; }
+                try { socket.Shutdown(SocketShutdown.Both); socket.Close(); } catch (Exception ee) { gb_text1 = ee.Message; }
 
                 KeepAlive = false;
                 fWinQLogon = false;
@@ -525,8 +525,8 @@ namespace miniAlert
             {
                 LogDebugInfo("ProcessCommand:\r\n" +
                     ex.Message + "\r\n" + ex.StackTrace);
-                c.Shutdown(SocketShutdown.Both);
-                c.Close();
+                socket.Shutdown(SocketShutdown.Both);
+                socket.Close();
 
                 KeepAlive = false;
                 fWinQLogon = false;
@@ -550,8 +550,8 @@ namespace miniAlert
             fWinQLogon = false;
             try
             {
-                c.Shutdown(SocketShutdown.Both);
-                c.Close();
+                socket.Shutdown(SocketShutdown.Both);
+                socket.Close();
             }
             catch (Exception ex)
             {
@@ -603,18 +603,18 @@ namespace miniAlert
             OnRecentContactChange(ee);
 
             bool gotit = false;
-            ChatForm ff;
+            ChatForm chatForm;
             for (int i = 0; i < chatFormList.Count; i++)
             {
-                ff = ((ChatForm)chatFormList[i]);
-                if (ff.sTalkWith == sTalkWith && sTalkWith != "")
+                chatForm = ((ChatForm)chatFormList[i]);
+                if (chatForm.sTalkWith == sTalkWith && sTalkWith != "")
                     gotit = true;
-                if (ff.ID == sChatFormID && sChatFormID != "")
+                if (chatForm.ID == sChatFormID && sChatFormID != "")
                     gotit = true;
                 if (gotit)
                 {
-                    if (!ff.fActivated)
-                        CommonTools.FlashWindow(ff.Handle, true);
+                    if (!chatForm.fActivated)
+                        CommonTools.FlashWindow(chatForm.Handle, true);
                     if (sText != "")
                     {
                         if (sText == "$USEROFFLINE$")
@@ -628,7 +628,7 @@ namespace miniAlert
 
             if (!gotit)
             {
-                ChatForm form = new ChatForm(userName, sTalkWith, sChatFormID, c);
+                ChatForm form = new ChatForm(userName, sTalkWith, sChatFormID, socket);
                 form.Show();
                 if (sText != "")
                 {
@@ -651,8 +651,8 @@ namespace miniAlert
                 {
                     Byte[] data = CommonTools.WinQEncoding.GetBytes(
                         string.Format(@"[state:{0}]{1}",
-                        UserState, '§'));
-                    c.BeginSend(data, 0, data.Length, SocketFlags.None, new AsyncCallback(SendCallback), c);
+                        UserState, EndChar));
+                    socket.BeginSend(data, 0, data.Length, SocketFlags.None, new AsyncCallback(SendCallback), socket);
                 }
             }
             catch (Exception ex)
@@ -664,7 +664,7 @@ namespace miniAlert
         private void Timer_CheckInputState_Tick(object state)
         {
             string s = "";
-            int i = 20;//用户20秒不操作就切换到离开状态
+            int idleSeconds = 20;//用户20秒不操作就切换到离开状态
 
             if (!fWinQLogon)//没登录了，不需要做操作
                 return;
@@ -673,7 +673,7 @@ namespace miniAlert
             vLastInputInfo.cbSize = Marshal.SizeOf(vLastInputInfo);
             if (!GetLastInputInfo(ref vLastInputInfo))
                 return;
-            if ((uint)Environment.TickCount - vLastInputInfo.dwTime > i * 1000)
+            if ((uint)Environment.TickCount - vLastInputInfo.dwTime > idleSeconds * 1000)
                 s = "离开";
             else
                 s = "在线";
