@@ -354,7 +354,7 @@ namespace miniAlert
 
             // BeginInvoke lets the drop event return before the upload runs, so the source
             // application's drag operation is not held open by the dialogs and the long post.
-            BeginInvoke(new ProcessUploadFileDelagate(HandleUploadFile), new object[] { aFilenames });
+            BeginInvoke(new ProcessUploadFileDelegate(HandleUploadFile), new object[] { aFilenames });
         }
         /// <summary>
         /// 上传文件操作
