@@ -189,7 +189,7 @@ namespace GarvoTec
             HttpWebResponse httpWResponse = null;
             int numBytesRead = 0;
             int iBufferSize = BufferSize;
-            byte[] returnValue = new byte[iBufferSize];
+            byte[] readBuffer = new byte[iBufferSize];
             string sReturn = "";
             string strUrl = sUrl;
             if (sPassword == "" && id.AuthenticationType == "NTLM")
@@ -224,21 +224,21 @@ namespace GarvoTec
                             // arrives. A failed download therefore still replaces the old local
                             // copy.
                             fs = new FileStream(sLocalFileName, FileMode.Create);
-                            numBytesRead = dataStream.Read(returnValue, 0, iBufferSize);
+                            numBytesRead = dataStream.Read(readBuffer, 0, iBufferSize);
                             if (numBytesRead > 0)
                             {
                                 // Only the first 4096-byte chunk is decoded for the marker check.
                                 // A marker past that point is not seen. A read shorter than the
                                 // buffer also decodes leftover zero bytes, which IndexOf ignores.
-                                sReturn = Encoding.UTF8.GetString(returnValue);
+                                sReturn = Encoding.UTF8.GetString(readBuffer);
                             }
 
                             while (numBytesRead > 0)
                             {
-                                fs.Write(returnValue, 0, numBytesRead);
+                                fs.Write(readBuffer, 0, numBytesRead);
                                 // Later reads use BufferSize, which equals iBufferSize (4096), so the
                                 // buffer bound holds.
-                                numBytesRead = dataStream.Read(returnValue, 0, BufferSize);
+                                numBytesRead = dataStream.Read(readBuffer, 0, BufferSize);
                             }
                             fs.Close();
                             fs.Dispose();
@@ -284,7 +284,7 @@ namespace GarvoTec
 			int numBytesRead = 0;
 			int iBufferSize = BufferSize;
 			long allBufferSize = 0;
-			byte[] returnValue = new byte[iBufferSize];
+			byte[] readBuffer = new byte[iBufferSize];
 			string sReturn = "";
 
 			string strUrl=sUrl;
@@ -326,16 +326,16 @@ namespace GarvoTec
                             dataStream = httpWResponse.GetResponseStream();
                             fs = new FileStream(sLocalFileName, FileMode.Create);
 
-                            numBytesRead = dataStream.Read(returnValue, 0, iBufferSize);
+                            numBytesRead = dataStream.Read(readBuffer, 0, iBufferSize);
                             if (numBytesRead > 0)
                             {
-                                sReturn = Encoding.UTF8.GetString(returnValue);
+                                sReturn = Encoding.UTF8.GetString(readBuffer);
                             }
 
                             while (numBytesRead > 0)
                             {
-                                fs.Write(returnValue, 0, numBytesRead);
-                                numBytesRead = dataStream.Read(returnValue, 0, BufferSize);
+                                fs.Write(readBuffer, 0, numBytesRead);
+                                numBytesRead = dataStream.Read(readBuffer, 0, BufferSize);
                                 // The count is added after the next read, so the bar tracks bytes
                                 // read rather than bytes written. With ContentLength 8192 and two
                                 // 4096-byte reads the bar reaches 100 once the second chunk is
@@ -1278,7 +1278,7 @@ namespace GarvoTec
 			byte[] encodeFormDataByte;					//
 			byte[] bytePostHead;
 			byte[] readBuffer = new byte[iBufferSize];
-			long allFileSize=0,allFormFieldSize=0;		//总长度、已传送长度
+			long totalSize=0,sentSize=0;		//总长度、已传送长度
 			int iProgress;								//传送百分比
 			// This fixed boundary must match the Content-Type set below. It must not appear inside
 			// any field value or file, or the server will split the body there.
@@ -1316,7 +1316,7 @@ namespace GarvoTec
 			}
 
 			encodeFormDataByte = Encoding.UTF8.GetBytes(formItem.ToString());
-			allFileSize = encodeFormDataByte.Length;
+			totalSize = encodeFormDataByte.Length;
 
 			//
 			if(aFileList != null)
@@ -1333,22 +1333,22 @@ namespace GarvoTec
 
 					// The same per-file cost as in PostAsync applies: header bytes + file bytes +
 					// 2 for the CRLF.
-					allFileSize += Encoding.UTF8.GetBytes(sFileHead).Length + f.Length + 2;
+					totalSize += Encoding.UTF8.GetBytes(sFileHead).Length + f.Length + 2;
 				}
 
 
 			// The tail is counted in characters. It is written as ASCII, and the boundary is
 			// ASCII, so that equals its byte length.
-			allFileSize += strPostTail.Length;
+			totalSize += strPostTail.Length;
 
 			try
 			{
 				//获取总数据大小的近似mb，通过时间和这个信息反馈给用户
-				string sFileSizeMB = "";
+				string sTotalSize = "";
 				// The label suffix is a KB figure for totals over 1 MB; smaller totals show the
 				// raw byte count. For 2,097,152 bytes it shows "2048.00(KB)". The label's left
 				// side divides by 1024, so the two sides use different units below 1 MB.
-				sFileSizeMB = allFileSize > 1024*1024 ? string.Format("{0:F}", allFileSize / 1024f) + "(KB)" : allFileSize.ToString();
+				sTotalSize = totalSize > 1024*1024 ? string.Format("{0:F}", totalSize / 1024f) + "(KB)" : totalSize.ToString();
 
 
 				httpWRequest=(HttpWebRequest)WebRequest.Create(sUrl);
@@ -1364,14 +1364,14 @@ namespace GarvoTec
 				httpWRequest.AllowWriteStreamBuffering = true;
 				// The declared length must equal the bytes written below. Any mismatch makes the
 				// request fail when the stream is closed or the response is fetched.
-				httpWRequest.ContentLength = allFileSize;
+				httpWRequest.ContentLength = totalSize;
 
 				requestStream = httpWRequest.GetRequestStream();
 				//第一次参数的编码
 				requestStream.Write(encodeFormDataByte, 0, encodeFormDataByte.Length);
-				allFormFieldSize=encodeFormDataByte.Length;
+				sentSize=encodeFormDataByte.Length;
 
-				iProgress = (int) (100 * allFormFieldSize / allFileSize);
+				iProgress = (int) (100 * sentSize / totalSize);
 				if (progressBar != null)
 					progressBar.Value = iProgress;
 
@@ -1392,7 +1392,7 @@ namespace GarvoTec
 						//写fileHead内容到requestStream里面
 						bytePostHead = Encoding.UTF8.GetBytes(sFileHead);
 						requestStream.Write(bytePostHead, 0, bytePostHead.Length);
-						allFormFieldSize+= bytePostHead.Length;
+						sentSize+= bytePostHead.Length;
 
 						// FileShare.Read lets other programs keep the file open for reading during
 						// upload. WriteTempPostData uses FileShare.None instead.
@@ -1401,15 +1401,15 @@ namespace GarvoTec
 						while (numBytesRead > 0)
 						{
 							requestStream.Write(readBuffer, 0, numBytesRead);
-							allFormFieldSize+= numBytesRead;
+							sentSize+= numBytesRead;
 							iTransedSize+=numBytesRead;											//传送大小
-							iProgress = (int) (100 * allFormFieldSize / allFileSize);			//计算传送百分比
+							iProgress = (int) (100 * sentSize / totalSize);			//计算传送百分比
 
 							if (progressBar != null)
 								progressBar.Value = iProgress;									//更新当前传送进度
 
 							if (label != null)
-								label.Text = "传输进度：" + (allFormFieldSize / 1024).ToString() + "/" + sFileSizeMB;
+								label.Text = "传输进度：" + (sentSize / 1024).ToString() + "/" + sTotalSize;
 
 							// DoEvents lets the progress bar and label repaint during this
 							// blocking upload. It also lets other UI events, including a second
@@ -1426,7 +1426,7 @@ namespace GarvoTec
 
 						fs.Close();
 						requestStream.Write(crlf, 0, 2);
-						allFormFieldSize+= 2;
+						sentSize+= 2;
 					} //for (int i = 0; i < aFileList.Length; i++)
 
 				}// if (aFileList != null)
@@ -1434,7 +1434,7 @@ namespace GarvoTec
 				//写end的内容到requestStream里面
 				encodeFormDataByte = Encoding.ASCII.GetBytes(strPostTail);
 				requestStream.Write(encodeFormDataByte, 0, encodeFormDataByte.Length);
-				allFormFieldSize+= encodeFormDataByte.Length;
+				sentSize+= encodeFormDataByte.Length;
 				requestStream.Close();
 
 				//
@@ -1490,7 +1490,7 @@ namespace GarvoTec
 			HttpWebRequest httpWRequest = null;
 			HttpWebResponse httpWResponse = null;
 			int iBufferSize = BufferSize;
-			byte[] returnValue = new byte[iBufferSize];
+			byte[] readBuffer = new byte[iBufferSize];
 
 			string strUrl = sUrl;
 			while (true)
@@ -1597,7 +1597,7 @@ namespace GarvoTec
 			HttpWebRequest httpWRequest=null;
 			HttpWebResponse httpWResponse=null;
 			int iBufferSize=BufferSize;
-			byte[] returnValue=new byte[iBufferSize];
+			byte[] readBuffer=new byte[iBufferSize];
 
 			string strUrl = sUrl;//保护性复制，因为Url可能被Redirect所修改
 			//
@@ -1690,7 +1690,7 @@ namespace GarvoTec
 			int iBufferSize=BufferSize;		//传送字节大小
 			bool fSuccess = true;
 
-			byte[] returnValue = new byte[iBufferSize];
+			byte[] readBuffer = new byte[iBufferSize];
 			// The temp file lives next to the executable. The folder must be writable, and each
 			// call overwrites the previous file.
 			string filePath = sMainPath + "\\temppost.dat";
@@ -1761,11 +1761,11 @@ namespace GarvoTec
 
 						//读内容
 						fs = new System.IO.FileStream(aFileList[i], System.IO.FileMode.Open , System.IO.FileAccess.Read , System.IO.FileShare.None );
-						iRead = fs.Read(returnValue, 0, iBufferSize);
+						iRead = fs.Read(readBuffer, 0, iBufferSize);
 						while (iRead > 0)
 						{
-							fsOut.Write(returnValue, 0, iRead);
-							iRead = fs.Read(returnValue, 0, iBufferSize);
+							fsOut.Write(readBuffer, 0, iRead);
+							iRead = fs.Read(readBuffer, 0, iBufferSize);
 						}
 
 						//写入完成标记
