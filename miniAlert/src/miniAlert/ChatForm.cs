@@ -92,13 +92,13 @@ namespace miniAlert
                     else
                         s = this.textBox2.Text;
                     // 替换掉不能传输的字符
-                    s = s.Replace('§', ' ');
+                    s = s.Replace(WinQ.EndChar, ' ');
                     
                     // Wire frame is "[to:" + contact + "#" + conversation ID + "]" + body + "§".
                     // For example, contact "A", ID "abc" and body "hi" give "[to:A#abc]hi§". The
                     // "§" ends a frame, which is why any "§" in the body was turned into a space
                     // above.
-                    byte[] bytes = CommonTools.WinQEncoding.GetBytes("[to:" + this.sTalkWith + "#" + this.m_sID + "]" + s + "§");
+                    byte[] bytes = CommonTools.WinQEncoding.GetBytes("[to:" + this.sTalkWith + "#" + this.m_sID + "]" + s + WinQ.EndChar);
                     // The send waits at most 2000 ms. A timeout raises SocketException, which the
                     // first catch below handles.
                     this.socket.SendTimeout = 2000; // 发送超时时间
@@ -587,9 +587,9 @@ namespace miniAlert
             else
                 s = text;
             // 替换掉不能传输的字符
-            s = s.Replace('§', ' ');
+            s = s.Replace(WinQ.EndChar, ' ');
 
-            byte[] bytes = CommonTools.WinQEncoding.GetBytes("[to:" + this.sTalkWith + "#" + this.m_sID + "]" + s + "§");
+            byte[] bytes = CommonTools.WinQEncoding.GetBytes("[to:" + this.sTalkWith + "#" + this.m_sID + "]" + s + WinQ.EndChar);
             this.socket.SendTimeout = 2000; // 发送超时时间
             this.socket.Send(bytes, bytes.Length, SocketFlags.None);
 

@@ -67,7 +67,7 @@ namespace miniAlert
                 // 通知接收人：[to:接收人#文件ID]$FILEID:文件ID§
                 foreach (string sPerson in file.SendTo.Split(','))
                 {
-                    byte[] bytes = CommonTools.WinQEncoding.GetBytes("[to:" + sPerson + "#" + m.Groups[1].Value + "]$FILEID:" + m.Groups[1].Value + "§");
+                    byte[] bytes = CommonTools.WinQEncoding.GetBytes("[to:" + sPerson + "#" + m.Groups[1].Value + "]$FILEID:" + m.Groups[1].Value + WinQ.EndChar);
                     Form1.m_winQ.socket.Send(bytes, bytes.Length, SocketFlags.None);
                 }
             }

@@ -313,7 +313,7 @@ namespace miniAlert
 
                     if (gb_text1 != "")
                     {
-                        string[] commands = gb_text1.Split(@"§".ToCharArray());
+                        string[] commands = gb_text1.Split(EndChar);
                         for (i = 0; i < commands.Length; i++)
                         {
                             ProcessCommand(commands[i]);
